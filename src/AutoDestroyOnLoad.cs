@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AutoDestroyOnLoad : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		Destroy (gameObject);
+	}
+}

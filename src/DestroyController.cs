@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public class DestroyController : AnimationBase 
+{
+	GameObject onCompleteObject;
+	string onCompleteMethode;
+	// Use this for initialization
+	void Start () 
+	{
+		// With autoStart the wait happens twice: Start waits delay, then runAnimation waits delay
+		// again. With delay 1 the object is destroyed after 2 s.
+		if(autoStart)Invoke("runAnimation",delay);
+	}
+	
+	[ContextMenu("runAnimation")]
+	public override void runAnimation()
+	{
+		Invoke("destroySelf",delay);
+	}
+
+	public override void runAnimation(GameObject p_onCompleteObject,string p_onCompleteMethode)
+	{
+		onCompleteObject = p_onCompleteObject;
+		onCompleteMethode = p_onCompleteMethode;
+		Invoke("destroySelf",delay);
+	}
+
+
+	public override void setAnimationValues ()
+	{
+		runAnimation();
+	}
+
+	void destroySelf()
+	{
+		// The callback is sent only when the sequence overload supplied a target and a method
+		// name.
+		if(onCompleteObject!=null && onCompleteMethode!=string.Empty)
+		{
+			onCompleteObject.SendMessage(onCompleteMethode);
+		}
+
+		Destroy(gameObject);
+	}
+
+	[ContextMenu("Copy current properties")]
+	public override void copyCurrentProperties()
+	{
+		Debug.Log("This Animation componenet have nothing to copy");
+	}
+}
