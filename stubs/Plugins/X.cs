@@ -1,0 +1,1 @@
+namespace Plugins_Placeholder { class X {} }

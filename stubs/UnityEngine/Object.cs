@@ -1,0 +1,675 @@
+// Stand-in for the Unity engine's object model: Object, GameObject, Component, Behaviour,
+// MonoBehaviour and Transform, with the lifecycle the player loop (PlayerLoop.cs) drives.
+// AddComponent runs Awake and OnEnable at once; Start runs before the first Update; Destroy takes
+// effect at the end of the frame; Instantiate deep-copies a hierarchy and its components' fields.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum HideFlags { None = 0, HideAndDontSave = 61 }
+
+	public class Object
+	{
+		static int nextId = 1;
+		int instanceId = nextId++;
+		internal void TakeNewId() { instanceId = nextId++; destroyed = false; }
+		internal bool destroyed;
+		string objectName = string.Empty;
+
+		public virtual string name { get { return objectName; } set { objectName = value; } }
+		public HideFlags hideFlags { get; set; }
+		public int GetInstanceID() { return instanceId; }
+
+		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+		public static bool operator ==(Object a, Object b)
+		{
+			bool an = IsNull(a), bn = IsNull(b);
+			if (an || bn) return an && bn;
+			return ReferenceEquals(a, b);
+		}
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+		public static implicit operator bool(Object o) { return !IsNull(o); }
+		public override bool Equals(object o) { return o is Object ? this == (Object)o : (o == null && destroyed); }
+		public override int GetHashCode() { return instanceId; }
+		public override string ToString() { return name + " (" + GetType().Name + ")"; }
+
+		public static void Destroy(Object obj) { Destroy(obj, 0); }
+		public static void Destroy(Object obj, float t)
+		{
+			if (IsNull(obj)) return;
+			PlayerLoop.ScheduleDestroy(obj, t);
+		}
+		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) PlayerLoop.DestroyNow(obj); }
+
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
+			if (go != null) go.transform.root.gameObject.keptOnLoad = true;
+		}
+
+		public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			Object copy = Cloner.Clone(original, null);
+			Transform t = copy is GameObject ? ((GameObject)copy).transform : copy is Component ? ((Component)copy).transform : null;
+			if (t != null) { t.position = position; t.rotation = rotation; }
+			return copy;
+		}
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
+
+		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			var found = new List<Object>();
+			foreach (GameObject go in PlayerLoop.SceneObjects())
+			{
+				if (!go.activeInHierarchy) continue;
+				if (type.IsAssignableFrom(typeof(GameObject))) { found.Add(go); continue; }
+				foreach (Component c in go.components)
+				{
+					if (!c.destroyed && type.IsInstanceOfType(c)) found.Add(c);
+				}
+			}
+			return found.ToArray();
+		}
+	}
+
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> components = new List<Component>();
+		readonly Transform ownTransform;
+		bool active = true;
+		internal bool isAsset;
+		internal bool keptOnLoad;
+		public string tag = "Untagged";
+		int objectLayer;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, false) { }
+		public GameObject(string name, params Type[] types) : this(name, false)
+		{
+			foreach (Type t in types) AddComponent(t);
+		}
+		internal GameObject(string name, bool asAsset)
+		{
+			this.name = name;
+			isAsset = asAsset;
+			ownTransform = new Transform();
+			ownTransform.owner = this;
+			components.Add(ownTransform);
+			if (!asAsset) PlayerLoop.Register(this);
+		}
+
+		public GameObject gameObject { get { return this; } }
+		public Transform transform { get { return ownTransform; } }
+		public int layer { get { return objectLayer; } set { objectLayer = value; } }
+		public bool activeSelf { get { return active; } }
+		public bool activeInHierarchy
+		{
+			get
+			{
+				if (destroyed || !active) return false;
+				Transform p = ownTransform.parent;
+				return p == null || p.gameObject.activeInHierarchy;
+			}
+		}
+		internal void SetActiveSilently(bool value) { active = value; }
+
+		public void SetActive(bool value)
+		{
+			if (active == value) return;
+			var before = new List<GameObject>();
+			CollectHierarchy(before);
+			var wasActive = before.Select(g => g.activeInHierarchy).ToList();
+			active = value;
+			for (int i = 0; i < before.Count; i++)
+			{
+				GameObject g = before[i];
+				bool now = g.activeInHierarchy;
+				if (now == wasActive[i]) continue;
+				if (now) g.Activated(); else g.Deactivated();
+			}
+		}
+
+		internal void CollectHierarchy(List<GameObject> list)
+		{
+			list.Add(this);
+			foreach (Transform child in ownTransform.children.ToArray()) child.gameObject.CollectHierarchy(list);
+		}
+
+		internal void Activated()
+		{
+			foreach (Component c in components.ToArray())
+			{
+				MonoBehaviour mb = c as MonoBehaviour;
+				if (mb == null || mb.destroyed) continue;
+				mb.RunAwakeOnce();
+				if (mb.enabled) mb.RunOnEnable();
+			}
+		}
+
+		internal void Deactivated()
+		{
+			foreach (Component c in components.ToArray())
+			{
+				MonoBehaviour mb = c as MonoBehaviour;
+				if (mb == null || mb.destroyed) continue;
+				mb.StopAllCoroutines();
+				if (mb.enabled && mb.awoken) Messages.CallLifecycle(mb, "OnDisable");
+			}
+		}
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(Type type)
+		{
+			Component c = (Component)Activator.CreateInstance(type, true);
+			c.owner = this;
+			components.Add(c);
+			Type required = type;
+			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+			{
+				foreach (Type r in new[] { rc.m_Type0, rc.m_Type1 })
+					if (r != null && GetComponent(r) == null) AddComponent(r);
+			}
+			c.OnAdded();
+			if (!isAsset && activeInHierarchy && c is MonoBehaviour)
+			{
+				MonoBehaviour mb = (MonoBehaviour)c;
+				mb.RunAwakeOnce();
+				if (mb.enabled && !mb.destroyed) mb.RunOnEnable();
+			}
+			return c;
+		}
+
+		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in components)
+				if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+			return null;
+		}
+		public Component GetComponent(string typeName)
+		{
+			foreach (Component c in components)
+				if (!c.destroyed && c.GetType().Name == typeName) return c;
+			return null;
+		}
+		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
+
+		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool includeInactive)
+		{
+			T[] all = GetComponentsInChildren<T>(includeInactive);
+			return all.Length > 0 ? all[0] : default(T);
+		}
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			var list = new List<T>();
+			CollectInChildren(list, includeInactive, true);
+			return list.ToArray();
+		}
+		void CollectInChildren<T>(List<T> list, bool includeInactive, bool isTop)
+		{
+			if (!includeInactive && !(isAsset ? active : activeInHierarchy)) return;
+			foreach (Component c in components) if (!c.destroyed && c is T) list.Add((T)(object)c);
+			foreach (Transform child in ownTransform.children) child.gameObject.CollectInChildren(list, includeInactive, false);
+		}
+		public T GetComponentInParent<T>()
+		{
+			for (Transform t = ownTransform; t != null; t = t.parent)
+			{
+				T c = t.gameObject.GetComponent<T>();
+				if (c != null) return c;
+			}
+			return default(T);
+		}
+
+		public bool CompareTag(string t) { return tag == t; }
+
+		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			bool received = false;
+			foreach (Component c in components.ToArray())
+			{
+				if (c.destroyed || !(c is MonoBehaviour)) continue;
+				if (Messages.Send(c, methodName, value)) received = true;
+			}
+			if (!received && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			var all = new List<GameObject>();
+			CollectHierarchy(all);
+			foreach (GameObject g in all) if (g.activeInHierarchy) g.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+		}
+
+		public static GameObject Find(string name)
+		{
+			if (name.Contains("/"))
+			{
+				string[] parts = name.Trim('/').Split('/');
+				foreach (GameObject root in PlayerLoop.SceneObjects().Where(g => g.transform.parent == null && g.name == parts[0]))
+				{
+					Transform t = root.transform;
+					for (int i = 1; i < parts.Length && t != null; i++) t = t.Find(parts[i]);
+					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+				}
+				return null;
+			}
+			return PlayerLoop.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		}
+		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+		public static GameObject[] FindGameObjectsWithTag(string tag)
+		{
+			return PlayerLoop.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+		}
+	}
+
+	public class Component : Object
+	{
+		internal GameObject owner;
+		public GameObject gameObject { get { return owner; } }
+		public Transform transform { get { return owner != null ? owner.transform : null; } }
+		public override string name { get { return owner != null ? owner.name : base.name; } set { if (owner != null) owner.name = value; } }
+		public string tag { get { return owner.tag; } set { owner.tag = value; } }
+		internal virtual void OnAdded() { }
+		/// <summary>Called on a copy made by Instantiate, with the original.</summary>
+		internal virtual void CloneFixup(Component original) { }
+
+		public T GetComponent<T>() { return owner.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return owner.GetComponent(type); }
+		public Component GetComponent(string type) { return owner.GetComponent(type); }
+		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
+		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
+		public bool CompareTag(string t) { return owner.tag == t; }
+		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
+		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.BroadcastMessage(methodName, value, options); }
+	}
+
+	public class Behaviour : Component
+	{
+		bool isEnabled = true;
+		internal void SetEnabledSilently(bool value) { isEnabled = value; }
+		public bool enabled
+		{
+			get { return isEnabled; }
+			set
+			{
+				if (isEnabled == value) return;
+				isEnabled = value;
+				OnEnabledChanged(value);
+			}
+		}
+		internal virtual void OnEnabledChanged(bool value) { }
+		public bool isActiveAndEnabled { get { return isEnabled && owner != null && owner.activeInHierarchy; } }
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awoken, started;
+		internal readonly List<PlayerLoop.PendingInvoke> invokes = new List<PlayerLoop.PendingInvoke>();
+		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
+
+		internal void RunAwakeOnce()
+		{
+			if (awoken) return;
+			awoken = true;
+			Messages.CallLifecycle(this, "Awake");
+			PlayerLoop.NeedsStart(this);
+		}
+		internal void RunOnEnable() { Messages.CallLifecycle(this, "OnEnable"); }
+
+		internal override void OnEnabledChanged(bool value)
+		{
+			if (owner == null || owner.isAsset || !owner.activeInHierarchy) return;
+			if (value) { RunAwakeOnce(); RunOnEnable(); }
+			else Messages.CallLifecycle(this, "OnDisable");
+		}
+
+		public static void print(object message) { Debug.Log(message); }
+
+		public void Invoke(string methodName, float time) { PlayerLoop.AddInvoke(this, methodName, time, -1); }
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.AddInvoke(this, methodName, time, repeatRate); }
+		public void CancelInvoke() { invokes.Clear(); }
+		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
+		public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
+		public bool IsInvoking() { return invokes.Count > 0; }
+
+		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutine.Start(this, routine); }
+		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			MethodInfo m = Messages.Find(GetType(), methodName, value == null ? 0 : 1) ?? Messages.Find(GetType(), methodName, 0);
+			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+			object r = m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : new object[0]);
+			Coroutine c = StartCoroutine((IEnumerator)r);
+			if (c != null) c.methodName = methodName;
+			return c;
+		}
+		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines.ToArray()) if (c.routine == routine) c.Stop(); }
+		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
+		public void StopCoroutine(string methodName) { foreach (Coroutine c in coroutines.ToArray()) if (c.methodName == methodName) c.Stop(); }
+		public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToArray()) c.Stop(); }
+	}
+
+	public class Transform : Component, IEnumerable
+	{
+		Vector3 localPos = Vector3.zero;
+		Quaternion localRot = Quaternion.identity;
+		Vector3 localScl = Vector3.one;
+		Transform parentTransform;
+		internal readonly List<Transform> children = new List<Transform>();
+
+		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
+		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
+		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
+		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
+
+		public Vector3 position
+		{
+			get { return parentTransform == null ? localPos : parentTransform.TransformPoint(localPos); }
+			set { localPos = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+		}
+		public Quaternion rotation
+		{
+			get { return parentTransform == null ? localRot : parentTransform.rotation * localRot; }
+			set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 lossyScale { get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); } }
+
+		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
+
+		public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
+		public Transform root { get { Transform t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild(int index) { return children[index]; }
+		public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
+
+		internal void SetParentRaw(Transform newParent) { parentTransform = newParent; newParent.children.Add(this); }
+		public void SetParent(Transform newParent) { SetParent(newParent, true); }
+		public void SetParent(Transform newParent, bool worldPositionStays)
+		{
+			Vector3 wp = position; Quaternion wr = rotation; Vector3 ws = lossyScale;
+			if (parentTransform != null) parentTransform.children.Remove(this);
+			parentTransform = newParent;
+			if (newParent != null) newParent.children.Add(this);
+			if (worldPositionStays)
+			{
+				position = wp;
+				rotation = wr;
+				Vector3 ps = newParent == null ? Vector3.one : newParent.lossyScale;
+				localScl = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
+			}
+		}
+		static float Div(float a, float b) { return Math.Abs(b) < 1e-8f ? a : a / b; }
+
+		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			Vector3 s = lossyScale;
+			Vector3 v = Quaternion.Inverse(rotation) * (p - position);
+			return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
+		}
+		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+
+		public Transform Find(string name)
+		{
+			if (name.Contains("/"))
+			{
+				Transform t = this;
+				foreach (string part in name.Split('/')) { t = t.Find(part); if (t == null) return null; }
+				return t;
+			}
+			foreach (Transform c in children) if (!c.destroyed && c.gameObject.name == name) return c;
+			return null;
+		}
+		public Transform FindChild(string name) { return Find(name); }
+		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentTransform) if (t == p) return true; return false; }
+
+		public void LookAt(Transform target) { LookAt(target.position); }
+		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
+		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+		{
+			Vector3 d = worldPosition - position;
+			if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, worldUp);
+		}
+		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
+		public void Rotate(Vector3 eulers, Space relativeTo)
+		{
+			Quaternion q = Quaternion.Euler(eulers);
+			if (relativeTo == Space.Self) localRot = localRot * q;
+			else rotation = q * rotation;
+		}
+		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+		public void Rotate(Vector3 axis, float angle) { localRot = localRot * Quaternion.AngleAxis(angle, axis); }
+		public void RotateAround(Vector3 point, Vector3 axis, float angle)
+		{
+			Quaternion q = Quaternion.AngleAxis(angle, axis);
+			position = point + q * (position - point);
+			rotation = q * rotation;
+		}
+		public void Translate(Vector3 t) { Translate(t, Space.Self); }
+		public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.Self ? TransformDirection(t) : t; }
+		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+
+		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+	}
+
+	public enum Space { World, Self }
+
+	/// <summary>Finds and calls a script's methods by name, private ones included, as Unity's messages do.</summary>
+	internal static class Messages
+	{
+		static readonly Dictionary<(Type, string, int), MethodInfo> cache = new Dictionary<(Type, string, int), MethodInfo>();
+		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+		/// <summary>The method of that name taking that many parameters, searched from the type up.</summary>
+		internal static MethodInfo Find(Type type, string name, int paramCount)
+		{
+			var key = (type, name, paramCount);
+			MethodInfo found;
+			if (cache.TryGetValue(key, out found)) return found;
+			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				found = t.GetMethods(All).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == paramCount && !m.IsGenericMethodDefinition);
+				if (found != null) break;
+			}
+			cache[key] = found;
+			return found;
+		}
+
+		internal static object Call(object target, MethodInfo m, object[] args)
+		{
+			try
+			{
+				object r = m.Invoke(target, args);
+				if (r is IEnumerator && target is MonoBehaviour) ((MonoBehaviour)target).StartCoroutine((IEnumerator)r);
+				return r;
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogException(e.InnerException ?? e);
+				return null;
+			}
+		}
+
+		internal static void CallLifecycle(MonoBehaviour target, string name)
+		{
+			MethodInfo m = Find(target.GetType(), name, 0);
+			if (m != null) Call(target, m, new object[0]);
+		}
+
+		/// <summary>Sends a message: the one-parameter form when a value is given and it exists, else the
+		/// parameterless one. False when the target has no such method.</summary>
+		internal static bool Send(object target, string name, object value)
+		{
+			MethodInfo m = null;
+			if (value != null) m = Find(target.GetType(), name, 1);
+			if (m == null) m = Find(target.GetType(), name, 0);
+			if (m == null && value == null)
+			{
+				m = Find(target.GetType(), name, 1);
+				if (m != null && !m.GetParameters()[0].IsOptional && m.GetParameters()[0].ParameterType.IsValueType)
+					value = Activator.CreateInstance(m.GetParameters()[0].ParameterType);
+			}
+			if (m == null) return false;
+			Call(target, m, m.GetParameters().Length == 1 ? new[] { value } : new object[0]);
+			return true;
+		}
+	}
+
+	/// <summary>Instantiate: copies a GameObject hierarchy, or a component's. Engine components are copied
+	/// whole; a script is made anew (its field initialisers run) and gets the fields Unity serialises
+	/// (public or [SerializeField], of serialisable types), with references that point inside the copied
+	/// hierarchy remapped to the copies, as Unity does.</summary>
+	internal static class Cloner
+	{
+		internal static Object Clone(Object original, Transform parent)
+		{
+			if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
+			GameObject go = original as GameObject;
+			Component comp = original as Component;
+			if (go == null && comp == null)
+			{
+				Object copy = (Object)memberwise.Invoke(original, null);
+				copy.TakeNewId();
+				copy.name = original.name + "(Clone)";
+				return copy;
+			}
+			GameObject source = go ?? comp.gameObject;
+			var map = new Dictionary<Object, Object>();
+			var scripts = new List<KeyValuePair<MonoBehaviour, MonoBehaviour>>();
+			GameObject clone = CopyTree(source, map, scripts);
+			clone.name = source.name + "(Clone)";
+			foreach (var pair in scripts) CopySerialized(pair.Key, pair.Value, map);
+			if (parent != null) clone.transform.SetParent(parent, false);
+			var all = new List<GameObject>();
+			clone.CollectHierarchy(all);
+			foreach (GameObject g in all) PlayerLoop.Register(g);
+			foreach (GameObject g in all) if (g.activeInHierarchy) g.Activated();
+			return go != null ? (Object)clone : map[comp];
+		}
+
+		static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map, List<KeyValuePair<MonoBehaviour, MonoBehaviour>> scripts)
+		{
+			GameObject dst = new GameObject(src.name, true);
+			dst.isAsset = false;
+			dst.tag = src.tag;
+			dst.layer = src.layer;
+			dst.SetActiveSilently(src.activeSelf);
+			map[src] = dst;
+			map[src.transform] = dst.transform;
+			dst.transform.localPosition = src.transform.localPosition;
+			dst.transform.localRotation = src.transform.localRotation;
+			dst.transform.localScale = src.transform.localScale;
+			foreach (Component c in src.components)
+			{
+				if (c is Transform || c.destroyed) continue;
+				Component copy;
+				if (c is MonoBehaviour)
+				{
+					copy = (Component)Activator.CreateInstance(c.GetType(), true);
+					((Behaviour)copy).SetEnabledSilently(((Behaviour)c).enabled);
+					scripts.Add(new KeyValuePair<MonoBehaviour, MonoBehaviour>((MonoBehaviour)c, (MonoBehaviour)copy));
+				}
+				else
+				{
+					copy = (Component)memberwise.Invoke(c, null);
+					copy.TakeNewId();
+				}
+				copy.owner = dst;
+				copy.CloneFixup(c);
+				dst.components.Add(copy);
+				map[c] = copy;
+			}
+			foreach (Transform child in src.transform.children)
+			{
+				if (child.destroyed) continue;
+				CopyTree(child.gameObject, map, scripts).transform.SetParentRaw(dst.transform);
+			}
+			return dst;
+		}
+
+		static readonly MethodInfo memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+		internal static bool IsSerialized(FieldInfo f)
+		{
+			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+			if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) return false;
+			return IsSerializableType(f.FieldType);
+		}
+
+		static bool IsSerializableType(Type t)
+		{
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string)) return true;
+			if (typeof(Object).IsAssignableFrom(t)) return true;
+			if (t.IsArray) return t.GetArrayRank() == 1 && IsSerializableType(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializableType(t.GetGenericArguments()[0]);
+			if (t.IsValueType && t.Namespace == "UnityEngine") return true;
+			return t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericType;
+		}
+
+		static void CopySerialized(object src, object dst, Dictionary<Object, Object> map)
+		{
+			for (Type t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (IsSerialized(f)) f.SetValue(dst, CopyValue(f.GetValue(src), map));
+				}
+			}
+		}
+
+		static object CopyValue(object v, Dictionary<Object, Object> map)
+		{
+			if (v == null) return null;
+			Object uo = v as Object;
+			if (!ReferenceEquals(uo, null))
+			{
+				Object mapped;
+				return map.TryGetValue(uo, out mapped) ? mapped : uo;
+			}
+			Type t = v.GetType();
+			if (t.IsPrimitive || t.IsEnum || v is string) return v;
+			if (v is Array)
+			{
+				Array a = (Array)((Array)v).Clone();
+				for (int i = 0; i < a.Length; i++) a.SetValue(CopyValue(a.GetValue(i), map), i);
+				return a;
+			}
+			if (v is IList)
+			{
+				IList copy = (IList)Activator.CreateInstance(t);
+				foreach (object e in (IList)v) copy.Add(CopyValue(e, map));
+				return copy;
+			}
+			if (t.IsValueType && t.Namespace == "UnityEngine") return v;
+			object clone = memberwise.Invoke(v, null);
+			CopySerialized(v, clone, map);
+			return clone;
+		}
+	}
+}
