@@ -22,7 +22,7 @@ public class CharacterStateDead : CharacterStateBase {
 			currentProperties.lastDamagedByCharacter.GetComponent<EventChanger>().Excute();
 		}
 		
-		if (this.GetComponent<EventChanger>() != null && currentProperties.parentCharacter.EventChangerTrigger == Character.eventChangerStyle.whenIamDead) {
+		if (this.GetComponent<EventChanger>() != null && currentProperties.parentCharacter.EventChangerTrigger == Character.eventChangerStyle.whenDefeated) {
 			this.GetComponent<EventChanger>().Excute();
 		}
         

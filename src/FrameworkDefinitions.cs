@@ -230,4 +230,60 @@ public struct EventStage
 	public int subEventStageNumber;
 }
 
+public struct ItemStruct 
+{
+	public int mID;
+	public string name;
+	public string prefabName;
+	public string element;
+	
+	public int damageVal;
+	public int hpValue;
+	public int bleedVal;
+	public bool isSlow;
+	public bool isFreeze;
+	public int mpPoints;
+	
+	public bool isMulti;
+	public bool isAnti;
+	public bool hasHideAnimation;
+}
+
+public struct InfoStruct 
+{
+	public int mID;
+	public string characterBlender;
+	public int appearanceEvent;
+	public int appearanceSubEvent;
+	public int disappearanceEvent;
+	public int disappearanceSubEvent;
+	public string mainDialog;
+}
+
+public struct GiftStruct 
+{
+	public int giftID;
+	public int goldValue;
+	public string name;
+	public string URL;
+}
+
+public struct StoryTellerStruct 
+{
+	public int mID;
+	public string characterBlender;
+	public int appearanceEvent;
+	public int appearanceSubEvent;
+	public int disappearanceEvent;
+	public int disappearanceSubEvent;
+	public string mainDialog;
+	
+	public string firstQ;
+	public string firstA;
+	public string secondQ;
+	public string secondA;
+	public string thirdQ;
+	public string thirdA;
+}
+
 #endregion

@@ -37,6 +37,10 @@ namespace UnityEngine
 		Vector3 lossy() { Vector3 s = transform.lossyScale; return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)); }
 	}
 	public class MeshRenderer : Renderer { }
+	public class TrailRenderer : Renderer
+	{
+		public float time = 5;
+	}
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Mesh sharedMesh;
@@ -140,6 +144,7 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1;
 		public float pitch = 1;
+		public bool ignoreListenerVolume;
 		public bool loop;
 		public bool mute;
 		public bool playOnAwake = true;
@@ -208,7 +213,7 @@ namespace UnityEngine
 		internal float speed;
 		public bool IsName(string name) { return state == name || (state != null && state.EndsWith("." + name)); }
 		public bool IsTag(string tag) { return state == tag; }
-		public int fullPathHash { get { return (state ?? string.Empty).GetHashCode(); } }
+		public int fullPathHash { get { return Animator.StringToHash(state ?? string.Empty); } }
 		public int shortNameHash { get { return fullPathHash; } }
 		public int tagHash { get { return fullPathHash; } }
 		public float length { get { return 1; } }
@@ -229,6 +234,17 @@ namespace UnityEngine
 		float stateStarted;
 		Dictionary<string, object> parameters = new Dictionary<string, object>();
 		internal override void CloneFixup(Component original) { parameters = new Dictionary<string, object>(parameters); }
+
+		/// <summary>A stable hash of a state, tag or parameter name.</summary>
+		public static int StringToHash(string name)
+		{
+			unchecked
+			{
+				int h = (int)2166136261;
+				foreach (char c in name) h = (h ^ c) * 16777619;
+				return h;
+			}
+		}
 
 		/// <summary>The state last played, for a host or test to read.</summary>
 		public string currentStateName { get { return currentState; } }

@@ -191,6 +191,12 @@ namespace UnityEngine
 	}
 	public struct Matrix4x4 { }
 
+	/// <summary>Nothing is drawn, so there is nothing to batch.</summary>
+	public static class StaticBatchingUtility
+	{
+		public static void Combine(GameObject staticBatchRoot) { }
+	}
+
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 	public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
 	[AttributeUsage(AttributeTargets.Field)]

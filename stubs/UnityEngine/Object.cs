@@ -89,6 +89,7 @@ namespace UnityEngine
 		internal bool isAsset;
 		internal bool keptOnLoad;
 		public string tag = "Untagged";
+		public bool isStatic;
 		int objectLayer;
 
 		public GameObject() : this("New Game Object") { }
@@ -179,6 +180,7 @@ namespace UnityEngine
 					if (r != null && GetComponent(r) == null) AddComponent(r);
 			}
 			c.OnAdded();
+			if (c is MonoBehaviour) Cloner.FillSerializedDefaults(c);
 			if (!isAsset && activeInHierarchy && c is MonoBehaviour)
 			{
 				MonoBehaviour mb = (MonoBehaviour)c;
@@ -630,6 +632,23 @@ namespace UnityEngine
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializableType(t.GetGenericArguments()[0]);
 			if (t.IsValueType && t.Namespace == "UnityEngine") return true;
 			return t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericType;
+		}
+
+		/// <summary>As Unity's serialiser does for a new script: serialised arrays, lists and
+		/// [Serializable] classes are never null.</summary>
+		internal static void FillSerializedDefaults(object target)
+		{
+			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!IsSerialized(f) || f.GetValue(target) != null) continue;
+					Type ft = f.FieldType;
+					if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft == typeof(string)) f.SetValue(target, string.Empty);
+					else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(target, Activator.CreateInstance(ft));
+				}
+			}
 		}
 
 		static void CopySerialized(object src, object dst, Dictionary<Object, Object> map)

@@ -110,7 +110,20 @@ namespace UnityEngine
 
 	public class PhysicMaterial : Object { }
 
-	public enum RigidbodyConstraints { None = 0, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+	/// <summary>Held only: the game removes it and moves characters with their NavMeshAgent.</summary>
+	public class CharacterController : Collider
+	{
+		public float radius = 0.5f;
+		public float height = 2;
+		public Vector3 center = Vector3.zero;
+	}
+
+	[Flags]
+	public enum RigidbodyConstraints
+	{
+		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14,
+		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126
+	}
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
 	public class Rigidbody : Component

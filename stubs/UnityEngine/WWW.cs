@@ -1,20 +1,11 @@
-// Stand-in for the Unity engine's WWW and WWWForm: a real HTTP request (a POST when a form is
-// given, else a GET) made in the background; a coroutine that yields it resumes once it is done.
+// Stand-in for the Unity engine's WWW: a real HTTP request (a POST of the given bytes as a form,
+// else a GET) made in the background; a coroutine that yields it resumes once it is done.
 using System;
-using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWWForm
-	{
-		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty)); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public byte[] data { get { return new FormUrlEncodedContent(fields).ReadAsByteArrayAsync().Result; } }
-	}
-
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
@@ -24,10 +15,12 @@ namespace UnityEngine
 		bool finished;
 
 		public WWW(string url) { this.url = url; request = client.GetAsync(url); }
-		public WWW(string url, WWWForm form)
+		public WWW(string url, byte[] postData)
 		{
 			this.url = url;
-			request = client.PostAsync(url, new FormUrlEncodedContent(form.fields));
+			var content = new ByteArrayContent(postData);
+			content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/x-www-form-urlencoded");
+			request = client.PostAsync(url, content);
 		}
 
 		public string url { get; private set; }

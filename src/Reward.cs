@@ -1,0 +1,54 @@
+using UnityEngine;
+
+/// <summary>
+/// What a chest or a drop gives. rewardValue holds the gold amount or the item ID as text; an
+/// event change and a door key are handled by their owners.
+/// </summary>
+[System.Serializable]
+public class Reward {
+
+	public enum RewardTypes
+	{
+		none,
+		Gold,
+		ItemUnlock,
+		ChangeEvent,
+		DoorKey
+	}
+
+	public RewardTypes reward = RewardTypes.none;
+	public string rewardValue = string.Empty;
+
+	/// <summary>
+	/// Gold is added to the purse; a learned item goes to the first free quick slot.
+	/// </summary>
+	public void giveReward()
+	{
+		switch (reward)
+		{
+		case RewardTypes.Gold:
+			Singleton<SharedStorage>.Instance.increaseGoldBy(int.Parse(rewardValue));
+			Singleton<NGUIManager>.Instance.refreshGoldAmount();
+			break;
+		case RewardTypes.ItemUnlock:
+			int itemID = int.Parse(rewardValue);
+			for (int slot = 1; slot <= 4; slot++)
+			{
+				if (Singleton<SharedStorage>.Instance.getSpellAtSlot(slot) == itemID)
+				{
+					return;
+				}
+			}
+			for (int slot = 1; slot <= 4; slot++)
+			{
+				if (Singleton<SharedStorage>.Instance.getSpellAtSlot(slot) == -1)
+				{
+					Singleton<SharedStorage>.Instance.setSpellItem(slot, itemID);
+					Singleton<SuperItemsContainer>.Instance.SuperItemsContainerUpdate();
+					return;
+				}
+			}
+			break;
+		}
+	}
+}
