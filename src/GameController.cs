@@ -473,7 +473,7 @@ public class GameController : Singleton<GameController> {
 		{
 			if (subscriber != null)
 			{
-				subscriber.SendMessage("GameEventUpdated", SendMessageOptions.DontRequireReceiver);
+				subscriber.Invoke("GameEventUpdated", 0);
 			}
 		}
 	}

@@ -1,0 +1,92 @@
+// The start program: builds the first scene, then runs the player loop and reads typed commands
+// on standard input, one a line, that drive the device:
+//   wait SECONDS      run the game for that many seconds
+//   click PATH        tap a GameObject, e.g. UI Root/GameLogo/SaveSlotA
+//   drag PATH DX DY   drag a GameObject by a screen delta
+//   key KEYCODE       press a key for a frame, e.g. key Escape
+//   show              print the active objects under the UI root with their label texts
+//   quit              end (so does the end of input)
+using System;
+using System.Globalization;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main()
+	{
+		FirstScene.Build();
+		PlayerLoop.Step();
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#")) continue;
+			if (!Command.Run(words, Console.Out)) break;
+		}
+		return 0;
+	}
+}
+
+/// <summary>The typed commands, for the start program and for tests that drive it.</summary>
+public static class Command
+{
+	/// <summary>Runs one command; false at quit.</summary>
+	public static bool Run(string[] words, System.IO.TextWriter output)
+	{
+		string rest = string.Join(" ", words, 1, words.Length - 1);
+		switch (words[0])
+		{
+			case "quit":
+				return false;
+			case "wait":
+				PlayerLoop.Run(float.Parse(rest, CultureInfo.InvariantCulture));
+				break;
+			case "click":
+				GameObject target = GameObject.Find(rest);
+				if (target == null) { output.WriteLine("no active object at " + rest); break; }
+				Input.device.Click(target, Camera.main != null ? (Vector2)Camera.main.WorldToScreenPoint(target.transform.position) : Vector2.zero);
+				Settle();
+				break;
+			case "drag":
+				GameObject dragged = GameObject.Find(string.Join(" ", words, 1, words.Length - 3));
+				if (dragged == null) { output.WriteLine("no active object at " + string.Join(" ", words, 1, words.Length - 3)); break; }
+				Input.device.Drag(dragged, new Vector2(float.Parse(words[words.Length - 2], CultureInfo.InvariantCulture), float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture)));
+				Settle();
+				break;
+			case "key":
+				KeyCode key;
+				if (!Enum.TryParse(rest, true, out key)) { output.WriteLine("unknown key " + rest); break; }
+				Input.device.PressKey(key);
+				Settle();
+				break;
+			case "show":
+				GameObject root = GameObject.Find("UI Root");
+				if (root != null) Show(root.transform, "UI Root", output);
+				break;
+			default:
+				output.WriteLine("unknown command " + words[0] + " (wait, click, drag, key, show, quit)");
+				break;
+		}
+		return true;
+	}
+
+	/// <summary>Runs frames until the device's queued input is delivered.</summary>
+	static void Settle()
+	{
+		for (int i = 0; i < 100 && Input.device.anyPending; i++) PlayerLoop.Step();
+		PlayerLoop.Run(PlayerLoop.frameTime * 3);
+	}
+
+	static void Show(Transform t, string path, System.IO.TextWriter output)
+	{
+		foreach (Transform child in t)
+		{
+			if (!child.gameObject.activeSelf) continue;
+			string childPath = path + "/" + child.name;
+			UILabel label = child.GetComponent<UILabel>();
+			if (child.GetComponent<UIWidget>() != null || child.GetComponent<UIButton>() != null || child.GetComponent<Collider>() != null)
+				output.WriteLine(label != null && label.enabled ? childPath + ": " + label.text : childPath);
+			Show(child, childPath, output);
+		}
+	}
+}

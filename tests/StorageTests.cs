@@ -1,0 +1,75 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>The save slots and settings file that SharedStorage keeps.</summary>
+public class StorageTests
+{
+	[Fact]
+	public void SlotKeepsGoldCheckpointAndStoryStageAcrossRuns()
+	{
+		World.Fresh();
+		SharedStorage storage = SharedStorage.Instance;
+		storage.loadGameSave("a");
+		storage.increaseGoldBy(150);
+		storage.decreaseGoldBy(20.7f);
+		storage.setCheckPoint("Forgotten Woods");
+		storage.setCheckPointPOS(new Vector3(1.5f, 2, -3.25f));
+		EventStage stage;
+		stage.eventStageNumber = 3;
+		stage.subEventStageNumber = 1;
+		storage.setCurrentEvent(stage);
+		storage.setGameMusic(0.25f);
+
+		string folder = World.SaveFolder;
+		PlayerLoop.Reset();
+		System.Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
+		FirstScene.Build();
+		PlayerLoop.Step();
+		storage = SharedStorage.Instance;
+		storage.loadGameSave("a");
+
+		Assert.Equal(130, storage.getCurrentGold());
+		Assert.Equal("Forgotten Woods", storage.getCheckPoint());
+		Assert.True(storage.isCheckPointPosRecorded());
+		Assert.Equal(new Vector3(1.5f, 2, -3.25f), storage.getCheckPointPOS());
+		Assert.Equal(3, storage.getCurrentEvent().eventStageNumber);
+		Assert.Equal(1, storage.getCurrentEvent().subEventStageNumber);
+		Assert.Equal(0.25f, storage.getGameMusic());
+
+		storage.loadGameSave("b");
+		Assert.Equal(0, storage.getCurrentGold());
+		Assert.Equal(string.Empty, storage.getCheckPoint());
+		Assert.False(storage.isCheckPointPosRecorded());
+	}
+
+	[Fact]
+	public void StoryStageIsClampedToTheEventsThatExist()
+	{
+		World.Fresh();
+		SharedStorage storage = SharedStorage.Instance;
+		storage.loadGameSave("a");
+		EventStage stage;
+		stage.eventStageNumber = 99;
+		stage.subEventStageNumber = 7;
+		storage.setCurrentEvent(stage);
+		Assert.Equal(EventList.Instance.getEventsCount() + 1, storage.getCurrentEvent().eventStageNumber);
+		Assert.Equal(2, storage.getCurrentEvent().subEventStageNumber);
+		Assert.StartsWith("You have saved", EventList.Instance.getCurrentHintMessage());
+	}
+
+	[Fact]
+	public void ResetDeletesOnlyThatSlot()
+	{
+		World.Fresh();
+		SharedStorage storage = SharedStorage.Instance;
+		storage.loadGameSave("a");
+		storage.increaseGoldBy(10);
+		storage.loadGameSave("b");
+		storage.increaseGoldBy(20);
+		storage.resetSaveFile("a");
+		storage.loadGameSave("a");
+		Assert.Equal(0, storage.getCurrentGold());
+		storage.loadGameSave("b");
+		Assert.Equal(20, storage.getCurrentGold());
+	}
+}
