@@ -7,7 +7,7 @@ using UnityEngine;
 public static class FirstScene
 {
 	/// <summary>The HUD views NGUIManager loads when a game starts.</summary>
-	public static readonly string[] guiPrefabList = { };
+	public static readonly string[] guiPrefabList = { "TextBoard", "PauseButton", "GoldBar", "MenuPopup", "ActionButton", "RollButton", "SuperItemsContainer", "VirtualJoystick" };
 
 	public static GameObject Build()
 	{

@@ -77,15 +77,26 @@ public static class Command
 		PlayerLoop.Run(PlayerLoop.frameTime * 3);
 	}
 
+	/// <summary>Each visible widget or live button: a label's text, a texture's name, its alpha
+	/// when faded, and "(hidden)" when scaled to nothing.</summary>
 	static void Show(Transform t, string path, System.IO.TextWriter output)
 	{
 		foreach (Transform child in t)
 		{
 			if (!child.gameObject.activeSelf) continue;
 			string childPath = path + "/" + child.name;
-			UILabel label = child.GetComponent<UILabel>();
-			if (child.GetComponent<UIWidget>() != null || child.GetComponent<UIButton>() != null || child.GetComponent<Collider>() != null)
-				output.WriteLine(label != null && label.enabled ? childPath + ": " + label.text : childPath);
+			UIWidget widget = child.GetComponent<UIWidget>();
+			Collider collider = child.GetComponent<Collider>();
+			bool visible = widget != null && widget.enabled;
+			if (visible || (collider != null && collider.enabled))
+			{
+				string line = childPath;
+				if (visible && widget is UILabel) line += ": " + ((UILabel)widget).text.Replace("\n", " / ");
+				if (visible && widget is UITexture && ((UITexture)widget).mainTexture != null) line += " [" + ((UITexture)widget).mainTexture.name + "]";
+				if (visible && widget.alpha < 0.995f) line += " (alpha " + widget.alpha.ToString("0.00", CultureInfo.InvariantCulture) + ")";
+				if (child.lossyScale.x == 0) line += " (hidden)";
+				output.WriteLine(line);
+			}
 			Show(child, childPath, output);
 		}
 	}

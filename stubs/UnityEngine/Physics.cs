@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's physics: colliders with world bounds (boxes), raycasts that hit
 // the nearest enabled collider in the layer mask, trigger enter/exit reported each frame for
-// overlapping pairs where one is a trigger, and layers by name. Rigidbodies hold their values; there
+// overlapping pairs where one is a trigger (the UI layer does not collide with the world), and
+// layers by name. Rigidbodies hold their values; there
 // is no gravity or collision response.
 using System;
 using System.Collections.Generic;
@@ -199,6 +200,7 @@ namespace UnityEngine
 		public static void IgnoreCollision(Collider a, Collider b) { }
 		public static void IgnoreCollision(Collider a, Collider b, bool ignore) { }
 
+		static readonly int uiLayer = LayerMask.NameToLayer("UI");
 		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
 		/// <summary>Called by the player loop each frame: OnTriggerEnter for pairs that began to overlap,
@@ -214,6 +216,7 @@ namespace UnityEngine
 					Collider a = live[i], b = live[j];
 					if (!a.isTrigger && !b.isTrigger) continue;
 					if (a.gameObject == b.gameObject) continue;
+					if ((a.gameObject.layer == uiLayer) != (b.gameObject.layer == uiLayer)) continue;
 					if (!a.bounds.Intersects(b.bounds)) continue;
 					var key = a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
 					now.Add(key);

@@ -2,8 +2,8 @@
 // - A data file (name.xml, .txt, .json, .bytes) loads as a TextAsset.
 // - A view (name.prefab) loads as a GameObject asset, to be copied with Instantiate. Its plain
 //   format is XML: one <GameObject> element per object, with the attributes name, active
-//   (true/false), tag, layer (name or number), position, rotation (Euler degrees) and scale
-//   ("x,y,z", local). Inside it, one element per component, named after its type (for example
+//   (true/false), tag, layer (name or number; a child takes its parent's unless it gives one),
+//   position, rotation (Euler degrees) and scale ("x,y,z", local). Inside it, one element per component, named after its type (for example
 //   <BoxCollider size="200,80,1"/> or <UILabel text="EMPTY"/>), whose attributes set the
 //   component's public (or [SerializeField]) fields and properties: numbers, true/false, enum
 //   names, "x,y[,z]" vectors, "r,g,b,a" colours, comma-separated arrays, a Resources path for an
@@ -98,7 +98,7 @@ namespace UnityEngine
 		{
 			if (e.Name != "GameObject") throw new FormatException("Expected <GameObject>, found <" + e.Name + ">");
 			var go = new GameObject(e.GetAttribute("name"), true);
-			if (parent != null) go.transform.SetParentRaw(parent);
+			if (parent != null) { go.transform.SetParentRaw(parent); go.layer = parent.gameObject.layer; }
 			if (e.HasAttribute("active")) go.SetActiveSilently(bool.Parse(e.GetAttribute("active")));
 			if (e.HasAttribute("tag")) go.tag = e.GetAttribute("tag");
 			if (e.HasAttribute("layer"))
@@ -200,6 +200,7 @@ namespace UnityEngine
 			if (type == typeof(double)) return double.Parse(value, inv);
 			if (type == typeof(bool)) return bool.Parse(value);
 			if (type.IsEnum) return Enum.Parse(type, value);
+			if (typeof(Object).IsAssignableFrom(type)) return Resources.Load(value, type);
 			float[] n = type.IsArray ? null : value.Split(',').Select(x => float.Parse(x.Trim(), inv)).ToArray();
 			if (type == typeof(Vector2)) return new Vector2(n[0], n[1]);
 			if (type == typeof(Vector3)) return new Vector3(n[0], n[1], n.Length > 2 ? n[2] : 0);
@@ -211,7 +212,6 @@ namespace UnityEngine
 				for (int i = 0; i < parts.Length; i++) a.SetValue(Parse(type.GetElementType(), parts[i].Trim()), i);
 				return a;
 			}
-			if (typeof(Object).IsAssignableFrom(type)) return Resources.Load(value, type);
 			throw new FormatException("Can't read a " + type.Name + " from a view");
 		}
 	}
