@@ -4,7 +4,8 @@
 //   click PATH        tap a GameObject, e.g. UI Root/GameLogo/SaveSlotA
 //   drag PATH DX DY   drag a GameObject by a screen delta
 //   key KEYCODE       press a key for a frame, e.g. key Escape
-//   show              print the active objects under the UI root with their label texts
+//   show              print the scene, then the active objects under the UI root with their
+//                     label texts
 //   quit              end (so does the end of input)
 using System;
 using System.Globalization;
@@ -60,6 +61,7 @@ public static class Command
 				Settle();
 				break;
 			case "show":
+				output.WriteLine("scene " + Application.loadedLevelName);
 				GameObject root = GameObject.Find("UI Root");
 				if (root != null) Show(root.transform, "UI Root", output);
 				break;
