@@ -21,7 +21,9 @@ public class TitleTests
 		World.Fresh();
 		SaveSlot("a", 1, 125, null);
 		SaveSlot("b", 1, 2, null);
-		GameLogo.Instance.refreshSaveSlotsText();
+		World.Do("wait 0.4");
+		Assert.Equal("EMPTY", Label("UI Root/GameLogo/SaveSlotA/Playtime"));
+		World.Do("wait 0.1");
 		Assert.Equal("PLAYTIME 02:05", Label("UI Root/GameLogo/SaveSlotA/Playtime"));
 		Assert.Equal("EMPTY", Label("UI Root/GameLogo/SaveSlotB/Playtime"));
 		Assert.Equal("EMPTY", Label("UI Root/GameLogo/SaveSlotC/Playtime"));
