@@ -166,21 +166,14 @@ public class EventDelegate
 	public bool Execute()
 	{
 		if (!isValid) return false;
-		const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-		for (Type t = mTarget.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+		MethodInfo m = Messages.Find(mTarget.GetType(), mMethodName, 0);
+		if (m == null)
 		{
-			MethodInfo m = t.GetMethod(mMethodName, flags, null, Type.EmptyTypes, null);
-			if (m == null) continue;
-			try
-			{
-				object r = m.Invoke(mTarget, null);
-				if (r is System.Collections.IEnumerator) mTarget.StartCoroutine((System.Collections.IEnumerator)r);
-			}
-			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
-			return true;
+			Debug.LogError("EventDelegate: " + mTarget.GetType().Name + " has no method " + mMethodName + "()");
+			return false;
 		}
-		Debug.LogError("EventDelegate: " + mTarget.GetType().Name + " has no method " + mMethodName + "()");
-		return false;
+		Messages.Call(mTarget, m, new object[0]);
+		return true;
 	}
 
 	/// <summary>Runs each delegate of the list in order; one-shot delegates are removed after they run.</summary>

@@ -35,7 +35,7 @@ public class iTween : MonoBehaviour
 	float time, delay, elapsed;
 	EaseType ease;
 	LoopType loop;
-	bool isLocal, realTime, started, reverse, finished;
+	bool isLocal, realTime, begun, reverse, finished;
 	Vector3 from, to;
 	Vector3[] path;
 	Color colorFrom, colorTo;
@@ -147,12 +147,12 @@ public class iTween : MonoBehaviour
 		if (finished) return;
 		if (args == null) { Kill(); return; }
 		float dt = realTime ? Time.unscaledDeltaTime : Time.deltaTime;
-		if (!started)
+		if (!begun)
 		{
 			delay -= dt;
 			if (delay > 0) return;
 			dt = -delay;
-			started = true;
+			begun = true;
 			Begin();
 		}
 		elapsed += dt;

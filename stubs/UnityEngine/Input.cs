@@ -24,11 +24,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -46,7 +42,6 @@ namespace UnityEngine
 	{
 		readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-		readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
 		readonly List<KeyValuePair<KeyCode, bool>> pressQueue = new List<KeyValuePair<KeyCode, bool>>();
 		readonly List<KeyCode> releaseNext = new List<KeyCode>();
 		readonly List<KeyCode> releaseAfter = new List<KeyCode>();
@@ -54,7 +49,6 @@ namespace UnityEngine
 		readonly Queue<Touch[]> touchFrames = new Queue<Touch[]>();
 		readonly Queue<PointerEvent> pointerQueue = new Queue<PointerEvent>();
 		internal Touch[] touches = new Touch[0];
-		public Vector3 mousePosition;
 		public string[] joystickNames = new string[0];
 
 		/// <summary>Presses a key for one frame: down on the next frame, up on the one after.</summary>
@@ -69,8 +63,7 @@ namespace UnityEngine
 		/// <summary>Queues the touches of one frame; frames queued are played one a frame.</summary>
 		public void QueueTouches(params Touch[] frame) { touchFrames.Enqueue(frame); }
 		/// <summary>Queues a tap or click on a GameObject, for the UI event system.</summary>
-		public void Click(GameObject target) { Click(target, Vector2.zero); }
-		public void Click(GameObject target, Vector2 screenPosition) { pointerQueue.Enqueue(new PointerEvent { target = target, screenPosition = screenPosition }); mousePosition = screenPosition; }
+		public void Click(GameObject target, Vector2 screenPosition) { pointerQueue.Enqueue(new PointerEvent { target = target, screenPosition = screenPosition }); }
 		/// <summary>Queues a drag of a GameObject by a screen delta, for the UI event system.</summary>
 		public void Drag(GameObject target, Vector2 delta) { pointerQueue.Enqueue(new PointerEvent { target = target, isDrag = true, delta = delta }); }
 		/// <summary>The next pointer event, or null; read by the UI event system.</summary>
@@ -79,9 +72,7 @@ namespace UnityEngine
 
 		internal bool GetKey(KeyCode k) { return held.Contains(k); }
 		internal bool GetKeyDown(KeyCode k) { return down.Contains(k); }
-		internal bool GetKeyUp(KeyCode k) { return up.Contains(k); }
 		internal bool AnyKeyDown { get { return down.Count > 0; } }
-		internal bool AnyKey { get { return held.Count > 0; } }
 		internal float GetAxis(string n) { float v; return axes.TryGetValue(n, out v) ? v : 0; }
 
 		internal void BeginFrame()
@@ -92,7 +83,7 @@ namespace UnityEngine
 				if (p.Value) releaseAfter.Add(p.Key);
 			}
 			pressQueue.Clear();
-			foreach (KeyCode k in releaseNext) { if (held.Remove(k)) up.Add(k); }
+			foreach (KeyCode k in releaseNext) held.Remove(k);
 			releaseNext.Clear();
 			touches = touchFrames.Count > 0 ? touchFrames.Dequeue() : new Touch[0];
 		}
@@ -100,14 +91,13 @@ namespace UnityEngine
 		internal void EndFrame()
 		{
 			down.Clear();
-			up.Clear();
 			releaseNext.AddRange(releaseAfter);
 			releaseAfter.Clear();
 		}
 
 		internal void Reset()
 		{
-			held.Clear(); down.Clear(); up.Clear(); pressQueue.Clear(); releaseNext.Clear(); releaseAfter.Clear();
+			held.Clear(); down.Clear(); pressQueue.Clear(); releaseNext.Clear(); releaseAfter.Clear();
 			axes.Clear(); touchFrames.Clear(); pointerQueue.Clear(); touches = new Touch[0];
 		}
 	}
@@ -117,19 +107,10 @@ namespace UnityEngine
 		public static readonly InputDevice device = new InputDevice();
 		public static bool GetKey(KeyCode key) { return device.GetKey(key); }
 		public static bool GetKeyDown(KeyCode key) { return device.GetKeyDown(key); }
-		public static bool GetKeyUp(KeyCode key) { return device.GetKeyUp(key); }
 		public static bool anyKeyDown { get { return device.AnyKeyDown; } }
-		public static bool anyKey { get { return device.AnyKey; } }
 		public static float GetAxis(string axisName) { return device.GetAxis(axisName); }
-		public static float GetAxisRaw(string axisName) { return device.GetAxis(axisName); }
 		public static Touch[] touches { get { return device.touches.ToArray(); } }
 		public static int touchCount { get { return device.touches.Length; } }
-		public static Touch GetTouch(int index) { return device.touches[index]; }
-		public static Vector3 mousePosition { get { return device.mousePosition; } }
-		public static bool GetMouseButtonDown(int button) { return device.GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButton(int button) { return device.GetKey(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return device.GetKeyUp(KeyCode.Mouse0 + button); }
 		public static string[] GetJoystickNames() { return device.joystickNames; }
-		public static bool multiTouchEnabled { get; set; }
 	}
 }

@@ -11,7 +11,6 @@ using System.Reflection;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum HideFlags { None = 0, HideAndDontSave = 61 }
 
 	public class Object
 	{
@@ -22,7 +21,6 @@ namespace UnityEngine
 		string objectName = string.Empty;
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public HideFlags hideFlags { get; set; }
 		public int GetInstanceID() { return instanceId; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -38,11 +36,9 @@ namespace UnityEngine
 		public override int GetHashCode() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-		public static void Destroy(Object obj) { Destroy(obj, 0); }
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(Object obj)
 		{
-			if (IsNull(obj)) return;
-			PlayerLoop.ScheduleDestroy(obj, t);
+			if (!IsNull(obj)) PlayerLoop.ScheduleDestroy(obj);
 		}
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) PlayerLoop.DestroyNow(obj); }
 
@@ -52,15 +48,15 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.keptOnLoad = true;
 		}
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
+		public static Object Instantiate(Object original) { return Cloner.Clone(original); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			Object copy = Cloner.Clone(original, null);
+			Object copy = Cloner.Clone(original);
 			Transform t = copy is GameObject ? ((GameObject)copy).transform : copy is Component ? ((Component)copy).transform : null;
 			if (t != null) { t.position = position; t.rotation = rotation; }
 			return copy;
 		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
@@ -94,10 +90,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] types) : this(name, false)
-		{
-			foreach (Type t in types) AddComponent(t);
-		}
 		internal GameObject(string name, bool asAsset)
 		{
 			this.name = name;
@@ -173,13 +165,6 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.owner = this;
 			components.Add(c);
-			Type required = type;
-			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-			{
-				foreach (Type r in new[] { rc.m_Type0, rc.m_Type1 })
-					if (r != null && GetComponent(r) == null) AddComponent(r);
-			}
-			c.OnAdded();
 			if (c is MonoBehaviour) Cloner.FillSerializedDefaults(c);
 			if (!isAsset && activeInHierarchy && c is MonoBehaviour)
 			{
@@ -197,12 +182,6 @@ namespace UnityEngine
 				if (!c.destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public Component GetComponent(string typeName)
-		{
-			foreach (Component c in components)
-				if (!c.destroyed && c.GetType().Name == typeName) return c;
-			return null;
-		}
 		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
@@ -215,23 +194,24 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			var list = new List<T>();
-			CollectInChildren(list, includeInactive, true);
+			CollectInChildren(list, includeInactive);
 			return list.ToArray();
 		}
-		void CollectInChildren<T>(List<T> list, bool includeInactive, bool isTop)
+		void CollectInChildren<T>(List<T> list, bool includeInactive)
 		{
 			if (!includeInactive && !(isAsset ? active : activeInHierarchy)) return;
 			foreach (Component c in components) if (!c.destroyed && c is T) list.Add((T)(object)c);
-			foreach (Transform child in ownTransform.children) child.gameObject.CollectInChildren(list, includeInactive, false);
+			foreach (Transform child in ownTransform.children) child.gameObject.CollectInChildren(list, includeInactive);
 		}
-		public T GetComponentInParent<T>()
+		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
+		public Component GetComponentInParent(Type type)
 		{
 			for (Transform t = ownTransform; t != null; t = t.parent)
 			{
-				T c = t.gameObject.GetComponent<T>();
+				Component c = t.gameObject.GetComponent(type);
 				if (c != null) return c;
 			}
-			return default(T);
+			return null;
 		}
 
 		public bool CompareTag(string t) { return tag == t; }
@@ -250,12 +230,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			var all = new List<GameObject>();
-			CollectHierarchy(all);
-			foreach (GameObject g in all) if (g.activeInHierarchy) g.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
 
 		public static GameObject Find(string name)
 		{
@@ -272,8 +246,6 @@ namespace UnityEngine
 			}
 			return PlayerLoop.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return PlayerLoop.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
@@ -287,13 +259,9 @@ namespace UnityEngine
 		public Transform transform { get { return owner != null ? owner.transform : null; } }
 		public override string name { get { return owner != null ? owner.name : base.name; } set { if (owner != null) owner.name = value; } }
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
-		internal virtual void OnAdded() { }
-		/// <summary>Called on a copy made by Instantiate, with the original.</summary>
-		internal virtual void CloneFixup(Component original) { }
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
-		public Component GetComponent(string type) { return owner.GetComponent(type); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
@@ -304,7 +272,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.BroadcastMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -322,7 +289,6 @@ namespace UnityEngine
 			}
 		}
 		internal virtual void OnEnabledChanged(bool value) { }
-		public bool isActiveAndEnabled { get { return isEnabled && owner != null && owner.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -347,29 +313,12 @@ namespace UnityEngine
 			else Messages.CallLifecycle(this, "OnDisable");
 		}
 
-		public static void print(object message) { Debug.Log(message); }
-
 		public void Invoke(string methodName, float time) { PlayerLoop.AddInvoke(this, methodName, time, -1); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { invokes.Clear(); }
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-		public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
-		public bool IsInvoking() { return invokes.Count > 0; }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutine.Start(this, routine); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = Messages.Find(GetType(), methodName, value == null ? 0 : 1) ?? Messages.Find(GetType(), methodName, 0);
-			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			object r = m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : new object[0]);
-			Coroutine c = StartCoroutine((IEnumerator)r);
-			if (c != null) c.methodName = methodName;
-			return c;
-		}
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines.ToArray()) if (c.routine == routine) c.Stop(); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-		public void StopCoroutine(string methodName) { foreach (Coroutine c in coroutines.ToArray()) if (c.methodName == methodName) c.Stop(); }
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToArray()) c.Stop(); }
 	}
 
@@ -410,7 +359,6 @@ namespace UnityEngine
 		public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
 
 		internal void SetParentRaw(Transform newParent) { parentTransform = newParent; newParent.children.Add(this); }
-		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			Vector3 wp = position; Quaternion wr = rotation; Vector3 ws = lossyScale;
@@ -435,7 +383,6 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public Transform Find(string name)
 		{
@@ -449,7 +396,6 @@ namespace UnityEngine
 			return null;
 		}
 		public Transform FindChild(string name) { return Find(name); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentTransform) if (t == p) return true; return false; }
 
 		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
@@ -458,29 +404,9 @@ namespace UnityEngine
 			Vector3 d = worldPosition - position;
 			if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, worldUp);
 		}
-		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-		public void Rotate(Vector3 eulers, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self) localRot = localRot * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 axis, float angle) { localRot = localRot * Quaternion.AngleAxis(angle, axis); }
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-		public void Translate(Vector3 t) { Translate(t, Space.Self); }
-		public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.Self ? TransformDirection(t) : t; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 	}
-
-	public enum Space { World, Self }
 
 	/// <summary>Finds and calls a script's methods by name, private ones included, as Unity's messages do.</summary>
 	internal static class Messages
@@ -549,7 +475,7 @@ namespace UnityEngine
 	/// hierarchy remapped to the copies, as Unity does.</summary>
 	internal static class Cloner
 	{
-		internal static Object Clone(Object original, Transform parent)
+		internal static Object Clone(Object original)
 		{
 			if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject go = original as GameObject;
@@ -567,7 +493,6 @@ namespace UnityEngine
 			GameObject clone = CopyTree(source, map, scripts);
 			clone.name = source.name + "(Clone)";
 			foreach (var pair in scripts) CopySerialized(pair.Key, pair.Value, map);
-			if (parent != null) clone.transform.SetParent(parent, false);
 			var all = new List<GameObject>();
 			clone.CollectHierarchy(all);
 			foreach (GameObject g in all) PlayerLoop.Register(g);
@@ -603,7 +528,6 @@ namespace UnityEngine
 					copy.TakeNewId();
 				}
 				copy.owner = dst;
-				copy.CloneFixup(c);
 				dst.components.Add(copy);
 				map[c] = copy;
 			}
@@ -617,7 +541,7 @@ namespace UnityEngine
 
 		static readonly MethodInfo memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
-		internal static bool IsSerialized(FieldInfo f)
+		static bool IsSerialized(FieldInfo f)
 		{
 			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
 			if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) return false;
@@ -634,32 +558,31 @@ namespace UnityEngine
 			return t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericType;
 		}
 
+		/// <summary>The fields Unity serialises of a script or [Serializable] object, up to MonoBehaviour.</summary>
+		static IEnumerable<FieldInfo> SerializedFields(Type type)
+		{
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (IsSerialized(f)) yield return f;
+		}
+
 		/// <summary>As Unity's serialiser does for a new script: serialised arrays, lists and
 		/// [Serializable] classes are never null.</summary>
 		internal static void FillSerializedDefaults(object target)
 		{
-			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+			foreach (FieldInfo f in SerializedFields(target.GetType()))
 			{
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (!IsSerialized(f) || f.GetValue(target) != null) continue;
-					Type ft = f.FieldType;
-					if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
-					else if (ft == typeof(string)) f.SetValue(target, string.Empty);
-					else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(target, Activator.CreateInstance(ft));
-				}
+				if (f.GetValue(target) != null) continue;
+				Type ft = f.FieldType;
+				if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft == typeof(string)) f.SetValue(target, string.Empty);
+				else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(target, Activator.CreateInstance(ft));
 			}
 		}
 
 		static void CopySerialized(object src, object dst, Dictionary<Object, Object> map)
 		{
-			for (Type t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
-			{
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (IsSerialized(f)) f.SetValue(dst, CopyValue(f.GetValue(src), map));
-				}
-			}
+			foreach (FieldInfo f in SerializedFields(src.GetType())) f.SetValue(dst, CopyValue(f.GetValue(src), map));
 		}
 
 		static object CopyValue(object v, Dictionary<Object, Object> map)

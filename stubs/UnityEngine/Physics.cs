@@ -17,15 +17,8 @@ namespace UnityEngine
 			"Touchable", "Player", "Enemy", "Ground", "Box", "UnderWater", "ReflectOfWater", "StaticLargeProps",
 			"StaticSmallProps", "StaticUnsmoothProps", "MovingBoxObstacles", "NGUI" };
 
-		public int value;
+		int value;
 		public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] : string.Empty; }
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-			return mask;
-		}
 		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 	}
@@ -34,8 +27,6 @@ namespace UnityEngine
 	{
 		public bool isTrigger;
 		public bool enabled = true;
-		public PhysicMaterial material;
-		public Rigidbody attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody>(); } }
 
 		/// <summary>The box in the object's local space.</summary>
 		internal virtual Bounds LocalBox() { return new Bounds(Vector3.zero, Vector3.one); }
@@ -63,14 +54,8 @@ namespace UnityEngine
 			hitInfo = new RaycastHit();
 			float d;
 			if (!Live || !bounds.IntersectRay(ray, out d) || d > maxDistance) return false;
-			hitInfo = new RaycastHit { collider = this, distance = d, point = ray.GetPoint(d), normal = -ray.direction };
+			hitInfo = new RaycastHit { collider = this, distance = d };
 			return true;
-		}
-
-		public Vector3 ClosestPointOnBounds(Vector3 position)
-		{
-			Bounds b = bounds;
-			return Vector3.Min(Vector3.Max(position, b.min), b.max);
 		}
 	}
 
@@ -93,11 +78,10 @@ namespace UnityEngine
 		public Vector3 center = Vector3.zero;
 		public float radius = 0.5f;
 		public float height = 2;
-		public int direction = 1;
 		internal override Bounds LocalBox()
 		{
 			Vector3 size = Vector3.one * radius * 2;
-			size[direction] = Math.Max(height, radius * 2);
+			size.y = Math.Max(height, radius * 2);
 			return new Bounds(center, size);
 		}
 	}
@@ -105,11 +89,8 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh;
-		public bool convex;
 		internal override Bounds LocalBox() { return sharedMesh != null ? sharedMesh.bounds : base.LocalBox(); }
 	}
-
-	public class PhysicMaterial : Object { }
 
 	/// <summary>Held only: the game removes it and moves characters with their NavMeshAgent.</summary>
 	public class CharacterController : Collider
@@ -125,30 +106,16 @@ namespace UnityEngine
 		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14,
 		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126
 	}
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
-		public bool useGravity = true;
-		public float mass = 1;
-		public float drag;
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
 		public RigidbodyConstraints constraints;
-		public bool detectCollisions = true;
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode) { velocity += mode == ForceMode.VelocityChange || mode == ForceMode.Impulse ? force / (mode == ForceMode.Impulse ? mass : 1) : force * Time.deltaTime / mass; }
 		public void MovePosition(Vector3 position) { transform.position = position; }
-		public void Sleep() { velocity = Vector3.zero; }
-		public void WakeUp() { }
 	}
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int AllLayers = ~0;
-
 		static IEnumerable<Collider> LiveColliders()
 		{
 			foreach (GameObject g in PlayerLoop.SceneObjects())
@@ -169,36 +136,6 @@ namespace UnityEngine
 			}
 			return any;
 		}
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, float maxDistance, int layerMask) { RaycastHit h; return Raycast(ray, out h, maxDistance, layerMask); }
-		public static bool Raycast(Ray ray, float maxDistance) { RaycastHit h; return Raycast(ray, out h, maxDistance, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(new Ray(origin, direction), out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, maxDistance, layerMask); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, maxDistance, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, float.PositiveInfinity, DefaultRaycastLayers); }
-
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
-		{
-			var hits = new List<RaycastHit>();
-			foreach (Collider c in LiveColliders())
-			{
-				RaycastHit h;
-				if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.Raycast(ray, out h, maxDistance)) hits.Add(h);
-			}
-			return hits.OrderBy(h => h.distance).ToArray();
-		}
-
-		public static Collider[] OverlapSphere(Vector3 position, float radius)
-		{
-			var probe = new Bounds(position, Vector3.one * radius * 2);
-			return LiveColliders().Where(c => c.bounds.Intersects(probe)).ToArray();
-		}
-
-		public static void IgnoreCollision(Collider a, Collider b) { }
-		public static void IgnoreCollision(Collider a, Collider b, bool ignore) { }
 
 		static readonly int uiLayer = LayerMask.NameToLayer("UI");
 		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();

@@ -27,7 +27,7 @@ namespace UnityEngine
 
 		static readonly List<GameObject> sceneObjects = new List<GameObject>();
 		static readonly List<MonoBehaviour> toStart = new List<MonoBehaviour>();
-		static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
+		static readonly List<Object> toDestroy = new List<Object>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static string pendingLevel;
 
@@ -60,10 +60,7 @@ namespace UnityEngine
 			mb.invokes.Add(new PendingInvoke { method = method, dueTime = Time.time + Math.Max(0, delay), repeatRate = repeatRate });
 		}
 
-		internal static void ScheduleDestroy(Object obj, float delay)
-		{
-			toDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
-		}
+		internal static void ScheduleDestroy(Object obj) { toDestroy.Add(obj); }
 
 		internal static void LoadLevel(string name) { pendingLevel = name; }
 
@@ -74,18 +71,6 @@ namespace UnityEngine
 			for (int i = 0; i < frames; i++) Step();
 		}
 
-		/// <summary>Runs frames until the condition holds or the time runs out; true if it held.</summary>
-		public static bool RunUntil(Func<bool> condition, float maxSeconds)
-		{
-			float end = Time.unscaledTime + maxSeconds;
-			while (!condition())
-			{
-				if (Time.unscaledTime >= end) return false;
-				Step();
-			}
-			return true;
-		}
-
 		/// <summary>One frame.</summary>
 		public static void Step()
 		{
@@ -93,14 +78,14 @@ namespace UnityEngine
 			Input.device.BeginFrame();
 			Safe(Physics.ReportTriggers);
 			RunStarts();
-			foreach (MonoBehaviour mb in Behaviours()) if (mb.started) CallIfAny(mb, "FixedUpdate");
-			foreach (MonoBehaviour mb in Behaviours()) if (mb.started) CallIfAny(mb, "Update");
+			CallOnStarted("FixedUpdate");
+			CallOnStarted("Update");
 			RunInvokes();
 			Coroutine.StepAll();
 			foreach (GameObject g in SceneObjects())
 				if (g.activeInHierarchy)
 					foreach (NavMeshAgent agent in g.GetComponents<NavMeshAgent>()) if (agent.enabled) Safe(agent.Tick);
-			foreach (MonoBehaviour mb in Behaviours()) if (mb.started) CallIfAny(mb, "LateUpdate");
+			CallOnStarted("LateUpdate");
 			EndOfFrame();
 			Input.device.EndFrame();
 		}
@@ -110,25 +95,17 @@ namespace UnityEngine
 			try { a(); } catch (Exception e) { Debug.LogException(e); }
 		}
 
-		static List<MonoBehaviour> Behaviours()
+		/// <summary>Calls the message on every started, enabled script of an active object; a script
+		/// turned off by an earlier one in the same pass is skipped.</summary>
+		static void CallOnStarted(string name)
 		{
-			var list = new List<MonoBehaviour>();
+			var live = new List<MonoBehaviour>();
 			foreach (GameObject g in SceneObjects())
-			{
-				if (!g.activeInHierarchy) continue;
-				foreach (Component c in g.components.ToArray())
-				{
-					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb != null && !mb.destroyed && mb.enabled) list.Add(mb);
-				}
-			}
-			return list;
-		}
-
-		static void CallIfAny(MonoBehaviour mb, string name)
-		{
-			if (mb.destroyed || !mb.enabled || !mb.owner.activeInHierarchy) return;
-			Messages.CallLifecycle(mb, name);
+				if (g.activeInHierarchy)
+					foreach (Component c in g.components.ToArray())
+						if (c is MonoBehaviour && ((MonoBehaviour)c).started && ((MonoBehaviour)c).enabled) live.Add((MonoBehaviour)c);
+			foreach (MonoBehaviour mb in live)
+				if (!mb.destroyed && mb.enabled && mb.owner.activeInHierarchy) Messages.CallLifecycle(mb, name);
 		}
 
 		static void RunStarts()
@@ -174,11 +151,10 @@ namespace UnityEngine
 
 		static void EndOfFrame()
 		{
-			foreach (var pair in toDestroy.ToArray())
+			foreach (Object obj in toDestroy.ToArray())
 			{
-				if (pair.Value > Time.time) continue;
-				toDestroy.Remove(pair);
-				DestroyNow(pair.Key);
+				toDestroy.Remove(obj);
+				DestroyNow(obj);
 			}
 			if (pendingLevel != null)
 			{
@@ -237,8 +213,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator routine;
-		internal string methodName;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		object waitingOn;
 		float resumeAt;
@@ -252,7 +226,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = owner, routine = routine };
+			var c = new Coroutine { owner = owner };
 			c.stack.Push(routine);
 			owner.coroutines.Add(c);
 			c.Advance();
@@ -265,10 +239,7 @@ namespace UnityEngine
 		{
 			if (waitingOn == null) return true;
 			if (waitingOn is WaitForSeconds) return Time.time >= resumeAt;
-			if (waitingOn is WaitForSecondsRealtime) return Time.unscaledTime >= resumeAt;
 			if (waitingOn is Coroutine) return ((Coroutine)waitingOn).done;
-			if (waitingOn is CustomYieldInstruction) return !((CustomYieldInstruction)waitingOn).keepWaiting;
-			if (waitingOn is AsyncOperation) return ((AsyncOperation)waitingOn).isDone;
 			return true;
 		}
 
@@ -282,10 +253,10 @@ namespace UnityEngine
 				catch (Exception e) { Debug.LogException(e); Stop(); return; }
 				if (!more) { stack.Pop(); continue; }
 				object y = top.Current;
+				// A nested routine, or a custom yield such as WWW, runs as part of this one.
 				if (y is IEnumerator) { stack.Push((IEnumerator)y); continue; }
 				waitingOn = y;
 				if (y is WaitForSeconds) resumeAt = Time.time + ((WaitForSeconds)y).seconds;
-				if (y is WaitForSecondsRealtime) resumeAt = Time.unscaledTime + ((WaitForSecondsRealtime)y).seconds;
 				return;
 			}
 			if (!done) Stop();
@@ -318,13 +289,7 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public sealed class WaitForSecondsRealtime : YieldInstruction
-	{
-		internal float seconds;
-		public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
-	}
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -332,9 +297,6 @@ namespace UnityEngine
 		public bool MoveNext() { return keepWaiting; }
 		public void Reset() { }
 	}
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1; } }
-	}
+	/// <summary>Done at once: nothing loads in the background.</summary>
+	public class AsyncOperation : YieldInstruction { }
 }

@@ -37,7 +37,6 @@ namespace UnityEngine
 		internal static void ClearCache() { cache.Clear(); }
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
 		public static Object Load(string path, Type type)
 		{
@@ -162,7 +161,7 @@ namespace UnityEngine
 					{
 						int dot = entry.LastIndexOf('.');
 						Type targetType = FindType(entry.Substring(0, dot).Trim());
-						Component target = c.gameObject.GetComponentInParentAny(targetType) ?? FindInView(root(), targetType);
+						Component target = c.gameObject.GetComponentInParent(targetType) ?? FindInView(root(), targetType);
 						if (target == null) throw new FormatException("No " + targetType.Name + " in the view for " + entry);
 						list.Add(delegateCtor.Invoke(new object[] { target, entry.Substring(dot + 1).Trim() }));
 					}
@@ -213,19 +212,6 @@ namespace UnityEngine
 				return a;
 			}
 			throw new FormatException("Can't read a " + type.Name + " from a view");
-		}
-	}
-
-	internal static class ViewLoaderExtensions
-	{
-		internal static Component GetComponentInParentAny(this GameObject go, Type type)
-		{
-			for (Transform t = go.transform; t != null; t = t.parent)
-			{
-				Component c = t.gameObject.GetComponent(type);
-				if (c != null) return c;
-			}
-			return null;
 		}
 	}
 }

@@ -1,12 +1,12 @@
-// Stand-in for the Unity engine's WWW: a real HTTP request (a POST of the given bytes as a form,
-// else a GET) made in the background; a coroutine that yields it resumes once it is done.
+// Stand-in for the Unity engine's WWW: a real HTTP POST of the given bytes as a form, made in the
+// background; a coroutine that yields it resumes once it is done.
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		readonly Task<HttpResponseMessage> request;
@@ -14,19 +14,16 @@ namespace UnityEngine
 		string failure;
 		bool finished;
 
-		public WWW(string url) { this.url = url; request = client.GetAsync(url); }
 		public WWW(string url, byte[] postData)
 		{
-			this.url = url;
 			var content = new ByteArrayContent(postData);
 			content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/x-www-form-urlencoded");
 			request = client.PostAsync(url, content);
 		}
 
-		public string url { get; private set; }
 		public override bool keepWaiting { get { return !isDone; } }
 
-		public bool isDone
+		bool isDone
 		{
 			get
 			{
@@ -50,8 +47,5 @@ namespace UnityEngine
 
 		public string text { get { return isDone ? body : string.Empty; } }
 		public string error { get { return isDone ? failure : null; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
-		public float progress { get { return isDone ? 1 : 0; } }
-		public void Dispose() { }
 	}
 }
