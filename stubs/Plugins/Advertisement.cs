@@ -10,30 +10,15 @@ namespace UnityEngine.Advertisements
 		public static readonly List<string> shownPlacements = new List<string>();
 
 		public static bool isInitialized { get; private set; }
-		public static string gameId { get; private set; }
 
-		public static void Initialize(string gameId) { Initialize(gameId, false); }
-		public static void Initialize(string gameId, bool testMode)
-		{
-			Advertisement.gameId = gameId;
-			isInitialized = true;
-		}
+		public static void Initialize(string gameId) { isInitialized = true; }
 
-		public static bool IsReady() { return isInitialized; }
 		public static bool IsReady(string placementId) { return isInitialized; }
 
-		public static void Show() { Show("defaultVideo"); }
 		public static void Show(string placementId)
 		{
 			if (!isInitialized) { Debug.LogWarning("Advertisement.Show before Initialize"); return; }
 			shownPlacements.Add(placementId);
-		}
-
-		/// <summary>For tests only: back to not initialised, nothing shown.</summary>
-		public static void ResetForTest()
-		{
-			isInitialized = false;
-			shownPlacements.Clear();
 		}
 	}
 }

@@ -29,7 +29,6 @@ public class UIWidget : MonoBehaviour
 	public Color color { get { return mColor; } set { mColor = value; } }
 	public float alpha { get { return mColor.a; } set { mColor.a = value; } }
 	public int depth { get { return mDepth; } set { mDepth = value; } }
-	public float aspectRatio { get { return mAspectRatio; } }
 
 	public int width
 	{
@@ -80,7 +79,7 @@ public class UIWidget : MonoBehaviour
 	}
 
 	/// <summary>Where the transform sits in the rectangle: (0, 0) bottom left, (1, 1) top right.</summary>
-	public Vector2 pivotOffset
+	Vector2 pivotOffset
 	{
 		get { int i = (int)mPivot; return new Vector2(i % 3 * 0.5f, 1 - i / 3 * 0.5f); }
 	}
@@ -158,8 +157,6 @@ public class EventDelegate
 	public EventDelegate() { }
 	public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
 
-	public MonoBehaviour target { get { return mTarget; } set { mTarget = value; } }
-	public string methodName { get { return mMethodName; } set { mMethodName = value; } }
 	public bool isValid { get { return mTarget != null && !string.IsNullOrEmpty(mMethodName); } }
 
 	/// <summary>Calls the method; false when the target is gone or has no such method.</summary>

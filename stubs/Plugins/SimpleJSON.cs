@@ -89,9 +89,7 @@ namespace SimpleJSON
 			}
 		}
 
-		public int AsInt { get { return (int)AsFloat; } }
-
-		public float AsFloat
+		float AsFloat
 		{
 			get { float f; return float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : 0; }
 		}

@@ -33,14 +33,9 @@ public abstract class SA_Singleton<T> : MonoBehaviour where T : MonoBehaviour
 
 public class TWResult
 {
-	public TWResult(bool isSucceeded, string data)
-	{
-		IsSucceeded = isSucceeded;
-		Data = data;
-	}
+	public TWResult(bool isSucceeded, string data) { IsSucceeded = isSucceeded; }
 
 	public bool IsSucceeded { get; private set; }
-	public string Data { get; private set; }
 }
 
 public class SPTwitter : SA_Singleton<SPTwitter>

@@ -61,7 +61,7 @@ public class iTween : MonoBehaviour
 	public static void RotateBy(GameObject target, Hashtable args) { Launch(target, args, "rotate", "by"); }
 	/// <summary>Tweens "from" to "to" (float, Vector2, Vector3 or Color) and sends each value to onupdate.</summary>
 	public static void ValueTo(GameObject target, Hashtable args) { Launch(target, args, "value", "to"); }
-	/// <summary>Tweens "volume" and "pitch" of the object's AudioSource (or "audiosource").</summary>
+	/// <summary>Tweens "volume" and "pitch" of the object's AudioSource.</summary>
 	public static void AudioTo(GameObject target, Hashtable args) { Launch(target, args, "audio", "to"); }
 	public static void AudioTo(GameObject target, float volume, float pitch, float time) { AudioTo(target, Hash("volume", volume, "pitch", pitch, "time", time)); }
 	/// <summary>Tweens the colour of the object's widgets, renderers' materials and lights to "color".</summary>
@@ -104,11 +104,6 @@ public class iTween : MonoBehaviour
 	{
 		if (target == null) return;
 		foreach (iTween t in target.GetComponents<iTween>()) if (t.tweenName == name) t.Kill();
-	}
-
-	public static void StopByName(string name)
-	{
-		foreach (iTween t in FindObjectsOfType<iTween>()) if (t.tweenName == name) t.Kill();
 	}
 
 	static void Launch(GameObject target, Hashtable args, string type, string method)
@@ -184,7 +179,6 @@ public class iTween : MonoBehaviour
 				to = Vec(args["position"], true, from);
 				var nodes = new List<Vector3>();
 				if (args["path"] is Vector3[]) nodes.AddRange((Vector3[])args["path"]);
-				if (args["path"] is Transform[]) foreach (Transform n in (Transform[])args["path"]) nodes.Add(n.position);
 				if (nodes.Count > 0)
 				{
 					if (nodes[0] != from) nodes.Insert(0, from);
@@ -219,7 +213,7 @@ public class iTween : MonoBehaviour
 				valueTo = args["to"];
 				break;
 			case "audio":
-				audioSource = args["audiosource"] as AudioSource ?? GetComponent<AudioSource>();
+				audioSource = GetComponent<AudioSource>();
 				if (audioSource == null) { Debug.LogError("iTween AudioTo: no AudioSource on " + name); Kill(); return; }
 				audioFrom = new Vector2(audioSource.volume, audioSource.pitch);
 				audioTo = new Vector2(args.ContainsKey("volume") ? Convert.ToSingle(args["volume"]) : audioFrom.x,
@@ -378,6 +372,5 @@ public class iTween : MonoBehaviour
 /// <summary>A path for iTween to follow: its nodes in world space.</summary>
 public class iTweenPath : MonoBehaviour
 {
-	public string pathName = string.Empty;
 	public List<Vector3> nodes = new List<Vector3>();
 }
