@@ -9,7 +9,7 @@ public class ItemsList : Singleton<ItemsList> {
 	
 	// The quick slots 1 to 4 (the children "1" to "4" of SuperItemsContainer) hold the spells the
 	// player has learned.
-	private const int spellSlotsCount = 4;
+	public const int spellSlotsCount = 4;
 	
 	private List<ItemStruct> itemsList = new List<ItemStruct>();
 	
@@ -81,14 +81,18 @@ public class ItemsList : Singleton<ItemsList> {
 	public int getUnlockedItemsCount() {
 		int counter = 0;
 		for (int i = 0; i < itemsList.Count; i++) {
-			for (int slot = 1; slot <= spellSlotsCount; slot++) {
-				if (SharedStorage.Instance.getSpellAtSlot(slot) == itemsList[i].mID) {
-					counter++;
-					break;
-				}
-			}
+			if (isItemInQuickSlot(itemsList[i].mID))
+				counter++;
 		}
 		return counter;
+	}
+	
+	public bool isItemInQuickSlot(int p_ItemID) {
+		for (int slot = 1; slot <= spellSlotsCount; slot++) {
+			if (SharedStorage.Instance.getSpellAtSlot(slot) == p_ItemID)
+				return true;
+		}
+		return false;
 	}
 	
 	/// <summary>

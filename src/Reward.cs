@@ -32,14 +32,11 @@ public class Reward {
 			break;
 		case RewardTypes.ItemUnlock:
 			int itemID = int.Parse(rewardValue);
-			for (int slot = 1; slot <= 4; slot++)
+			if (Singleton<ItemsList>.Instance.isItemInQuickSlot(itemID))
 			{
-				if (Singleton<SharedStorage>.Instance.getSpellAtSlot(slot) == itemID)
-				{
-					return;
-				}
+				return;
 			}
-			for (int slot = 1; slot <= 4; slot++)
+			for (int slot = 1; slot <= ItemsList.spellSlotsCount; slot++)
 			{
 				if (Singleton<SharedStorage>.Instance.getSpellAtSlot(slot) == -1)
 				{
