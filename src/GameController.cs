@@ -142,29 +142,32 @@ public class GameController : Singleton<GameController> {
 		activeMonstersList.Remove(pCharacter);
 	}
 
-	private bool isEnemy(Character pCharacter)
-	{
-		return pCharacter != null && pCharacter.isNPC && pCharacter.isPlayerEnemy;
-	}
-
 	/// <summary>
 	/// The nearest enemy that is ready for combat, or null.
 	/// </summary>
 	public Character getClosestEnemy(Vector3 pPosition)
 	{
-		Character closest = null;
+		return getClosest(playersList, pPosition, player => player.isNPC && player.isPlayerEnemy && !player.isDead() && player.readyForCombat());
+	}
+
+	/// <summary>
+	/// The one of pCandidates nearest to pPosition that passes pIsTarget, or null.
+	/// </summary>
+	private static T getClosest<T>(List<T> pCandidates, Vector3 pPosition, System.Predicate<T> pIsTarget) where T : Component
+	{
+		T closest = null;
 		float closestDistance = float.MaxValue;
-		foreach (Character player in playersList)
+		foreach (T candidate in pCandidates)
 		{
-			if (!isEnemy(player) || player.isDead() || !player.readyForCombat())
+			if (candidate == null || !pIsTarget(candidate))
 			{
 				continue;
 			}
-			float distance = Vector3.Distance(player.transform.position, pPosition);
+			float distance = Vector3.Distance(candidate.transform.position, pPosition);
 			if (distance < closestDistance)
 			{
 				closestDistance = distance;
-				closest = player;
+				closest = candidate;
 			}
 		}
 		return closest;
@@ -414,24 +417,12 @@ public class GameController : Singleton<GameController> {
 		Singleton<InputController>.Instance.areaAttackCircle.GetComponent<AreaAttackCircle>().hideAnimation();
 	}
 
+	/// <summary>
+	/// A solved switch has lost its collider and takes no more spells.
+	/// </summary>
 	private SpellSwitch getClosestSpellSwitch(Vector3 pPosition)
 	{
-		SpellSwitch closest = null;
-		float closestDistance = float.MaxValue;
-		foreach (SpellSwitch spellSwitch in spellSwitchesList)
-		{
-			if (spellSwitch == null || spellSwitch.GetComponent<Collider>() == null)
-			{
-				continue;
-			}
-			float distance = Vector3.Distance(spellSwitch.transform.position, pPosition);
-			if (distance < closestDistance)
-			{
-				closestDistance = distance;
-				closest = spellSwitch;
-			}
-		}
-		return closest;
+		return getClosest(spellSwitchesList, pPosition, spellSwitch => spellSwitch.GetComponent<Collider>() != null);
 	}
 
 	/// <summary>
