@@ -43,14 +43,14 @@ public static class Command
 				PlayerLoop.Run(float.Parse(rest, CultureInfo.InvariantCulture));
 				break;
 			case "click":
-				GameObject target = GameObject.Find(rest);
-				if (target == null) { output.WriteLine("no active object at " + rest); break; }
+				GameObject target = Find(rest, output);
+				if (target == null) break;
 				Input.device.Click(target, Camera.main != null ? (Vector2)Camera.main.WorldToScreenPoint(target.transform.position) : Vector2.zero);
 				Settle();
 				break;
 			case "drag":
-				GameObject dragged = GameObject.Find(string.Join(" ", words, 1, words.Length - 3));
-				if (dragged == null) { output.WriteLine("no active object at " + string.Join(" ", words, 1, words.Length - 3)); break; }
+				GameObject dragged = Find(string.Join(" ", words, 1, words.Length - 3), output);
+				if (dragged == null) break;
 				Input.device.Drag(dragged, new Vector2(float.Parse(words[words.Length - 2], CultureInfo.InvariantCulture), float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture)));
 				Settle();
 				break;
@@ -70,6 +70,14 @@ public static class Command
 				break;
 		}
 		return true;
+	}
+
+	/// <summary>The active object at that path, or null after saying there is none.</summary>
+	static GameObject Find(string path, System.IO.TextWriter output)
+	{
+		GameObject found = GameObject.Find(path);
+		if (found == null) output.WriteLine("no active object at " + path);
+		return found;
 	}
 
 	/// <summary>Runs frames until the device's queued input is delivered.</summary>
