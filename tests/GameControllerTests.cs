@@ -16,14 +16,6 @@ public class GameControllerTests
 		}
 	}
 
-	static void MoveStoryTo(int eventNumber, int subEvent)
-	{
-		EventStage stage;
-		stage.eventStageNumber = eventNumber;
-		stage.subEventStageNumber = subEvent;
-		SharedStorage.Instance.setCurrentEvent(stage);
-	}
-
 	[Fact]
 	public void StoryChangeTellsEverySubscriberOnce()
 	{
@@ -36,15 +28,15 @@ public class GameControllerTests
 		GameController.Instance.subscribeToGameEventChanges(stays);
 		GameController.Instance.subscribeToGameEventChanges(leaves);
 
-		MoveStoryTo(2, 0);
-		MoveStoryTo(2, 1);
+		World.MoveStoryTo(2, 0);
+		World.MoveStoryTo(2, 1);
 		PlayerLoop.Run(0.5f);
 		Assert.Equal(1, stays.told);
 		Assert.Equal(1, leaves.told);
 
 		Object.Destroy(stays.gameObject);
 		PlayerLoop.Step();
-		MoveStoryTo(3, 0);
+		World.MoveStoryTo(3, 0);
 		PlayerLoop.Run(0.5f);
 		Assert.Equal(1, leaves.told);
 	}
@@ -59,7 +51,7 @@ public class GameControllerTests
 		changer.newSubEventNumber = 1;
 		changer.Excute();
 		Assert.Equal(2, SharedStorage.Instance.getCurrentEvent().eventStageNumber);
-		MoveStoryTo(4, 0);
+		World.MoveStoryTo(4, 0);
 		changer.Excute();
 		Assert.Equal(4, SharedStorage.Instance.getCurrentEvent().eventStageNumber);
 	}

@@ -14,17 +14,10 @@ public class StorageTests
 		storage.decreaseGoldBy(20.7f);
 		storage.setCheckPoint("Forgotten Woods");
 		storage.setCheckPointPOS(new Vector3(1.5f, 2, -3.25f));
-		EventStage stage;
-		stage.eventStageNumber = 3;
-		stage.subEventStageNumber = 1;
-		storage.setCurrentEvent(stage);
+		World.MoveStoryTo(3, 1);
 		storage.setGameMusic(0.25f);
 
-		string folder = World.SaveFolder;
-		PlayerLoop.Reset();
-		System.Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
-		FirstScene.Build();
-		PlayerLoop.Step();
+		World.Restart();
 		storage = SharedStorage.Instance;
 		storage.loadGameSave("a");
 
@@ -48,10 +41,7 @@ public class StorageTests
 		World.Fresh();
 		SharedStorage storage = SharedStorage.Instance;
 		storage.loadGameSave("a");
-		EventStage stage;
-		stage.eventStageNumber = 99;
-		stage.subEventStageNumber = 7;
-		storage.setCurrentEvent(stage);
+		World.MoveStoryTo(99, 7);
 		Assert.Equal(EventList.Instance.getEventsCount() + 1, storage.getCurrentEvent().eventStageNumber);
 		Assert.Equal(2, storage.getCurrentEvent().subEventStageNumber);
 		Assert.StartsWith("You have saved", EventList.Instance.getCurrentHintMessage());

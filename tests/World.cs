@@ -10,19 +10,30 @@ public static class World
 {
 	public static string SaveFolder;
 
-	/// <summary>Empties the world; with the first scene, builds it as the start program does and runs
-	/// its first frame.</summary>
-	public static void Fresh(bool firstScene = true)
+	/// <summary>A new save folder, then the game started on it.</summary>
+	public static void Fresh()
+	{
+		SaveFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", SaveFolder);
+		Restart();
+	}
+
+	/// <summary>Empties the world, then builds the first scene as the start program does and runs its
+	/// first frame; the save folder stays.</summary>
+	public static void Restart()
 	{
 		PlayerLoop.Reset();
 		Debug.unityLogger.logEnabled = false;
-		SaveFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", SaveFolder);
-		if (firstScene)
-		{
-			FirstScene.Build();
-			PlayerLoop.Step();
-		}
+		FirstScene.Build();
+		PlayerLoop.Step();
+	}
+
+	public static void MoveStoryTo(int eventNumber, int subEvent)
+	{
+		EventStage stage;
+		stage.eventStageNumber = eventNumber;
+		stage.subEventStageNumber = subEvent;
+		SharedStorage.Instance.setCurrentEvent(stage);
 	}
 
 	/// <summary>Runs a start program command line, returning what it printed.</summary>
