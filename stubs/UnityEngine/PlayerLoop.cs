@@ -51,7 +51,8 @@ namespace UnityEngine
 			Resources.ClearCache();
 		}
 
-		internal static void Register(GameObject go) { if (!sceneObjects.Contains(go)) sceneObjects.Add(go); }
+		/// <summary>Each live object is registered once, when it is made or copied.</summary>
+		internal static void Register(GameObject go) { sceneObjects.Add(go); }
 		internal static IEnumerable<GameObject> SceneObjects() { return sceneObjects.Where(g => !g.destroyed).ToList(); }
 		internal static void NeedsStart(MonoBehaviour mb) { if (!mb.owner.isAsset) toStart.Add(mb); }
 

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Resources, reading the Resources/ folder copied beside the build.
-// - A data file (name.xml, .txt, .json, .bytes) loads as a TextAsset.
+// - A data file (name.xml) loads as a TextAsset.
 // - A view (name.prefab) loads as a GameObject asset, to be copied with Instantiate. Its plain
 //   format is XML: one <GameObject> element per object, with the attributes name, active
 //   (true/false), tag, layer (name or number; a child takes its parent's unless it gives one),
@@ -28,7 +28,6 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		static readonly string[] dataExtensions = { ".xml", ".txt", ".json", ".bytes", ".csv" };
 		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
 		/// <summary>The folder read: Resources beside the build output.</summary>
@@ -53,12 +52,8 @@ namespace UnityEngine
 			string basePath = Path.Combine(root, path.Replace('/', Path.DirectorySeparatorChar));
 			if ((type == typeof(GameObject) || type == typeof(Object)) && File.Exists(basePath + ".prefab"))
 				return ViewLoader.Load(basePath + ".prefab");
-			if (type == typeof(TextAsset) || type == typeof(Object))
-			{
-				foreach (string ext in dataExtensions)
-					if (File.Exists(basePath + ext))
-						return new TextAsset(File.ReadAllText(basePath + ext)) { name = Path.GetFileName(path) };
-			}
+			if ((type == typeof(TextAsset) || type == typeof(Object)) && File.Exists(basePath + ".xml"))
+				return new TextAsset(File.ReadAllText(basePath + ".xml")) { name = Path.GetFileName(path) };
 			return Placeholder(path, type);
 		}
 
