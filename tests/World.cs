@@ -23,7 +23,7 @@ public static class World
 	public static void Restart()
 	{
 		PlayerLoop.Reset();
-		Debug.unityLogger.logEnabled = false;
+		Debug.unityLogger.logEnabled = System.Environment.GetEnvironmentVariable("UNITY_LOG") == "1";
 		FirstScene.Build();
 		PlayerLoop.Step();
 	}

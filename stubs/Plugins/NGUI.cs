@@ -197,7 +197,8 @@ public class UIRoot : MonoBehaviour
 
 /// <summary>Delivers the device's pointer events, one at a time. A press lasts one frame: the press
 /// messages go in one frame, the release messages in the next, and the next event is taken the frame
-/// after, so that scripts polling a pressed state in Update see it.</summary>
+/// after, so that scripts polling a pressed state in Update see it. A held drag sends its delta in
+/// steps over its hold time, moving the touch position with it, then lets go.</summary>
 public class UICamera : MonoBehaviour
 {
 	/// <summary>Receives the events of taps that hit no widget with an enabled collider.</summary>
@@ -206,11 +207,14 @@ public class UICamera : MonoBehaviour
 
 	PointerEvent held;
 	GameObject heldTarget;
+	float heldSince;
+	Vector2 dragSent;
 
 	void Update()
 	{
 		if (held != null)
 		{
+			if (DragStep()) return;
 			PointerEvent e = held;
 			held = null;
 			if (e.isDrag) Send(heldTarget, "OnDragEnd", null);
@@ -227,13 +231,28 @@ public class UICamera : MonoBehaviour
 		if (c == null || !c.enabled) target = fallThrough;
 		if (target == null) return;
 		Send(target, "OnPress", true);
+		held = next;
+		heldTarget = target;
+		heldSince = Time.unscaledTime;
+		dragSent = Vector2.zero;
 		if (next.isDrag)
 		{
 			Send(target, "OnDragStart", null);
-			Send(target, "OnDrag", next.delta);
+			DragStep();
 		}
-		held = next;
-		heldTarget = target;
+	}
+
+	/// <summary>Sends the part of the held drag's delta due by now; false once its hold is over and all
+	/// of it was sent.</summary>
+	bool DragStep()
+	{
+		if (!held.isDrag) return false;
+		float done = held.holdSeconds > 0 ? Mathf.Clamp01((Time.unscaledTime - heldSince) / held.holdSeconds) : 1;
+		if (done >= 1 && dragSent == held.delta) return false;
+		Send(heldTarget, "OnDrag", held.delta * done - dragSent);
+		dragSent = held.delta * done;
+		lastTouchPosition = held.screenPosition + dragSent;
+		return true;
 	}
 
 	static void Send(GameObject go, string message, object value)

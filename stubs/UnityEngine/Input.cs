@@ -35,6 +35,8 @@ namespace UnityEngine
 		public bool isDrag;
 		public Vector2 delta;
 		public Vector2 screenPosition;
+		/// <summary>Seconds a drag is held, its delta spread over them, before it is let go.</summary>
+		public float holdSeconds;
 	}
 
 	/// <summary>The input device the host drives.</summary>
@@ -64,8 +66,12 @@ namespace UnityEngine
 		public void QueueTouches(params Touch[] frame) { touchFrames.Enqueue(frame); }
 		/// <summary>Queues a tap or click on a GameObject, for the UI event system.</summary>
 		public void Click(GameObject target, Vector2 screenPosition) { pointerQueue.Enqueue(new PointerEvent { target = target, screenPosition = screenPosition }); }
-		/// <summary>Queues a drag of a GameObject by a screen delta, for the UI event system.</summary>
-		public void Drag(GameObject target, Vector2 delta) { pointerQueue.Enqueue(new PointerEvent { target = target, isDrag = true, delta = delta }); }
+		/// <summary>Queues a drag of a GameObject (null: of nothing) by a screen delta from a screen
+		/// position, held for that many seconds, for the UI event system.</summary>
+		public void Drag(GameObject target, Vector2 delta, float holdSeconds = 0, Vector2 screenPosition = default(Vector2))
+		{
+			pointerQueue.Enqueue(new PointerEvent { target = target, isDrag = true, delta = delta, holdSeconds = holdSeconds, screenPosition = screenPosition });
+		}
 		/// <summary>The next pointer event, or null; read by the UI event system.</summary>
 		public PointerEvent NextPointerEvent() { return pointerQueue.Count > 0 ? pointerQueue.Dequeue() : null; }
 		public bool anyPending { get { return pointerQueue.Count > 0 || pressQueue.Count > 0 || touchFrames.Count > 0; } }
