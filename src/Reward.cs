@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// What a chest or a drop gives. rewardValue holds the gold amount or the item ID as text; an
-/// event change and a door key are handled by their owners.
+/// What a chest or a drop gives. rewardValue holds the gold amount, the item ID or the health or
+/// mana refilled as text; an event change and a door key are handled by their owners.
 /// </summary>
 [System.Serializable]
 public class Reward {
@@ -13,7 +13,9 @@ public class Reward {
 		Gold,
 		ItemUnlock,
 		ChangeEvent,
-		DoorKey
+		DoorKey,
+		HealthRefill,
+		ManaRefill
 	}
 
 	public RewardTypes reward = RewardTypes.none;
@@ -45,6 +47,12 @@ public class Reward {
 					return;
 				}
 			}
+			break;
+		case RewardTypes.HealthRefill:
+			Singleton<InputController>.Instance.selectedPlayer.increaseHealthBy(float.Parse(rewardValue));
+			break;
+		case RewardTypes.ManaRefill:
+			Singleton<InputController>.Instance.selectedPlayer.increaseManaBy(float.Parse(rewardValue));
 			break;
 		}
 	}

@@ -5,7 +5,8 @@
 //   (true/false), tag, layer (name or number; a child takes its parent's unless it gives one),
 //   position, rotation (Euler degrees) and scale ("x,y,z", local). Inside it, one element per component, named after its type (for example
 //   <BoxCollider size="200,80,1"/> or <UILabel text="EMPTY"/>), whose attributes set the
-//   component's public (or [SerializeField]) fields and properties: numbers, true/false, enum
+//   component's public (or [SerializeField]) fields and properties ("field.member" for a member of
+//   a [Serializable] field): numbers, true/false, enum
 //   names, "x,y[,z]" vectors, "r,g,b,a" colours, comma-separated arrays, a Resources path for an
 //   asset (texture, material, clip), and for a reference to an object of the same view its path
 //   from the view's root ("." for the root itself, or "Icons/2"), giving the GameObject or its
@@ -129,16 +130,23 @@ namespace UnityEngine
 		static void SetMember(Component c, string member, string value, Func<GameObject> root, List<Action> fixups)
 		{
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			object owner = c;
+			int dot = member.IndexOf('.');
+			if (dot > 0)
+			{
+				owner = c.GetType().GetField(member.Substring(0, dot), flags).GetValue(c);
+				member = member.Substring(dot + 1);
+			}
 			FieldInfo f = null;
 			PropertyInfo p = null;
-			for (Type t = c.GetType(); t != null && f == null && p == null; t = t.BaseType)
+			for (Type t = owner.GetType(); t != null && f == null && p == null; t = t.BaseType)
 			{
 				f = t.GetField(member, flags | BindingFlags.DeclaredOnly);
 				if (f == null) p = t.GetProperty(member, flags | BindingFlags.DeclaredOnly);
 			}
-			if (f == null && (p == null || !p.CanWrite)) throw new FormatException(c.GetType().Name + " has no member " + member);
+			if (f == null && (p == null || !p.CanWrite)) throw new FormatException(owner.GetType().Name + " has no member " + member);
 			Type type = f != null ? f.FieldType : p.PropertyType;
-			Action<object> set = v => { if (f != null) f.SetValue(c, v); else p.SetValue(c, v); };
+			Action<object> set = v => { if (f != null) f.SetValue(owner, v); else p.SetValue(owner, v); };
 
 			if (typeof(Object).IsAssignableFrom(type) && !IsAsset(type))
 			{
@@ -151,7 +159,7 @@ namespace UnityEngine
 			{
 				fixups.Add(() =>
 				{
-					IList list = (IList)(f != null ? f.GetValue(c) : p.GetValue(c)) ?? (IList)Activator.CreateInstance(type);
+					IList list = (IList)(f != null ? f.GetValue(owner) : p.GetValue(owner)) ?? (IList)Activator.CreateInstance(type);
 					foreach (string entry in value.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
 					{
 						int dot = entry.LastIndexOf('.');
