@@ -20,6 +20,7 @@ public static class FirstScene
 		Service<SoundEffectsController>(uiRoot, "SoundEffectsController");
 		Service<SpecialEffectsController>(uiRoot, "SpecialEffectsController");
 		Service<IAPController>(uiRoot, "IAPController");
+		Service<ServerAccess>(uiRoot, "ServerAccess");
 		Service<InputController>(uiRoot, "InputController");
 
 		GameObject mainCamera = new GameObject("Main Camera");

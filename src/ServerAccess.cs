@@ -21,7 +21,8 @@ public class ServerAccess : Singleton<ServerAccess>
 
     private bool isUserVerfied;
 
-    private string serverUrl = "http://gameserver.example/WebService.asmx/";
+    // GAME_SERVER_URL, when set, points the game at another server, such as the stand-in.
+    private string serverUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://gameserver.example/WebService.asmx/";
 
     private string loginToken = string.Empty;
 
