@@ -32,6 +32,7 @@ public class IAPController : Singleton<IAPController> {
 	void userTokenValidated()
 	{
 		Debug.Log("User token validated, proceed with iAP purchase");
+		InAppStore.Purchase(currentiAPShopItemID, gameObject);
 	}
 	
 	void userTokenValidatationFailed()
