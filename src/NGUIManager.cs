@@ -406,6 +406,8 @@ public class NGUIManager : Singleton<NGUIManager>
 
 		Singleton<TimeStatusText>.Instance.TimeStatusUpdate();
 
+		Singleton<SuperItemsMenu>.Instance.refreshSuperItemsMenu();
+
 		getMenuPopup().transform.FindChild("Hint text").GetComponent<UILabel>().text =Singleton<EventList>.Instance.getCurrentHintMessage();
 	}
 

@@ -2,7 +2,8 @@
 // Each tween is an iTween component on the tweened object that runs in its Update, frame by frame,
 // and is removed as soon as it ends or is stopped (so GetComponent<iTween>() tells whether one
 // runs). Keys: time (default 1), delay, easetype (default easeOutExpo), looptype (none, loop,
-// pingPong), islocal, ignoretimescale (then Time.unscaledDeltaTime, else Time.deltaTime), name,
+// pingPong), islocal, ignoretimescale (then Time.unscaledDeltaTime, else Time.deltaTime; left out,
+// the game's copy runs on real time, so its menus still slide while the pause holds time), name,
 // onupdate/onupdatetarget/onupdateparams, oncomplete/oncompletetarget/oncompleteparams; the
 // callbacks are sent by method name with SendMessage to the target (default: the tweened object);
 // a looped tween sends oncomplete at the end of each pass. Start values are taken when the delay
@@ -120,7 +121,7 @@ public class iTween : MonoBehaviour
 		t.ease = Parse(args["easetype"], EaseType.easeOutExpo);
 		t.loop = Parse(args["looptype"], LoopType.none);
 		t.isLocal = args.ContainsKey("islocal") && Convert.ToBoolean(args["islocal"]);
-		t.realTime = args.ContainsKey("ignoretimescale") && Convert.ToBoolean(args["ignoretimescale"]);
+		t.realTime = !args.ContainsKey("ignoretimescale") || Convert.ToBoolean(args["ignoretimescale"]);
 		t.tweenName = args["name"] as string;
 	}
 
