@@ -3,7 +3,7 @@
 // and is removed as soon as it ends or is stopped (so GetComponent<iTween>() tells whether one
 // runs). Keys: time (default 1), delay, easetype (default easeOutExpo), looptype (none, loop,
 // pingPong), islocal, ignoretimescale (then Time.unscaledDeltaTime, else Time.deltaTime; left out,
-// the game's copy runs on real time, so its menus still slide while the pause holds time), name,
+// real time, as the game's pause menu needs: it slides in and swaps spells after time stops), name,
 // onupdate/onupdatetarget/onupdateparams, oncomplete/oncompletetarget/oncompleteparams; the
 // callbacks are sent by method name with SendMessage to the target (default: the tweened object);
 // a looped tween sends oncomplete at the end of each pass. Start values are taken when the delay
