@@ -476,8 +476,24 @@ public class InputController : Singleton<InputController> {
 	
 	private void processTouchEndClickPos(Vector2 screenPos)
 	{
-
-
+		RaycastHit hit;
+		if(!Physics.Raycast(Camera.main.ScreenPointToRay(screenPos), out hit, 1000, layerToBeRaycastedTo))
+		{
+			return;
+		}
+		if(currentInputType == InputType.ShooterGame)
+		{
+			if(hit.collider.GetComponent<ThrowObject>() != null)
+			{
+				hit.collider.GetComponent<ThrowObject>().rayCastHit();
+			}
+			return;
+		}
+		currentSnapper = hit.collider.GetComponent<Snapper>();
+		if(currentSnapper != null)
+		{
+			selectedPlayer.moveToPosition(currentSnapper.getFrontPosition());
+		}
 	}
 	
 	public void characterWalkingCompleted()

@@ -91,7 +91,7 @@ public class SoundEffectsController : Singleton<SoundEffectsController> {
 		loadSoundEffect("hunter_weapon");
 		loadSoundEffect("mage_weapon");
 		loadSoundEffect("warrior_weapon");
-		loadSoundEffect("mini_bomb");
+		loadSoundEffect("bomb_single");
 		loadSoundEffect("slash_hit");
 		
 		loadSoundEffect("hero_upgrade");

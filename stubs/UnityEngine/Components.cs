@@ -65,6 +65,13 @@ namespace UnityEngine
 			var local = new Vector3((screen.x / Screen.width * 2 - 1) * halfW, (screen.y / Screen.height * 2 - 1) * halfH, z);
 			return transform.position + transform.rotation * local;
 		}
+
+		/// <summary>The ray from the near plane through a screen point.</summary>
+		public Ray ScreenPointToRay(Vector3 screen)
+		{
+			Vector3 near = ScreenToWorldPoint(new Vector3(screen.x, screen.y, 0));
+			return new Ray(near, ScreenToWorldPoint(new Vector3(screen.x, screen.y, 1)) - near);
+		}
 	}
 
 	public class Light : Behaviour
