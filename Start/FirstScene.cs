@@ -21,6 +21,7 @@ public static class FirstScene
 		Service<SpecialEffectsController>(uiRoot, "SpecialEffectsController");
 		Service<IAPController>(uiRoot, "IAPController");
 		Service<InputController>(uiRoot, "InputController");
+		Service<RandomDropsController>(uiRoot, "RandomDropsController");
 
 		GameObject mainCamera = new GameObject("Main Camera");
 		mainCamera.tag = "MainCamera";
