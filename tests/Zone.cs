@@ -60,4 +60,135 @@ public static class Zone
 		child.transform.position = position;
 		return child;
 	}
+
+	/// <summary>An object of the zone with a box collider.</summary>
+	static GameObject Placed(string name, Vector3 position, bool trigger = false)
+	{
+		GameObject placed = new GameObject(name);
+		placed.transform.position = position;
+		placed.AddComponent<BoxCollider>().isTrigger = trigger;
+		return placed;
+	}
+
+	/// <summary>Another zone holding the same objects as SkyFang, and what <paramref name="more"/> places.</summary>
+	public static void Another(string zoneName, Action more = null)
+	{
+		PlayerLoop.RegisterScene(zoneName, () =>
+		{
+			Place();
+			if (more != null) more();
+		});
+	}
+
+	/// <summary>A chest (its lid, cut-scene camera, lower part and glow) holding that reward view.</summary>
+	public static ChestBoxes Chest(int id, Vector3 position, string rewardView)
+	{
+		GameObject chest = Placed("Chest", position);
+		chest.AddComponent<CustomObjectID>().mID = id;
+		RotaterAnimation lid = Child(chest, "Lid", position).AddComponent<RotaterAnimation>();
+		lid.animationName = "open_chest";
+		lid.rotateTo = new Vector3(-100, 0, 0);
+		Child(chest, "ChestCamera", position + new Vector3(0, 2, -3)).AddComponent<Camera>();
+		Child(chest, "ChestBoxLowerPart", position);
+		Child(chest, "Chestbox Glow", position).AddComponent<AnimationSequenceRunner>().autoStart = false;
+		chest.AddComponent<Snapper>();
+		ChestBoxes box = chest.AddComponent<ChestBoxes>();
+		box.rewardPrefab = (GameObject)Resources.Load(rewardView);
+		return box;
+	}
+
+	/// <summary>A drop view lying in the zone.</summary>
+	public static DropItem Drop(string view, Vector3 position)
+	{
+		GameObject drop = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(view));
+		drop.transform.position = position;
+		return drop.GetComponent<DropItem>();
+	}
+
+	/// <summary>A crate: its intact shell and a group of loose pieces.</summary>
+	public static BreakableItem Crate(Vector3 position)
+	{
+		GameObject crate = Placed("Crate", position);
+		Child(crate, "OnePieceBox", position).AddComponent<MeshRenderer>();
+		GameObject pieces = Child(crate, "Pieces", position);
+		Child(pieces, "Piece", position).AddComponent<Rigidbody>();
+		Child(pieces, "Piece", position).AddComponent<Rigidbody>();
+		crate.AddComponent<Snapper>();
+		return crate.AddComponent<BreakableItem>();
+	}
+
+	/// <summary>A locked gate: the gate with its nav obstacle, the key locator the key flies onto and
+	/// the cut-scene camera.</summary>
+	public static LockedGate LockedDoor(int id, Vector3 position, bool master)
+	{
+		GameObject group = new GameObject("LockedGate");
+		group.transform.position = position;
+		GameObject door = Child(group, "Gate", position);
+		door.AddComponent<BoxCollider>().size = new Vector3(3, 3, 0.5f);
+		door.AddComponent<NavMeshObstacle>();
+		door.AddComponent<CustomObjectID>().mID = id;
+		GameObject key = Child(group, "Key", position + new Vector3(0, 1, -0.3f));
+		key.AddComponent<MeshRenderer>();
+		key.AddComponent<RotaterAnimation>().rotateTo = new Vector3(0, 0, 90);
+		Child(group, "GateCamera", position + new Vector3(0, 2, -4)).AddComponent<Camera>();
+		LockedGate gate = door.AddComponent<LockedGate>();
+		gate.isMasterDoor = master;
+		return gate;
+	}
+
+	/// <summary>A gate to another zone, with its glow.</summary>
+	public static Gate Portal(Vector3 position, string zoneName, string spawnName)
+	{
+		GameObject portal = Placed("Portal", position);
+		Child(portal, "portal_glow", position);
+		portal.AddComponent<Snapper>();
+		Gate gate = portal.AddComponent<Gate>();
+		gate.GateGoToZoneName = zoneName;
+		gate.nextZonePOSName = spawnName;
+		return gate;
+	}
+
+	/// <summary>A checkpoint crystal in its trigger.</summary>
+	public static CheckPoint Crystal(Vector3 position)
+	{
+		GameObject crystal = Placed("CheckPoint", position, true);
+		crystal.GetComponent<BoxCollider>().size = new Vector3(2, 2, 2);
+		return crystal.AddComponent<CheckPoint>();
+	}
+
+	/// <summary>A mini-shop selling those items, with a camera framing each.</summary>
+	public static MiniShop Shop(Vector3 position, params MiniShopItem.miniShopItemType[] items)
+	{
+		GameObject shop = Placed("MiniShop", position);
+		GameObject cameras = Child(shop, "Cameras", position), shelf = Child(shop, "Items", position);
+		foreach (MiniShopItem.miniShopItemType item in items)
+		{
+			Child(cameras, "Camera", position + new Vector3(0, 2, -3));
+			Child(shelf, item.ToString(), position).AddComponent<MiniShopItem>().itemType = item;
+		}
+		shop.AddComponent<Snapper>();
+		return shop.AddComponent<MiniShop>();
+	}
+
+	/// <summary>The rate prompt's trigger.</summary>
+	public static iTunesReview RatePrompt(Vector3 position)
+	{
+		return Placed("RatePrompt", position, true).AddComponent<iTunesReview>();
+	}
+
+	/// <summary>A shooting mini-game: its camera pose and a bomb thrown along a path.</summary>
+	public static ShootingMiniGame MiniGame(Vector3 position, Vector3 from, Vector3 to)
+	{
+		GameObject game = Placed("ShootingMiniGame", position);
+		Child(game, "MiniGameCamera", position + new Vector3(0, 2, -4));
+		GameObject bomb = Child(Child(game, "Objects", position), "Bomb", from);
+		bomb.AddComponent<MeshRenderer>();
+		bomb.AddComponent<BoxCollider>();
+		Child(bomb, "Sparks", from).AddComponent<ParticleSystem>();
+		bomb.AddComponent<iTweenPath>().nodes.AddRange(new[] { from, to });
+		bomb.AddComponent<PathAnimator>().time = 4;
+		bomb.AddComponent<ThrowObject>();
+		game.AddComponent<Snapper>();
+		return game.AddComponent<ShootingMiniGame>();
+	}
 }

@@ -55,8 +55,10 @@ namespace UnityEngine
 		public static string loadedLevelName { get; internal set; } = string.Empty;
 
 		public static void LoadLevel(string name) { PlayerLoop.LoadLevel(name); }
-		/// <summary>Nothing is opened; the address is logged.</summary>
-		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+		/// <summary>The last address opened, for tests to read.</summary>
+		public static string openedURL;
+		/// <summary>Nothing is opened; the address is logged and kept.</summary>
+		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); openedURL = url; }
 	}
 
 	public sealed class Logger
