@@ -22,6 +22,7 @@ public static class FirstScene
 		Service<IAPController>(uiRoot, "IAPController");
 		Service<ServerAccess>(uiRoot, "ServerAccess");
 		Service<InputController>(uiRoot, "InputController");
+		Service<RandomDropsController>(uiRoot, "RandomDropsController");
 
 		GameObject mainCamera = new GameObject("Main Camera");
 		mainCamera.tag = "MainCamera";
