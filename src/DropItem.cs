@@ -102,6 +102,9 @@ public class DropItem : MonoBehaviour {
             isItemEnabled = false;
 
             dropReward.giveReward();
+            if (GetComponent<EventChanger>() != null) {
+                GetComponent<EventChanger>().Excute();
+            }
         }
     }
 
