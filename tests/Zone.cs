@@ -60,4 +60,65 @@ public static class Zone
 		child.transform.position = position;
 		return child;
 	}
+	/// <summary>A villager of the zone (event character, info villager or storyteller): touchable
+	/// through its collider and snapper, facing its FaceChild, the far end of its walk.</summary>
+	public static T Villager<T>(Vector3 position, Vector3 face) where T : MonoBehaviour
+	{
+		GameObject villager = new GameObject(typeof(T).Name);
+		villager.transform.position = position;
+		villager.AddComponent<CapsuleCollider>();
+		villager.AddComponent<Snapper>();
+		Child(villager, "FaceChild", face);
+		return villager.AddComponent<T>();
+	}
+
+	/// <summary>A story character of that event and stage, standing and facing along +x.</summary>
+	public static EventCharacter EventCharacter(int eventID, EventCharacter.CharacterStage stage, Vector3 position)
+	{
+		EventCharacter character = Villager<EventCharacter>(position, position + new Vector3(2, 0, 0));
+		character.eventID = eventID;
+		character.mCharacterStage = stage;
+		return character;
+	}
+
+	/// <summary>An event object (a scroll, a relic) whose model holds its mesh renderer.</summary>
+	public static EventObject EventObject(int eventID, EventObject.ObjectStage stage, Vector3 position)
+	{
+		GameObject eventObject = new GameObject("EventObject");
+		eventObject.transform.position = position;
+		eventObject.AddComponent<CapsuleCollider>();
+		eventObject.AddComponent<Snapper>();
+		Child(eventObject, "Model", position).AddComponent<MeshRenderer>();
+		EventObject script = eventObject.AddComponent<EventObject>();
+		script.eventID = eventID;
+		script.mObjectStage = stage;
+		return script;
+	}
+
+	public static Signboard Signboard(string title, string text, Vector3 position)
+	{
+		GameObject board = new GameObject("Signboard");
+		board.transform.position = position;
+		board.AddComponent<BoxCollider>();
+		board.AddComponent<Snapper>();
+		Signboard signboard = board.AddComponent<Signboard>();
+		signboard.singboardTitleText = title;
+		signboard.singboardText = text;
+		return signboard;
+	}
+
+	/// <summary>Moves the story to that stage when the object's owner runs it.</summary>
+	public static EventChanger Changer(Component owner, int eventNumber, int subEvent)
+	{
+		EventChanger changer = owner.gameObject.AddComponent<EventChanger>();
+		changer.newEventNumber = eventNumber;
+		changer.newSubEventNumber = subEvent;
+		return changer;
+	}
+
+	/// <summary>The hero's guide arrow, a child of the hero.</summary>
+	public static GuideArrow GuideArrow()
+	{
+		return Child(hero.gameObject, "GuideArrow", hero.transform.position + Vector3.up * 2).AddComponent<GuideArrow>();
+	}
 }

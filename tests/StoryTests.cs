@@ -1,0 +1,246 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The story: event characters, event objects and signboards moving it on, every subscriber
+/// refreshing, info villagers, storytellers and the guide arrow, driven through the device.</summary>
+public class StoryTests
+{
+	static string ActionLabel() { return GameObject.Find("UI Root/ActionButton/Label").GetComponent<UILabel>().text; }
+	static string Board(string part) { return GameObject.Find("UI Root/TextBoard/" + part).GetComponent<UILabel>().text; }
+	static bool BoardOpen() { return GameObject.Find("UI Root/TextBoard") != null; }
+	static EventStage Story() { return SharedStorage.Instance.getCurrentEvent(); }
+	static bool Shown(Component villager) { return villager.GetComponent<Collider>().enabled && villager.transform.localScale.x > 0; }
+	static string Playing(Component villager) { return villager.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).tagHash == Animator.StringToHash("Walking") ? "Walking" : "Idle"; }
+
+	/// <summary>The hero is put beside the object, whose action the action button names and runs.</summary>
+	static void Use(Character hero, Component target, string label)
+	{
+		hero.transform.position = target.transform.position + new Vector3(-1, 0, 0);
+		World.Do("wait 0.5");
+		Assert.Equal(label, ActionLabel());
+		World.Do("click UI Root/ActionButton");
+		World.Do("wait 1.5");
+	}
+
+	static Character Summoned(int heroID, System.Action more)
+	{
+		Character hero = Zone.Enter(heroID, more);
+		World.Do("click UI Root/ActionButton");
+		World.Do("wait 2");
+		return hero;
+	}
+
+	static DropItem Drop(int eventNumber, int subEvent, Vector3 position)
+	{
+		DropItem drop = (Object.Instantiate(Resources.Load("Money/Prefabs/coin_bag", typeof(GameObject))) as GameObject).GetComponent<DropItem>();
+		drop.transform.position = position;
+		drop.activateStartingEvent = eventNumber;
+		drop.activateStartingSubEvent = subEvent;
+		return drop;
+	}
+
+	static Gate Gate(string zone, int eventNumber, int subEvent, Vector3 position)
+	{
+		GameObject gate = new GameObject("Gate");
+		gate.transform.position = position;
+		gate.AddComponent<BoxCollider>();
+		gate.AddComponent<Snapper>();
+		Zone.Child(gate, "portal_glow", position);
+		Gate script = gate.AddComponent<Gate>();
+		script.GateGoToZoneName = zone;
+		script.activateStartingEvent = eventNumber;
+		script.activateStartingSubEvent = subEvent;
+		return script;
+	}
+
+	[Fact]
+	public void TalkingToAnEventCharacterMovesTheStoryOnAndEverySubscriberRefreshes()
+	{
+		EventCharacter elder = null, elderAtTheEnd = null;
+		GameObject ruin = null;
+		DropItem drop = null;
+		Gate gate = null;
+		Character hero = Summoned(1, () =>
+		{
+			elder = Zone.EventCharacter(1, EventCharacter.CharacterStage.initStage, new Vector3(14, 0, 10));
+			Zone.Changer(elder, 1, 1);
+			elderAtTheEnd = Zone.EventCharacter(1, EventCharacter.CharacterStage.finalStage, new Vector3(14, 0, 14));
+			ruin = new GameObject("Ruin");
+			EventDestroyer destroyer = ruin.AddComponent<EventDestroyer>();
+			destroyer.eventID = 1;
+			destroyer.subEventID = 1;
+			drop = Drop(1, 1, new Vector3(0, 0, 20));
+			drop.dropReward.reward = Reward.RewardTypes.ChangeEvent;
+			Zone.Changer(drop, 1, 2);
+			gate = Gate("ForgettenWoods", 1, 1, new Vector3(20, 0, 20));
+		});
+		Assert.True(Shown(elder));
+		Assert.False(Shown(elderAtTheEnd));
+		Assert.False(drop.rotatingChild.gameObject.activeSelf);
+		Assert.False(gate.transform.Find("portal_glow").gameObject.activeSelf);
+
+		Use(hero, elder, "Talk");
+		Assert.False(CameraController.Instance.isFollowingObject());
+		Assert.True(CameraController.Instance.isRunningAShortCutScene());
+		Assert.Equal("The Broken Sky", Board("InfoCharTitle"));
+		Assert.StartsWith("The sky broke open", Board("InfoTextSpace"));
+		World.Do("key Space");
+		World.Do("wait 1");
+		Assert.False(BoardOpen());
+		Assert.True(CameraController.Instance.isFollowingObject());
+		Assert.Equal(1, Story().subEventStageNumber);
+		Assert.True(ruin == null);
+		Assert.True(drop.rotatingChild.gameObject.activeSelf);
+		Assert.True(gate.transform.Find("portal_glow").gameObject.activeSelf);
+		Assert.True(Shown(elder));
+		Assert.False(Shown(elderAtTheEnd));
+
+		hero.transform.position = drop.transform.position;
+		World.Do("wait 0.5");
+		Assert.Equal(2, Story().subEventStageNumber);
+		World.Do("wait 1.5");
+		Assert.False(Shown(elder));
+		Assert.True(Shown(elderAtTheEnd));
+	}
+
+	[Fact]
+	public void ASignboardPagedByTapAndActionButtonAndAnEventObjectMoveTheStoryOn()
+	{
+		EventCharacter elder = null, elderAtTheEnd = null, hunterAtTheEnd = null;
+		EventObject scroll = null;
+		Signboard sign = null;
+		Character hero = Summoned(2, () =>
+		{
+			elder = Zone.EventCharacter(1, EventCharacter.CharacterStage.initStage, new Vector3(14, 0, 10));
+			elderAtTheEnd = Zone.EventCharacter(1, EventCharacter.CharacterStage.finalStage, new Vector3(14, 0, 14));
+			scroll = Zone.EventObject(1, EventObject.ObjectStage.finalStage, new Vector3(5, 0, 5));
+			Zone.Changer(scroll, 2, 0);
+			hunterAtTheEnd = Zone.EventCharacter(2, EventCharacter.CharacterStage.finalStage, new Vector3(0, 0, 20));
+			sign = Zone.Signboard("Old sign", string.Join(" ", Enumerable.Range(1, 300)), new Vector3(0, 0, 10));
+			Zone.Changer(sign, 1, 2);
+		});
+		Assert.False(Shown(scroll));
+
+		Use(hero, sign, "Read");
+		Assert.Equal("Old sign", Board("InfoCharTitle"));
+		Assert.StartsWith("1 2 3", Board("InfoTextSpace"));
+		World.Do("click UI Root/TextBoard/TextBoardTexture");
+		World.Do("wait 1");
+		Assert.False(Board("InfoTextSpace").StartsWith("1 2"));
+		Assert.Equal(0, Story().subEventStageNumber);
+		World.Do("key Space");
+		World.Do("wait 1.5");
+		Assert.False(BoardOpen());
+		Assert.Equal(2, Story().subEventStageNumber);
+		Assert.False(Shown(elder));
+		Assert.True(Shown(elderAtTheEnd));
+		Assert.True(Shown(scroll));
+
+		Use(hero, scroll, "Read");
+		Assert.Equal("The Broken Sky", Board("InfoCharTitle"));
+		World.Do("key Space");
+		World.Do("wait 1");
+		Assert.Equal(2, Story().eventStageNumber);
+		Assert.False(Shown(scroll));
+		Assert.False(Shown(elderAtTheEnd));
+		Assert.False(Shown(hunterAtTheEnd));
+		World.MoveStoryTo(2, 1);
+		World.Do("wait 0.5");
+		Assert.True(Shown(hunterAtTheEnd));
+	}
+
+	[Fact]
+	public void AnInfoVillagerWalksAndTalksOnlyBetweenItsEvents()
+	{
+		InfoCharacter guard = null;
+		Character hero = Summoned(3, () =>
+		{
+			guard = Zone.Villager<InfoCharacter>(new Vector3(14, 0, 10), new Vector3(14, 0, 13));
+			guard.dummyInfoID = 2;
+			guard.walk = true;
+		});
+		Assert.False(Shown(guard));
+		Assert.Equal("Guard", guard.GetComponentInChildren<SkinnedMeshRenderer>(true).sharedMaterial.name);
+
+		World.MoveStoryTo(1, 2);
+		World.Do("wait 4.5");
+		Assert.True(Shown(guard));
+		Assert.True(Vector3.Distance(new Vector3(14, 0, 13), guard.transform.position) < 0.2f);
+		Assert.Equal("Idle", Playing(guard));
+		World.Do("wait 2.5");
+		Assert.Equal("Walking", Playing(guard));
+		World.Do("wait 4");
+		Assert.True(Vector3.Distance(new Vector3(14, 0, 10), guard.transform.position) < 0.2f);
+
+		Use(hero, guard, "Talk");
+		Assert.Equal("Guard", Board("InfoCharTitle"));
+		Assert.StartsWith("The road", Board("InfoTextSpace"));
+		Vector3 standing = guard.transform.position;
+		World.Do("key Space");
+		World.Do("wait 0.5");
+		Assert.Equal(standing, guard.transform.position);
+		World.Do("wait 2");
+		Assert.Equal("Walking", Playing(guard));
+
+		World.MoveStoryTo(3, 0);
+		World.Do("wait 1.5");
+		Assert.False(Shown(guard));
+		Assert.False(guard.GetComponentInChildren<Animator>(true).gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void AStorytellerOffersItsThreeQuestionsAndGivesEachAnswer()
+	{
+		StoryTellerCharacter teller = null;
+		Character hero = Summoned(1, () =>
+		{
+			teller = Zone.Villager<StoryTellerCharacter>(new Vector3(14, 0, 10), new Vector3(16, 0, 10));
+			teller.storyTellerID = 1;
+		});
+		Use(hero, teller, "Talk");
+		Assert.Equal("Elder", Board("InfoCharTitle"));
+		Assert.StartsWith("Sit, hero.", Board("InfoTextSpace"));
+		Assert.Equal(new[] { "What is the rift?", "Who is the Oracle?", "How do I close it?", "That's all, thank you." },
+			Enumerable.Range(1, 4).Select(option => Board("Option_" + option + "/Text")));
+
+		World.Do("click UI Root/TextBoard/Option_2");
+		World.Do("wait 3.5");
+		Assert.Equal("Once the keeper of the Tower of Truth. He wanted all knowledge and found only darkness.", Board("InfoTextSpace"));
+		World.Do("key Space");
+		World.Do("wait 1");
+		Assert.True(BoardOpen());
+		Assert.False(InputController.Instance.isTouchEnabled);
+		World.Do("click UI Root/TextBoard/Option_4");
+		World.Do("wait 1");
+		Assert.False(BoardOpen());
+		Assert.True(InputController.Instance.isTouchEnabled);
+	}
+
+	[Fact]
+	public void AfterThreeIdleSecondsOutOfCombatTheGuideArrowPointsAtTheEventUntilTheHeroMoves()
+	{
+		GuideArrow arrow = null;
+		Character hero = Summoned(1, () =>
+		{
+			arrow = Zone.GuideArrow();
+			Zone.EventCharacter(1, EventCharacter.CharacterStage.initStage, new Vector3(20, 0, 10));
+		});
+		World.Do("wait 1.5");
+		Assert.False(arrow.gameObject.activeSelf);
+		World.Do("wait 1");
+		Assert.True(arrow.gameObject.activeSelf);
+		Assert.True(arrow.transform.localScale.x > 0.5f);
+		Assert.Equal(90, arrow.transform.eulerAngles.y, 1);
+
+		Input.device.SetAxis("Vertical", 1);
+		World.Do("wait 0.5");
+		Input.device.SetAxis("Vertical", 0);
+		World.Do("wait 1.5");
+		Assert.False(arrow.gameObject.activeSelf);
+
+		hero.transform.position = new Vector3(18, 0, 10);
+		World.Do("wait 3");
+		Assert.False(arrow.gameObject.activeSelf);
+	}
+}
