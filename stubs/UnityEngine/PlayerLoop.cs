@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's player loop. The host (the start program or a test) calls
 // PlayerLoop.Step() once a frame, or Run(seconds). Each frame: time advances by a fixed frame
-// (scaled by Time.timeScale), physics triggers are reported, pending Starts run, then Update, the
+// (scaled by Time.timeScale), pending Starts run, physics triggers are reported, then Update, the
 // due Invokes, the coroutines, the NavMeshAgents and LateUpdate; at the end of the frame destroyed
 // objects go and a level asked for with Application.LoadLevel replaces the scene. An exception in a
 // script is logged and the frame goes on. Scenes are not written: a test may register what a
@@ -77,8 +77,8 @@ namespace UnityEngine
 		{
 			Time.Advance(frameTime);
 			Input.device.BeginFrame();
-			Safe(Physics.ReportTriggers);
 			RunStarts();
+			Safe(Physics.ReportTriggers);
 			CallOnStarted("FixedUpdate");
 			CallOnStarted("Update");
 			RunInvokes();
