@@ -427,6 +427,8 @@ public class Character : MonoBehaviour {
 				rightFootParent=currentProperties.characterBlender.transform.FindChild(rightFootParentName).gameObject;
 	        	leftFootParent=currentProperties.characterBlender.transform.FindChild(leftFootParentName).gameObject;
 			}
+			rightBulletParent=currentProperties.characterBlender.transform.FindChild(rightBulletParentName).gameObject;
+			leftBulletParent=currentProperties.characterBlender.transform.FindChild(leftBulletParentName).gameObject;
 			
 			loadCharacterMatrial();
 			
@@ -526,19 +528,18 @@ public class Character : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Enemies take their weapon from weaponParentName. That name is set only in
-	/// refreshWeaponParentName, which only the hero branch calls.
+	/// Enemies take their weapon from weaponParentName, the hand bone refreshWeaponParentName picks
+	/// for the class.
 	/// </summary>
 	void loadCharacterWeapon()
 	{
-		
+		refreshWeaponParentName();
 		if(isNPC && isPlayerEnemy)
 		{
 			characterWeapon=currentProperties.characterBlender.transform.FindChild(weaponParentName).gameObject;
 		}
 		else
 		{
-			refreshWeaponParentName();
 			
 			
 			// Only one of Weapon_1, Weapon_2 and Weapon_3 stays active: the highest upgrade
@@ -1285,8 +1286,6 @@ public class Character : MonoBehaviour {
 		Quaternion tempLocalRot=bulletEffect.transform.localRotation;
 		Vector3 tempScale=bulletEffect.transform.localScale;
 		
-		// Precondition for non-wand classes: rightBulletParent is not set anywhere else in this
-		// class, so it must be provided before this runs.
 		bulletEffect.transform.parent=rightBulletParent.transform;
 		
 		bulletEffect.transform.localPosition=tempLocalPos+rightBulletMargine;
