@@ -134,12 +134,18 @@ public class GameController : Singleton<GameController> {
 	}
 
 	/// <summary>
-	/// The selected player stays set after the hero is gone, so the game goes on.
+	/// A dead hero leaves the zone when its body goes: the game goes on from the checkpoint, with
+	/// the hero's health refilled.
 	/// </summary>
 	public void removePlayer(Character pCharacter)
 	{
 		playersList.Remove(pCharacter);
 		activeMonstersList.Remove(pCharacter);
+		if (pCharacter == Singleton<InputController>.Instance.selectedPlayer && pCharacter.isDead())
+		{
+			Singleton<SharedStorage>.Instance.setPlayerHP(pCharacter.currentProperties.maxHealth);
+			Singleton<LevelController>.Instance.LoadFirstLevel();
+		}
 	}
 
 	/// <summary>
@@ -198,8 +204,8 @@ public class GameController : Singleton<GameController> {
 	}
 
 	/// <summary>
-	/// Combat begins, or goes on, with this monster: it can be hit again and is summoned to the
-	/// ground half a second later.
+	/// Combat begins, or goes on, with this monster: it gets back the collider and the kinematic
+	/// body a trigger zone took off, and is summoned to the ground half a second later.
 	/// </summary>
 	public void monestorActivated(Character pMonster)
 	{
@@ -210,6 +216,12 @@ public class GameController : Singleton<GameController> {
 		if (pMonster.GetComponent<CapsuleCollider>() != null)
 		{
 			pMonster.GetComponent<CapsuleCollider>().enabled = true;
+		}
+		if (pMonster.GetComponent<Rigidbody>() == null)
+		{
+			pMonster.currentProperties.rigidBody = pMonster.gameObject.AddComponent<Rigidbody>();
+			pMonster.currentProperties.rigidBody.isKinematic = true;
+			pMonster.currentProperties.rigidBody.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePosition;
 		}
 		if (pMonster.isBoss)
 		{
@@ -426,10 +438,16 @@ public class GameController : Singleton<GameController> {
 	}
 
 	/// <summary>
-	/// The spell is cast or cancelled: slow motion ends and walking input is back.
+	/// The spell is cast or cancelled: slow motion ends and walking input is back; a hero still
+	/// waiting, with no super started, stands idle again.
 	/// </summary>
 	public void spellActionCompleted()
 	{
+		Character hero = Singleton<InputController>.Instance.selectedPlayer;
+		if (hero.getCharacterState() == hero.GetComponent<CharacterStateWaitingSuper>())
+		{
+			hero.setIdle();
+		}
 		CancelInvoke("areaSpellTargetChosen");
 		activeSpellID = -1;
 		isCombatPaused = false;
