@@ -1334,6 +1334,9 @@ public class Character : MonoBehaviour {
 			}
 			
 			
+			if(currentState==GetComponent<CharacterStateWeaponPuzzleSolving>())
+			bulletEffect.AddComponent<BulletFollowObjectThenTrigger>().fireBullet(this,currentProperties.interactiveObjectToBeShooted,speed);
+			else
 			bulletEffect.AddComponent<BulletFollowTarget>().fireBullet(this,currentProperties.targetBasicAttack,false,speed);
 		}
 		
