@@ -11,24 +11,24 @@ public class InteractionTests
 	const string Key = "Enviroments/GENERIC/KEYS/Key";
 
 	static string Label(string path) { return GameObject.Find("UI Root/" + path).GetComponent<UILabel>().text; }
-	static string ActionLabel() { return Label("ActionButton/Label"); }
-	static string Board() { return Label("TextBoard/InfoCharTitle") + ": " + Label("TextBoard/InfoTextSpace"); }
+	internal static string ActionLabel() { return Label("ActionButton/Label"); }
+	internal static string Board() { return Label("TextBoard/InfoCharTitle") + ": " + Label("TextBoard/InfoTextSpace"); }
 	static int Gold() { return SharedStorage.Instance.getCurrentGold(); }
 	/// <summary>Closes the text board; the HUD is back a second later.</summary>
 	static void CloseBoard() { World.Do("click UI Root/TextBoard/TextBoardTexture"); World.Do("wait 1.5"); }
 	static void Tap(Vector3 world) { Input.device.Click(null, Camera.main.WorldToScreenPoint(world)); }
 
 	/// <summary>The zone with what <paramref name="more"/> places, the hero summoned.</summary>
-	static Character Summoned(Action more)
+	internal static Character Summoned(Action more, int heroID = 1)
 	{
-		Character hero = Zone.Enter(1, more);
+		Character hero = Zone.Enter(heroID, more);
 		World.Do("click UI Root/ActionButton");
 		World.Do("wait 2");
 		return hero;
 	}
 
 	/// <summary>The hero stands there, in reach of what is around.</summary>
-	static void StandAt(Character hero, float x, float z)
+	internal static void StandAt(Character hero, float x, float z)
 	{
 		hero.transform.position = new Vector3(x, 0, z);
 		World.Do("wait 0.1");

@@ -253,4 +253,97 @@ public static class Zone
 	{
 		return Child(hero.gameObject, "GuideArrow", hero.transform.position + Vector3.up * 2).AddComponent<GuideArrow>();
 	}
+
+	/// <summary>A puzzle group holding its locked gate (as <see cref="LockedDoor"/> places it); its
+	/// plates, switches and boxes are placed under it.</summary>
+	public static PuzzleGroup Puzzle(int gateID, Vector3 gatePosition)
+	{
+		GameObject group = new GameObject("PuzzleGroup");
+		LockedDoor(gateID, gatePosition, false).transform.parent.parent = group.transform;
+		return group.AddComponent<PuzzleGroup>();
+	}
+
+	/// <summary>A plate of the group in the floor (GateButton, SwitchButton or ResetButton); a
+	/// switch has an ID, a reset plate the camera of its cut scene.</summary>
+	public static T Plate<T>(PuzzleGroup group, Vector3 position, int id = -1) where T : MonoBehaviour
+	{
+		GameObject plate = Placed(typeof(T).Name, position, true);
+		plate.transform.parent = group.transform;
+		plate.GetComponent<BoxCollider>().size = new Vector3(0.8f, 0.2f, 0.8f);
+		if (id != -1) plate.AddComponent<CustomObjectID>().mID = id;
+		if (typeof(T) == typeof(ResetButton)) Child(plate, "ResetCamera", position + new Vector3(0, 3, -3)).AddComponent<Camera>();
+		return plate.AddComponent<T>();
+	}
+
+	/// <summary>A box of the group, a unit cube tagged Box, with its model and its direction buttons,
+	/// each on the side it pushes toward.</summary>
+	public static Box Box(PuzzleGroup group, int id, Vector3 position)
+	{
+		GameObject box = Placed("Box", position);
+		box.tag = "Box";
+		box.transform.parent = group.transform;
+		box.AddComponent<CustomObjectID>().mID = id;
+		Child(box, "Model", position).AddComponent<MeshRenderer>();
+		GameObject buttons = Child(box, "DirectionButtons", position);
+		Child(buttons, "Extender", position + Vector3.up).AddComponent<BoxCollider>();
+		Child(buttons, "Forward", position + new Vector3(0, 0, 0.6f)).AddComponent<BoxCollider>();
+		Child(buttons, "Backward", position + new Vector3(0, 0, -0.6f)).AddComponent<BoxCollider>();
+		Child(buttons, "Left", position + new Vector3(-0.6f, 0, 0)).AddComponent<BoxCollider>();
+		Child(buttons, "Right", position + new Vector3(0.6f, 0, 0)).AddComponent<BoxCollider>();
+		return box.AddComponent<Box>();
+	}
+
+	/// <summary>A spell switch of the group, solved by those spells, with the spot its spell lands on
+	/// and its animation; a timed one is touchable and turned on by the action button.</summary>
+	public static SpellSwitch SpellSwitch(PuzzleGroup group, int id, Vector3 position, bool timed, params int[] spells)
+	{
+		GameObject spellSwitch = Placed(timed ? "TimedSwitch" : "SpellSwitch", position);
+		spellSwitch.transform.parent = group.transform;
+		spellSwitch.AddComponent<CustomObjectID>().mID = id;
+		Child(spellSwitch, "SpellParent", position + Vector3.up);
+		Child(spellSwitch, "PuzzleAnimation", position);
+		if (timed)
+		{
+			spellSwitch.AddComponent<Snapper>();
+			spellSwitch.AddComponent<TimedSwitch>();
+		}
+		SpellSwitch script = spellSwitch.AddComponent<SpellSwitch>();
+		script.AllowedSpells = spells;
+		return script;
+	}
+
+	/// <summary>A lock only that hero class opens, on its gate: the target its shot must reach and the
+	/// cut-scene camera.</summary>
+	public static WeaponClassLock WeaponLock(Vector3 position, Character.playerClass allowed)
+	{
+		GameObject gate = new GameObject("WeaponLockGate");
+		GameObject lockObject = Child(gate, "WeaponClassLock", position);
+		lockObject.AddComponent<BoxCollider>();
+		Child(lockObject, "TargetToHit", position + Vector3.up);
+		Child(lockObject, "LockCamera", position + new Vector3(0, 2, -4)).AddComponent<Camera>();
+		WeaponClassLock weaponLock = lockObject.AddComponent<WeaponClassLock>();
+		weaponLock.allowedClass = allowed;
+		return weaponLock;
+	}
+
+	/// <summary>A pair of teleport portals, active from that story stage, each with the spot the hero
+	/// lands on and its effect.</summary>
+	public static TeleportationPortalTrigger[] TeleportPortals(int eventNumber, int subEvent, Vector3 first, Vector3 second)
+	{
+		GameObject pair = new GameObject("Portals");
+		var portals = new TeleportationPortalTrigger[2];
+		for (int i = 0; i < 2; i++)
+		{
+			Vector3 position = i == 0 ? first : second;
+			GameObject portal = Child(pair, "Portal" + i, position);
+			Child(portal, "Position", position + new Vector3(0, 0, -1.5f));
+			Child(portal, "TeleportationPortalEffect", position);
+			portal.AddComponent<CapsuleCollider>().isTrigger = true;
+			portal.AddComponent<Snapper>();
+			portals[i] = portal.AddComponent<TeleportationPortalTrigger>();
+			portals[i].activateStartingEvent = eventNumber;
+			portals[i].activateStartingSubEvent = subEvent;
+		}
+		return portals;
+	}
 }
