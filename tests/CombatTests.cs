@@ -243,7 +243,7 @@ public class CombatTests
 		Character[] enemies = Summoned(1, () =>
 		{
 			Learn(1, 2);
-			spellSwitch = Zone.SpellSwitch(new Vector3(12, 0, 11), 1, 1);
+			spellSwitch = Zone.SpellSwitch(null, 1, new Vector3(12, 0, 11), false, 1);
 		}, "Rift Crawler", "Rift Crawler", "Marsh Witch");
 		Character hero = Zone.hero;
 		ShowSpells();
