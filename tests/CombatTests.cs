@@ -34,14 +34,12 @@ public class CombatTests
 	static Character[] Summoned(int heroID, Action more, params string[] enemies)
 	{
 		Character[] placed = new Character[enemies.Length];
-		Zone.Enter(heroID, () =>
+		Zone.Summoned(heroID, () =>
 		{
 			Zone.TriggerZone<EnemyTriggerZone>(new Vector3(10, 0, 4), 6);
 			for (int i = 0; i < enemies.Length; i++) placed[i] = Zone.Enemy(enemies[i], new Vector3(8 + 2 * i, 0, 2 + i));
 			if (more != null) more();
 		});
-		World.Do("click UI Root/ActionButton");
-		World.Do("wait 2");
 		return placed;
 	}
 

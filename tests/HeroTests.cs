@@ -5,16 +5,7 @@ using Xunit;
 /// music, driven through the device as the player does.</summary>
 public class HeroTests
 {
-	static string ActionLabel() { return GameObject.Find("UI Root/ActionButton/Label").GetComponent<UILabel>().text; }
 	static CameraController Camera() { return CameraController.Instance; }
-
-	static Character Summoned(int heroID)
-	{
-		Character hero = Zone.Enter(heroID);
-		World.Do("click UI Root/ActionButton");
-		World.Do("wait 2");
-		return hero;
-	}
 
 	[Fact]
 	public void ZoneStartPutsTheHeroOnItsSpawnPointAndTheActionButtonSummonsIt()
@@ -26,20 +17,20 @@ public class HeroTests
 		Assert.Equal("SkyFang", SoundEffectsController.Instance.currentMusic);
 		Assert.Equal("SkyFang", SoundEffectsController.Instance.currentAmbient);
 		Assert.IsType<CharacterStateSummonUp>(hero.getCharacterState());
-		Assert.Equal("Summon", ActionLabel());
+		Assert.Equal("Summon", Zone.ActionLabel());
 
 		World.Do("click UI Root/ActionButton");
 		Assert.IsType<CharacterStateSummon>(hero.getCharacterState());
 		World.Do("wait 2");
 		Assert.IsType<CharacterStateIdle>(hero.getCharacterState());
 		Assert.Equal(InputController.InputType.Walk, InputController.Instance.currentInputType);
-		Assert.Equal("Attack", ActionLabel());
+		Assert.Equal("Attack", Zone.ActionLabel());
 	}
 
 	[Fact]
 	public void TheJoystickTheStickAndTheGamepadWalkTheHeroAndTheCameraFollows()
 	{
-		Character hero = Summoned(1);
+		Character hero = Zone.Summoned(1);
 		Vector3 start = hero.transform.position, cameraStart = Camera().transform.position;
 		Input.device.Drag(GameObject.Find("UI Root/VirtualJoystick/Knob"), new Vector2(0, 80), 2);
 		World.Do("wait 1");
@@ -67,7 +58,7 @@ public class HeroTests
 	[Fact]
 	public void ADragATwistAndTheRightStickTurnTheCamera()
 	{
-		Character hero = Summoned(1);
+		Character hero = Zone.Summoned(1);
 		float angle = Camera().angleDegree;
 		Input.device.Drag(null, new Vector2(300, 0), 1, new Vector2(500, 500));
 		World.Do("wait 1.5");
@@ -94,7 +85,7 @@ public class HeroTests
 	[Fact]
 	public void MRollsTheHeroForwardUnlessItIsFrozen()
 	{
-		Character hero = Summoned(3);
+		Character hero = Zone.Summoned(3);
 		Vector3 start = hero.transform.position;
 		World.Do("key M");
 		Assert.IsType<CharacterStateRollFront>(hero.getCharacterState());

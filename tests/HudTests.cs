@@ -7,7 +7,6 @@ using Xunit;
 public class HudTests
 {
 	static GameObject Menu() { return NGUIManager.Instance.getMenuPopup(); }
-	static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 	static string Icon(string path) { Texture icon = GameObject.Find(path).GetComponent<UITexture>().mainTexture; return icon == null ? null : icon.name; }
 	static AudioSource Music() { return SoundEffectsController.Instance.transform.FindChild(SoundEffectsController.Instance.currentMusic).GetComponent<AudioSource>(); }
 
@@ -40,7 +39,7 @@ public class HudTests
 			Assert.Equal(time, Time.time);
 			Assert.True(Menu().activeSelf);
 			Assert.Equal(Vector3.zero, Menu().transform.localPosition);
-			Assert.Equal("Talk to the elder in SkyFang.", Label("UI Root/MenuPopup/Hint text"));
+			Assert.Equal("Talk to the elder in SkyFang.", World.Label("UI Root/MenuPopup/Hint text"));
 			Assert.Equal(840, GameObject.Find("UI Root/PauseButton").transform.localPosition.y);
 
 			World.Do(commands[1]);
@@ -49,7 +48,7 @@ public class HudTests
 			Assert.False(Menu().activeSelf);
 			Assert.Equal(540, GameObject.Find("UI Root/PauseButton").transform.localPosition.y);
 			Assert.Equal(540, GameObject.Find("UI Root/GoldBar").transform.localPosition.y);
-			Assert.Equal("1.5K", Label("UI Root/GoldBar/Amount"));
+			Assert.Equal("1.5K", World.Label("UI Root/GoldBar/Amount"));
 		}
 	}
 
@@ -149,7 +148,7 @@ public class HudTests
 		foreach (string state in new[] { "OFF IN COMBAT", "ALWAYS OFF", "ALWAYS ON" })
 		{
 			World.Do("click UI Root/MenuPopup/RollSwitch");
-			Assert.Equal(state, Label("UI Root/MenuPopup/RollSwitch"));
+			Assert.Equal(state, World.Label("UI Root/MenuPopup/RollSwitch"));
 			Assert.Equal(RollSwitch.Instance.currentRollState, SharedStorage.Instance.getCurrentRollState());
 		}
 	}
@@ -165,9 +164,9 @@ public class HudTests
 			SharedStorage.Instance.setSpellItem(1, 2);
 			SharedStorage.Instance.setSpellItem(2, 5);
 		});
-		Assert.Equal("7", Label("UI Root/MenuPopup/EnemiesKilled"));
-		Assert.Equal("45 %", Label("UI Root/MenuPopup/Completion"));
-		Assert.Equal("02:05", Label("UI Root/MenuPopup/PlayTime"));
-		Assert.Equal("Defeat Aurora the cold.", Label("UI Root/MenuPopup/Hint text"));
+		Assert.Equal("7", World.Label("UI Root/MenuPopup/EnemiesKilled"));
+		Assert.Equal("45 %", World.Label("UI Root/MenuPopup/Completion"));
+		Assert.Equal("02:05", World.Label("UI Root/MenuPopup/PlayTime"));
+		Assert.Equal("Defeat Aurora the cold.", World.Label("UI Root/MenuPopup/Hint text"));
 	}
 }

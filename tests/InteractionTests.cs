@@ -10,22 +10,12 @@ public class InteractionTests
 {
 	const string Key = "Enviroments/GENERIC/KEYS/Key";
 
-	static string Label(string path) { return GameObject.Find("UI Root/" + path).GetComponent<UILabel>().text; }
-	internal static string ActionLabel() { return Label("ActionButton/Label"); }
+	static string Label(string path) { return World.Label("UI Root/" + path); }
 	internal static string Board() { return Label("TextBoard/InfoCharTitle") + ": " + Label("TextBoard/InfoTextSpace"); }
 	static int Gold() { return SharedStorage.Instance.getCurrentGold(); }
 	/// <summary>Closes the text board; the HUD is back a second later.</summary>
 	static void CloseBoard() { World.Do("click UI Root/TextBoard/TextBoardTexture"); World.Do("wait 1.5"); }
 	static void Tap(Vector3 world) { Input.device.Click(null, Camera.main.WorldToScreenPoint(world)); }
-
-	/// <summary>The zone with what <paramref name="more"/> places, the hero summoned.</summary>
-	internal static Character Summoned(Action more, int heroID = 1)
-	{
-		Character hero = Zone.Enter(heroID, more);
-		World.Do("click UI Root/ActionButton");
-		World.Do("wait 2");
-		return hero;
-	}
 
 	/// <summary>The hero stands there, in reach of what is around.</summary>
 	internal static void StandAt(Character hero, float x, float z)
@@ -38,13 +28,13 @@ public class InteractionTests
 	public void TheActionButtonOpensTheNearestChestWhoseGoldRisesIsToldAndGivenAndTheChestStaysOpen()
 	{
 		ChestBoxes chest = null, farther = null;
-		Character hero = Summoned(() =>
+		Character hero = Zone.Summoned(1, () =>
 		{
 			chest = Zone.Chest(1, new Vector3(20, 0.5f, 11.2f), "Money/Prefabs/coin_bag");
 			farther = Zone.Chest(2, new Vector3(21.2f, 0.5f, 10.5f), "Money/Prefabs/coin_bag");
 		});
 		StandAt(hero, 20, 10);
-		Assert.Equal("Open", ActionLabel());
+		Assert.Equal("Open", Zone.ActionLabel());
 		int gold = Gold();
 		World.Do("click UI Root/ActionButton");
 		World.Do("wait 3");
@@ -65,7 +55,7 @@ public class InteractionTests
 	[Fact]
 	public void AChestCanTeachASpellWhichTakesAFreeQuickSlot()
 	{
-		Character hero = Summoned(() =>
+		Character hero = Zone.Summoned(1, () =>
 		{
 			ChestBoxes chest = Zone.Chest(2, new Vector3(20, 0.5f, 11.2f), "Money/Prefabs/coin_small");
 			chest.dropReward.reward = Reward.RewardTypes.ItemUnlock;
@@ -83,7 +73,7 @@ public class InteractionTests
 	public void ATapOnAChestWalksTheHeroUpToItAndOpensIt()
 	{
 		ChestBoxes chest = null;
-		Character hero = Summoned(() => chest = Zone.Chest(1, new Vector3(8, 0.5f, 5), "Money/Prefabs/coin_bag"));
+		Character hero = Zone.Summoned(1, () => chest = Zone.Chest(1, new Vector3(8, 0.5f, 5), "Money/Prefabs/coin_bag"));
 		Tap(new Vector3(8, 0.5f, 5));
 		World.Do("wait 0.2");
 		Assert.IsType<CharacterStateWalking>(hero.getCharacterState());
@@ -95,7 +85,7 @@ public class InteractionTests
 	[Fact]
 	public void InTheShootingMiniGameATapBlowsUpTheBombItHits()
 	{
-		Summoned(() => Zone.MiniGame(new Vector3(8, 0.5f, 5), new Vector3(0, 3, 20), new Vector3(20, 3, 20)));
+		Zone.Summoned(1, () => Zone.MiniGame(new Vector3(8, 0.5f, 5), new Vector3(0, 3, 20), new Vector3(20, 3, 20)));
 		Tap(new Vector3(8, 0.5f, 5));
 		World.Do("wait 6");
 		Assert.Equal(InputController.InputType.ShooterGame, InputController.Instance.currentInputType);
@@ -109,7 +99,7 @@ public class InteractionTests
 	public void WalkingOverDropsTakesGoldPotionAndManaAndKeepsAKey()
 	{
 		DropItem key = null;
-		Character hero = Summoned(() =>
+		Character hero = Zone.Summoned(1, () =>
 		{
 			Zone.Drop("Money/Prefabs/coin_pile", new Vector3(14, 0, 10));
 			Zone.Drop("Enviroments/GENERIC/MINI SHOP/Drops/potion", new Vector3(18, 0, 10));
@@ -133,9 +123,9 @@ public class InteractionTests
 	public void TheHerosBlowBreaksTheCrateInReachWhichIsThenGone()
 	{
 		BreakableItem crate = null;
-		Character hero = Summoned(() => crate = Zone.Crate(new Vector3(20, 0.5f, 10.8f)));
+		Character hero = Zone.Summoned(1, () => crate = Zone.Crate(new Vector3(20, 0.5f, 10.8f)));
 		StandAt(hero, 20, 10);
-		Assert.Equal("Break", ActionLabel());
+		Assert.Equal("Break", Zone.ActionLabel());
 		World.Do("click UI Root/ActionButton");
 		Assert.IsType<CharacterStateActionButtonAttack>(hero.getCharacterState());
 		hero.currentProperties.characterBlender.GetComponent<CharacterAnimationEventsHandler>().runEffect1();
@@ -150,14 +140,14 @@ public class InteractionTests
 	public void ALockedGateOpensOnlyWithItsKindOfKeyFromAChestAndStaysUnlocked()
 	{
 		LockedGate door = null;
-		Character hero = Summoned(() =>
+		Character hero = Zone.Summoned(1, () =>
 		{
 			door = Zone.LockedDoor(1, new Vector3(20, 0, 14), false);
 			Zone.LockedDoor(2, new Vector3(30, 0, 14), true);
 			Zone.Chest(3, new Vector3(40, 0.5f, 11.2f), Key);
 		});
 		StandAt(hero, 20, 13);
-		Assert.Equal("Unlock", ActionLabel());
+		Assert.Equal("Unlock", Zone.ActionLabel());
 		World.Do("click UI Root/ActionButton");
 		World.Do("wait 2");
 		Assert.Equal("Locked: You need a key to unlock this door", Board());
@@ -190,14 +180,14 @@ public class InteractionTests
 	[Fact]
 	public void AGateToAnotherZoneShowsTheAdAndLoadsTheZoneWhichBecomesTheCheckpointButRefusesAKeyHolder()
 	{
-		Character hero = Summoned(() => Zone.Portal(new Vector3(20, 0.5f, 11.2f), "CastleGrey", "GameBegin"));
+		Character hero = Zone.Summoned(1, () => Zone.Portal(new Vector3(20, 0.5f, 11.2f), "CastleGrey", "GameBegin"));
 		Zone.Another("CastleGrey", () =>
 		{
 			Zone.Portal(new Vector3(20, 0.5f, 11.2f), "SkyFang", "GameBegin");
 			Zone.Drop(Key, new Vector3(20, 0, 10));
 		});
 		StandAt(hero, 20, 10);
-		Assert.Equal("Teleport", ActionLabel());
+		Assert.Equal("Teleport", Zone.ActionLabel());
 		World.Do("click UI Root/ActionButton");
 		World.Do("wait 2");
 		Assert.Equal("Teleport portal: Would you like to teleport to Castle Grey?", Board());
@@ -221,11 +211,11 @@ public class InteractionTests
 	[Fact]
 	public void ACheckpointSavesOnContactAndRefillsHealthAndManaFor150GoldOrRefuses()
 	{
-		Character hero = Summoned(() => Zone.Crystal(new Vector3(20, 0, 12)));
+		Character hero = Zone.Summoned(1, () => Zone.Crystal(new Vector3(20, 0, 12)));
 		StandAt(hero, 20, 11.5f);
 		Assert.Equal("SkyFang", SharedStorage.Instance.getCheckPoint());
 		Assert.Equal(new Vector3(20, 0, 11.5f), SharedStorage.Instance.getCheckPointPOS());
-		Assert.Equal("Touch", ActionLabel());
+		Assert.Equal("Touch", Zone.ActionLabel());
 		hero.currentProperties.characterHealth = 10;
 		hero.currentProperties.characterMana = 10;
 		SharedStorage.Instance.decreaseGoldBy(Gold() - 149);
@@ -247,10 +237,10 @@ public class InteractionTests
 	[Fact]
 	public void TheMiniShopSellsARefillThenAnUpgradeOfTheTierDueOnceTheGoldIsThere()
 	{
-		Character hero = Summoned(() => Zone.Shop(new Vector3(20, 0.5f, 11.2f), MiniShopItem.miniShopItemType.HP_Refill,
+		Character hero = Zone.Summoned(1, () => Zone.Shop(new Vector3(20, 0.5f, 11.2f), MiniShopItem.miniShopItemType.HP_Refill,
 			MiniShopItem.miniShopItemType.HP_Upgrade_3, MiniShopItem.miniShopItemType.HP_Upgrade_2));
 		StandAt(hero, 20, 10);
-		Assert.Equal("Shop", ActionLabel());
+		Assert.Equal("Shop", Zone.ActionLabel());
 		hero.currentProperties.characterHealth = 10;
 		SharedStorage.Instance.increaseGoldBy(750 - Gold());
 		World.Do("click UI Root/ActionButton");
@@ -284,7 +274,7 @@ public class InteractionTests
 	public void TheRatePromptOpensTheStorePageAndGives500GoldOnceAndIsNeverShownAgain()
 	{
 		iTunesReview prompt = null;
-		Character hero = Summoned(() => prompt = Zone.RatePrompt(new Vector3(20, 0, 12)));
+		Character hero = Zone.Summoned(1, () => prompt = Zone.RatePrompt(new Vector3(20, 0, 12)));
 		int gold = Gold();
 		StandAt(hero, 20, 11.5f);
 		World.Do("wait 2");

@@ -4,7 +4,6 @@ using Xunit;
 /// <summary>Buying the package a teleport portal needs, with the stand-in server and store.</summary>
 public class PurchaseTests
 {
-	static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 
 	static string Package() { return EventList.Instance.getEventPreRequest(6, 1).productName; }
 
@@ -12,21 +11,7 @@ public class PurchaseTests
 	/// holding a pair of portals; the first portal.</summary>
 	static TeleportationPortalTrigger StartAtPortals()
 	{
-		PlayerLoop.RegisterScene("SkyFang", () =>
-		{
-			GameObject pair = new GameObject("Portals");
-			for (int i = 0; i < 2; i++)
-			{
-				GameObject portal = new GameObject("Portal" + i);
-				portal.transform.parent = pair.transform;
-				portal.transform.position = new Vector3(i * 20, 0, 0);
-				new GameObject("Position").transform.parent = portal.transform;
-				new GameObject("TeleportationPortalEffect").transform.parent = portal.transform;
-				portal.AddComponent<CapsuleCollider>().isTrigger = true;
-				portal.AddComponent<TeleportationPortalTrigger>().activateStartingEvent = 6;
-				portal.GetComponent<TeleportationPortalTrigger>().activateStartingSubEvent = 1;
-			}
-		});
+		PlayerLoop.RegisterScene("SkyFang", () => Zone.TeleportPortals(6, 1, Vector3.zero, new Vector3(20, 0, 0)));
 		SharedStorage.Instance.loadGameSave("a");
 		SharedStorage.Instance.setPlayerName(1);
 		SharedStorage.Instance.setgamePlayTotalMinutes(10);
@@ -43,7 +28,7 @@ public class PurchaseTests
 	{
 		InputController.Instance.isTouchEnabled = false;
 		portal.Execute();
-		Assert.Equal("In App Purchase processing, please wait, do not close the game or internet connection!", Label("UI Root/WaitBlackScreen/Text"));
+		Assert.Equal("In App Purchase processing, please wait, do not close the game or internet connection!", World.Label("UI Root/WaitBlackScreen/Text"));
 		ServerTests.Until(() => InputController.Instance.isTouchEnabled || SharedStorage.Instance.isPackagePurchased(Package()));
 	}
 
@@ -57,7 +42,7 @@ public class PurchaseTests
 			server.acceptsReceipts = true;
 			Use(portal);
 			Assert.True(InputController.Instance.isTouchEnabled);
-			Assert.Equal("Purchasing failed!", Label("UI Root/WarningsPopUp/MessageBox/Text"));
+			Assert.Equal("Purchasing failed!", World.Label("UI Root/WarningsPopUp/MessageBox/Text"));
 			Assert.False(SharedStorage.Instance.isPackagePurchased(Package()));
 			World.Do("wait 6");
 			Assert.Null(GameObject.Find("UI Root/WaitBlackScreen"));
@@ -73,16 +58,16 @@ public class PurchaseTests
 			server.acceptsReceipts = true;
 			InAppStore.PayNextPurchaseForTest();
 			Use(portal);
-			Assert.Equal("Unable to confirm your login details, restart the application and try again!", Label("UI Root/WarningsPopUp/MessageBox/Text"));
+			Assert.Equal("Unable to confirm your login details, restart the application and try again!", World.Label("UI Root/WarningsPopUp/MessageBox/Text"));
 			World.Do("click UI Root/WarningsPopUp");
 			World.Do("wait 1");
-			Assert.Equal("Unable to authnticate with server, restart game and try again!", Label("UI Root/WarningsPopUp/MessageBox/Text"));
+			Assert.Equal("Unable to authnticate with server, restart game and try again!", World.Label("UI Root/WarningsPopUp/MessageBox/Text"));
 			World.Do("click UI Root/WarningsPopUp");
 			World.Do("wait 1");
 
 			ServerTests.Call(ServerAccess.Instance.Register("ann", "pw"));
 			Use(portal);
-			Assert.StartsWith("For your security, and not to lose your purchases, we need to verify your email", Label("UI Root/WarningsPopUp/MessageBox/Text"));
+			Assert.StartsWith("For your security, and not to lose your purchases, we need to verify your email", World.Label("UI Root/WarningsPopUp/MessageBox/Text"));
 			Assert.False(SharedStorage.Instance.isPackagePurchased(Package()));
 			World.Do("click UI Root/WarningsPopUp");
 
@@ -90,9 +75,9 @@ public class PurchaseTests
 			Use(portal);
 			Assert.True(SharedStorage.Instance.isPackagePurchased(Package()));
 			World.Do("wait 6");
-			Assert.Equal("Purchasing success!", Label("UI Root/NotificationsBoard/Text"));
-			Assert.Equal("Teleport portal", Label("UI Root/TextBoard/InfoCharTitle"));
-			Assert.Equal("Do you want to teleport?", Label("UI Root/TextBoard/InfoTextSpace"));
+			Assert.Equal("Purchasing success!", World.Label("UI Root/NotificationsBoard/Text"));
+			Assert.Equal("Teleport portal", World.Label("UI Root/TextBoard/InfoCharTitle"));
+			Assert.Equal("Do you want to teleport?", World.Label("UI Root/TextBoard/InfoTextSpace"));
 			Assert.Null(GameObject.Find("UI Root/WaitBlackScreen"));
 		}
 	}

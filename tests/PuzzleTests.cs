@@ -14,11 +14,11 @@ public class PuzzleTests
 	{
 		WeaponClassLock own = null;
 		Character.playerClass other = heroClass == Character.playerClass.HunterWithBow ? Character.playerClass.MagicianWithMagicWand : Character.playerClass.HunterWithBow;
-		Character hero = Summoned(() =>
+		Character hero = Zone.Summoned(heroID, () =>
 		{
 			own = Zone.WeaponLock(new Vector3(20, 0.5f, 11.5f), heroClass);
 			Zone.WeaponLock(new Vector3(30, 0.5f, 11.5f), other);
-		}, heroID);
+		});
 		StandAt(hero, 30, 10.5f);
 		World.Do("click UI Root/ActionButton");
 		World.Do("wait 2");
@@ -55,7 +55,7 @@ public class PuzzleTests
 	{
 		PuzzleGroup group = null;
 		Box box = null;
-		Character hero = Summoned(() =>
+		Character hero = Zone.Summoned(1, () =>
 		{
 			group = Zone.Puzzle(1, new Vector3(20, 0, 25));
 			box = Zone.Box(group, 1, new Vector3(20, 0.5f, 12));
@@ -65,7 +65,7 @@ public class PuzzleTests
 		});
 		LockedGate gate = group.GetComponentInChildren<LockedGate>();
 		StandAt(hero, 19, 10.8f);
-		Assert.Equal("Push", ActionLabel());
+		Assert.Equal("Push", Zone.ActionLabel());
 		World.Do("click UI Root/ActionButton");
 		World.Do("wait 0.05");
 		Assert.IsType<CharacterStateWalking>(hero.getCharacterState());
@@ -101,7 +101,7 @@ public class PuzzleTests
 	public void AnObstacleAheadOfTheBoxStopsThePush()
 	{
 		Box box = null;
-		Character hero = Summoned(() =>
+		Character hero = Zone.Summoned(1, () =>
 		{
 			box = Zone.Box(Zone.Puzzle(1, new Vector3(20, 0, 25)), 1, new Vector3(20, 0.5f, 12));
 			GameObject wall = new GameObject("Wall");
@@ -138,7 +138,7 @@ public class PuzzleTests
 	{
 		PuzzleGroup group = null;
 		SpellSwitch timed = null;
-		Character hero = Summoned(() =>
+		Character hero = Zone.Summoned(1, () =>
 		{
 			SharedStorage.Instance.setSpellItem(1, 1);
 			SharedStorage.Instance.setSpellItem(2, 4);
@@ -157,7 +157,7 @@ public class PuzzleTests
 		Assert.True(gate.isGateLocked());
 
 		StandAt(hero, 20, 10.5f);
-		Assert.Equal("Activate", ActionLabel());
+		Assert.Equal("Activate", Zone.ActionLabel());
 		World.Do("click UI Root/ActionButton");
 		World.Do("wait 1");
 		Assert.False(gate.isGateLocked());
@@ -177,15 +177,15 @@ public class PuzzleTests
 	public void ATeleportPortalOpensWithItsStoryEventAndAfterYesMovesTheHeroToItsPair()
 	{
 		TeleportationPortalTrigger[] portals = null;
-		Character hero = Summoned(() => portals = Zone.TeleportPortals(2, 0, new Vector3(20, 0, 12), new Vector3(40, 0, 12)));
+		Character hero = Zone.Summoned(1, () => portals = Zone.TeleportPortals(2, 0, new Vector3(20, 0, 12), new Vector3(40, 0, 12)));
 		StandAt(hero, 20, 10.8f);
-		Assert.Equal("Attack", ActionLabel());
+		Assert.Equal("Attack", Zone.ActionLabel());
 		Assert.False(portals[0].transform.Find("TeleportationPortalEffect").gameObject.activeSelf);
 
 		World.MoveStoryTo(2, 0);
 		World.Do("wait 0.5");
 		Assert.True(portals[0].transform.Find("TeleportationPortalEffect").gameObject.activeSelf);
-		Assert.Equal("Teleport", ActionLabel());
+		Assert.Equal("Teleport", Zone.ActionLabel());
 		World.Do("click UI Root/ActionButton");
 		World.Do("wait 2");
 		Assert.Equal("Teleport portal: Do you want to teleport?", Board());
@@ -198,9 +198,9 @@ public class PuzzleTests
 	[Fact]
 	public void TheShootingMiniGameTakesTheCameraThrowsItsBombFourTimesAlongItsPathAndGivesTheHeroBack()
 	{
-		Character hero = Summoned(() => Zone.MiniGame(new Vector3(20, 0.5f, 11.5f), new Vector3(10, 3, 20), new Vector3(30, 3, 20)));
+		Character hero = Zone.Summoned(1, () => Zone.MiniGame(new Vector3(20, 0.5f, 11.5f), new Vector3(10, 3, 20), new Vector3(30, 3, 20)));
 		StandAt(hero, 20, 10.5f);
-		Assert.Equal("Action", ActionLabel());
+		Assert.Equal("Action", Zone.ActionLabel());
 		World.Do("click UI Root/ActionButton");
 		World.Do("wait 1");
 		Assert.Equal(new Vector3(20, 2.5f, 7.5f), CameraController.Instance.transform.position);

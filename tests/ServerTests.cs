@@ -83,7 +83,6 @@ public class ServerTests
 		return log.ToString();
 	}
 
-	static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 
 	[Fact]
 	public void MembersGuestsAndSocialUsersLogInAndKeepTheirToken()
@@ -92,7 +91,7 @@ public class ServerTests
 		{
 			Call(ServerAccess.Instance.Register("ann", "secret"));
 			Call(ServerAccess.Instance.Register("ann", "other"));
-			Assert.Equal("Username is already taken", Label("UI Root/NotificationsBoard/Text"));
+			Assert.Equal("Username is already taken", World.Label("UI Root/NotificationsBoard/Text"));
 			World.Restart();
 			Assert.Equal("ann", SharedStorage.Instance.getPlayerUsername());
 			Assert.Equal("secret", SharedStorage.Instance.getPlayerPassword());
@@ -107,14 +106,14 @@ public class ServerTests
 			Assert.Contains("token received", Logged(() => Call(ServerAccess.Instance.TwitterUserLogin("tw", "access", "secret"))));
 
 			Call(ServerAccess.Instance.login("ann", "wrong"));
-			Assert.Equal("Wrong username or password", Label("UI Root/NotificationsBoard/Text"));
+			Assert.Equal("Wrong username or password", World.Label("UI Root/NotificationsBoard/Text"));
 			Call(ServerAccess.Instance.login("ann", "secret"));
 			Assert.Equal("unverified", Validate());
 
 			server.Dispose();
 			PlayerLoop.Run(6);
 			Call(ServerAccess.Instance.login("ann", "secret"));
-			Assert.Equal("Unable to contact LORBETO Server, try again later", Label("UI Root/NotificationsBoard/Text"));
+			Assert.Equal("Unable to contact LORBETO Server, try again later", World.Label("UI Root/NotificationsBoard/Text"));
 		}
 	}
 
@@ -161,7 +160,7 @@ public class ServerTests
 		using (GameServer server = Serve())
 		{
 			Call(ServerAccess.Instance.load("game_data_a.xml"));
-			Assert.Equal("Unable to login, please re-login again", Label("UI Root/NotificationsBoard/Text"));
+			Assert.Equal("Unable to login, please re-login again", World.Label("UI Root/NotificationsBoard/Text"));
 			Call(ServerAccess.Instance.Register("eve", "pw"));
 			SharedStorage.Instance.loadGameSave("a");
 			SharedStorage.Instance.setgamePlayTotalMinutes(77);
@@ -194,7 +193,7 @@ public class ServerTests
 		using (GameServer server = Serve())
 		{
 			Assert.Equal("failure", Validate());
-			Assert.Equal("Unable to confirm your login details, restart the application and try again!", Label("UI Root/WarningsPopUp/MessageBox/Text"));
+			Assert.Equal("Unable to confirm your login details, restart the application and try again!", World.Label("UI Root/WarningsPopUp/MessageBox/Text"));
 			Call(ServerAccess.Instance.Register("gus", "pw"));
 			Assert.Equal("unverified", Validate());
 			Until(() => server.outbox.Count > 0);
@@ -210,14 +209,14 @@ public class ServerTests
 		using (GameServer server = Serve())
 		{
 			Call(ServerAccess.Instance.GetUserProducts());
-			Assert.Equal("Unable to restore your purchases, check your connection and try again!", Label("UI Root/WarningsPopUp/MessageBox/Text"));
+			Assert.Equal("Unable to restore your purchases, check your connection and try again!", World.Label("UI Root/WarningsPopUp/MessageBox/Text"));
 			Call(ServerAccess.Instance.Register("hal", "pw"));
 			Assert.Equal("success", Heard(caller => ServerAccess.Instance.processGift("gift_1", caller, "success", "failure")));
 			Assert.Equal("failure", Heard(caller => ServerAccess.Instance.processGift("gift_1", caller, "success", "failure")));
 			SharedStorage.Instance.loadGameSave("a");
 			Call(ServerAccess.Instance.GetUserProducts());
 			Assert.True(SharedStorage.Instance.isPackagePurchased("gift_1"));
-			Assert.Equal("Purchases restored!", Label("UI Root/NotificationsBoard/Text"));
+			Assert.Equal("Purchases restored!", World.Label("UI Root/NotificationsBoard/Text"));
 		}
 	}
 }

@@ -6,7 +6,6 @@ using Xunit;
 /// refreshing, info villagers, storytellers and the guide arrow, driven through the device.</summary>
 public class StoryTests
 {
-	static string ActionLabel() { return GameObject.Find("UI Root/ActionButton/Label").GetComponent<UILabel>().text; }
 	static string Board(string part) { return GameObject.Find("UI Root/TextBoard/" + part).GetComponent<UILabel>().text; }
 	static bool BoardOpen() { return GameObject.Find("UI Root/TextBoard") != null; }
 	static EventStage Story() { return SharedStorage.Instance.getCurrentEvent(); }
@@ -18,17 +17,9 @@ public class StoryTests
 	{
 		hero.transform.position = target.transform.position + new Vector3(-1, 0, 0);
 		World.Do("wait 0.5");
-		Assert.Equal(label, ActionLabel());
+		Assert.Equal(label, Zone.ActionLabel());
 		World.Do("click UI Root/ActionButton");
 		World.Do("wait 1.5");
-	}
-
-	static Character Summoned(int heroID, System.Action more)
-	{
-		Character hero = Zone.Enter(heroID, more);
-		World.Do("click UI Root/ActionButton");
-		World.Do("wait 2");
-		return hero;
 	}
 
 	static DropItem Drop(int eventNumber, int subEvent, Vector3 position)
@@ -61,7 +52,7 @@ public class StoryTests
 		GameObject ruin = null;
 		DropItem drop = null;
 		Gate gate = null;
-		Character hero = Summoned(1, () =>
+		Character hero = Zone.Summoned(1, () =>
 		{
 			elder = Zone.EventCharacter(1, EventCharacter.CharacterStage.initStage, new Vector3(14, 0, 10));
 			Zone.Changer(elder, 1, 1);
@@ -110,7 +101,7 @@ public class StoryTests
 		EventCharacter elder = null, elderAtTheEnd = null, hunterAtTheEnd = null;
 		EventObject scroll = null;
 		Signboard sign = null;
-		Character hero = Summoned(2, () =>
+		Character hero = Zone.Summoned(2, () =>
 		{
 			elder = Zone.EventCharacter(1, EventCharacter.CharacterStage.initStage, new Vector3(14, 0, 10));
 			elderAtTheEnd = Zone.EventCharacter(1, EventCharacter.CharacterStage.finalStage, new Vector3(14, 0, 14));
@@ -154,7 +145,7 @@ public class StoryTests
 	public void AnInfoVillagerWalksAndTalksOnlyBetweenItsEvents()
 	{
 		InfoCharacter guard = null;
-		Character hero = Summoned(3, () =>
+		Character hero = Zone.Summoned(3, () =>
 		{
 			guard = Zone.Villager<InfoCharacter>(new Vector3(14, 0, 10), new Vector3(14, 0, 13));
 			guard.dummyInfoID = 2;
@@ -193,7 +184,7 @@ public class StoryTests
 	public void AStorytellerOffersItsThreeQuestionsAndGivesEachAnswer()
 	{
 		StoryTellerCharacter teller = null;
-		Character hero = Summoned(1, () =>
+		Character hero = Zone.Summoned(1, () =>
 		{
 			teller = Zone.Villager<StoryTellerCharacter>(new Vector3(14, 0, 10), new Vector3(16, 0, 10));
 			teller.storyTellerID = 1;
@@ -221,7 +212,7 @@ public class StoryTests
 	public void AfterThreeIdleSecondsOutOfCombatTheGuideArrowPointsAtTheEventUntilTheHeroMoves()
 	{
 		GuideArrow arrow = null;
-		Character hero = Summoned(1, () =>
+		Character hero = Zone.Summoned(1, () =>
 		{
 			arrow = Zone.GuideArrow();
 			Zone.EventCharacter(1, EventCharacter.CharacterStage.initStage, new Vector3(20, 0, 10));

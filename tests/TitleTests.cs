@@ -5,7 +5,6 @@ using Xunit;
 /// <summary>The title screen, a new game and the overlays, driven with the start program's commands.</summary>
 public class TitleTests
 {
-	static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 
 	static void SaveSlot(string slot, int hero, int minutes, string checkPoint)
 	{
@@ -22,11 +21,11 @@ public class TitleTests
 		SaveSlot("a", 1, 125, null);
 		SaveSlot("b", 1, 2, null);
 		World.Do("wait 0.4");
-		Assert.Equal("EMPTY", Label("UI Root/GameLogo/SaveSlotA/Playtime"));
+		Assert.Equal("EMPTY", World.Label("UI Root/GameLogo/SaveSlotA/Playtime"));
 		World.Do("wait 0.1");
-		Assert.Equal("PLAYTIME 02:05", Label("UI Root/GameLogo/SaveSlotA/Playtime"));
-		Assert.Equal("EMPTY", Label("UI Root/GameLogo/SaveSlotB/Playtime"));
-		Assert.Equal("EMPTY", Label("UI Root/GameLogo/SaveSlotC/Playtime"));
+		Assert.Equal("PLAYTIME 02:05", World.Label("UI Root/GameLogo/SaveSlotA/Playtime"));
+		Assert.Equal("EMPTY", World.Label("UI Root/GameLogo/SaveSlotB/Playtime"));
+		Assert.Equal("EMPTY", World.Label("UI Root/GameLogo/SaveSlotC/Playtime"));
 	}
 
 	[Fact]
@@ -35,16 +34,16 @@ public class TitleTests
 		World.Fresh();
 		SaveSlot("b", 2, 200, null);
 		World.Do("wait 1");
-		Assert.Equal("PLAYTIME 03:20", Label("UI Root/GameLogo/SaveSlotB/Playtime"));
+		Assert.Equal("PLAYTIME 03:20", World.Label("UI Root/GameLogo/SaveSlotB/Playtime"));
 		World.Do("click UI Root/GameLogo/SaveSlotB/DeleteButton");
-		Assert.Equal("NO", Label("UI Root/GameLogo/SaveSlotB/DeleteButton"));
+		Assert.Equal("NO", World.Label("UI Root/GameLogo/SaveSlotB/DeleteButton"));
 		World.Do("click UI Root/GameLogo/SaveSlotB/DeleteButton");
 		Assert.Null(GameObject.Find("UI Root/GameLogo/SaveSlotB/ConfirmButton"));
 		World.Do("click UI Root/GameLogo/SaveSlotB/DeleteButton");
 		World.Do("click UI Root/GameLogo/SaveSlotB/ConfirmButton");
 		Assert.False(File.Exists(Path.Combine(World.SaveFolder, "game_data_b.xml")));
-		Assert.Equal("EMPTY", Label("UI Root/GameLogo/SaveSlotB/Playtime"));
-		Assert.Equal("DELETE", Label("UI Root/GameLogo/SaveSlotB/DeleteButton"));
+		Assert.Equal("EMPTY", World.Label("UI Root/GameLogo/SaveSlotB/Playtime"));
+		Assert.Equal("DELETE", World.Label("UI Root/GameLogo/SaveSlotB/DeleteButton"));
 		Assert.Null(GameObject.Find("UI Root/GameLogo/SaveSlotB/ConfirmButton"));
 	}
 
@@ -61,7 +60,7 @@ public class TitleTests
 		Assert.Equal(3, GameController.Instance.nextSpawnHero.mID);
 		Assert.Null(GameObject.Find("UI Root/GameLogo"));
 		Assert.NotNull(GameObject.Find("UI Root/PauseButton"));
-		Assert.Equal("0", Label("UI Root/GoldBar/Amount"));
+		Assert.Equal("0", World.Label("UI Root/GoldBar/Amount"));
 		World.Do("wait 120");
 		Assert.Equal(12, SharedStorage.Instance.getgamePlayTotalMinutes());
 	}
@@ -119,13 +118,13 @@ public class TitleTests
 		World.Fresh();
 		World.Do("click UI Root/GameLogo/TweetButton");
 		World.Do("wait 1");
-		Assert.Equal("Unable to authorize your twitter account!", Label("UI Root/WarningsPopUp/MessageBox/Text"));
+		Assert.Equal("Unable to authorize your twitter account!", World.Label("UI Root/WarningsPopUp/MessageBox/Text"));
 		World.Do("click UI Root/WarningsPopUp");
 
 		SA_Singleton<SPTwitter>.Instance.SignInForTest();
 		World.Do("click UI Root/GameLogo/TweetButton");
 		World.Do("wait 2");
-		Assert.Equal("Thank you for your support!", Label("UI Root/WarningsPopUp/MessageBox/Text"));
+		Assert.Equal("Thank you for your support!", World.Label("UI Root/WarningsPopUp/MessageBox/Text"));
 		Assert.Single(SA_Singleton<SPTwitter>.Instance.posts);
 	}
 
@@ -136,25 +135,25 @@ public class TitleTests
 		NotificationsManager.Instance.showNotificationMessage("First news");
 		NotificationsManager.Instance.showNotificationMessage("Second news");
 		World.Do("wait 1");
-		Assert.Equal("First news", Label("UI Root/NotificationsBoard/Text"));
+		Assert.Equal("First news", World.Label("UI Root/NotificationsBoard/Text"));
 		World.Do("wait 5");
-		Assert.Equal("Second news", Label("UI Root/NotificationsBoard/Text"));
+		Assert.Equal("Second news", World.Label("UI Root/NotificationsBoard/Text"));
 		World.Do("wait 6");
 		Assert.Null(GameObject.Find("UI Root/NotificationsBoard"));
 
 		WarningsPopup.Instance.showWarningMessageBoard("One");
 		WarningsPopup.Instance.showWarningMessageBoard("Two");
-		Assert.Equal("One", Label("UI Root/WarningsPopUp/MessageBox/Text"));
+		Assert.Equal("One", World.Label("UI Root/WarningsPopUp/MessageBox/Text"));
 		World.Do("click UI Root/WarningsPopUp");
 		World.Do("wait 1");
-		Assert.Equal("Two", Label("UI Root/WarningsPopUp/MessageBox/Text"));
+		Assert.Equal("Two", World.Label("UI Root/WarningsPopUp/MessageBox/Text"));
 		World.Do("click UI Root/WarningsPopUp");
 		World.Do("wait 6");
 		Assert.Null(GameObject.Find("UI Root/WarningsPopUp"));
 
 		WaitBlackScreen.Instance.showWaitScreen("Saving");
 		World.Do("wait 1");
-		Assert.Equal("Saving", Label("UI Root/WaitBlackScreen/Text"));
+		Assert.Equal("Saving", World.Label("UI Root/WaitBlackScreen/Text"));
 		WaitBlackScreen.Instance.hideWaitScreen();
 		World.Do("wait 6");
 		Assert.Null(GameObject.Find("UI Root/WaitBlackScreen"));

@@ -36,6 +36,9 @@ public static class World
 		SharedStorage.Instance.setCurrentEvent(stage);
 	}
 
+	/// <summary>The text of the label at that path.</summary>
+	public static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
+
 	/// <summary>Runs a start program command line, returning what it printed.</summary>
 	public static string Do(string line)
 	{

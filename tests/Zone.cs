@@ -27,6 +27,18 @@ public static class Zone
 		return hero;
 	}
 
+	/// <summary>The zone entered as <see cref="Enter"/> does, then the hero summoned with the action
+	/// button.</summary>
+	public static Character Summoned(int heroID = 1, Action more = null)
+	{
+		Enter(heroID, more);
+		World.Do("click UI Root/ActionButton");
+		World.Do("wait 2");
+		return hero;
+	}
+
+	public static string ActionLabel() { return World.Label("UI Root/ActionButton/Label"); }
+
 	/// <summary>The optimizer, the spawn points, the light, the ground and the hero.</summary>
 	static void Place()
 	{
