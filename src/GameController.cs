@@ -232,6 +232,7 @@ public class GameController : Singleton<GameController> {
 			Singleton<SoundEffectsController>.Instance.loadRandomCombatMusic(Singleton<SoundEffectsController>.Instance.getRandomBattleMusicName());
 		}
 		isCombatMode = true;
+		refreshRollButton();
 		pMonster.CancelInvoke("SummonMonsterToGround");
 		pMonster.Invoke("SummonMonsterToGround", 0.5f);
 	}
@@ -258,11 +259,24 @@ public class GameController : Singleton<GameController> {
 		if (activeMonstersList.Count == 0 && isCombatMode)
 		{
 			isCombatMode = false;
+			refreshRollButton();
 			Singleton<SoundEffectsController>.Instance.stopRandomCombatMusic();
 			if (Singleton<InputController>.Instance.selectedPlayer != null)
 			{
 				Singleton<InputController>.Instance.selectedPlayer.savePlayerHPMP();
 			}
+		}
+	}
+
+	/// <summary>
+	/// While the in-game controls are shown, the roll button follows the roll setting as combat
+	/// begins and ends.
+	/// </summary>
+	private void refreshRollButton()
+	{
+		if (Singleton<ActionButton>.Instance.GetComponent<BoxCollider>().enabled)
+		{
+			Singleton<RollButton>.Instance.showRollButton();
 		}
 	}
 

@@ -27,6 +27,11 @@ public class RollButton : Singleton<RollButton>
 	
 	public void showRollButton()
 	{
+		if(!isRollOffered()) {
+			hideRollButton();
+			return;
+		}
+
 		// Same self-rechecking slide as the pause button, compared on x.
 		if(GetComponent<iTween>() != null || Mathf.Abs(transform.localPosition.x - showPos.x) >1 ) {
 			
@@ -62,8 +67,22 @@ public class RollButton : Singleton<RollButton>
 		}
 	}
 	
+	/// <summary>
+	/// The roll setting: 0 always on, 1 off in combat, 2 always off.
+	/// </summary>
+	private bool isRollOffered()
+	{
+		int rollState = Singleton<SharedStorage>.Instance.getCurrentRollState();
+
+		return rollState == 0 || (rollState == 1 && !Singleton<GameController>.Instance.isOnCombatMode());
+	}
+
 	public void onRollButtonClicked() 
 	{
+		if(!isRollOffered()) {
+			return;
+		}
+
 		ButtonPop.popGameObjectAsButton(buttonTexture, 1.2f);
 
 		Singleton<InputController>.Instance.selectedPlayer.rollFront();

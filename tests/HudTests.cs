@@ -10,10 +10,10 @@ public class HudTests
 	static string Icon(string path) { Texture icon = GameObject.Find(path).GetComponent<UITexture>().mainTexture; return icon == null ? null : icon.name; }
 	static AudioSource Music() { return SoundEffectsController.Instance.transform.FindChild(SoundEffectsController.Instance.currentMusic).GetComponent<AudioSource>(); }
 
-	/// <summary>The hero summoned in the zone; then what the save slot holds, then the pause button.</summary>
-	static Character Paused(Action saved = null)
+	/// <summary>The hero summoned in the zone (holding what <paramref name="more"/> places); then what the save slot holds, then the pause button.</summary>
+	static Character Paused(Action saved = null, Action more = null)
 	{
-		Character hero = Zone.Enter(1);
+		Character hero = Zone.Enter(1, more);
 		World.Do("click UI Root/ActionButton");
 		World.Do("wait 2");
 		if (saved != null) saved();
@@ -142,15 +142,58 @@ public class HudTests
 	}
 
 	[Fact]
-	public void EachClickOfTheRollSwitchCyclesItsStateAndSavesIt()
+	public void EachClickOfTheRollSwitchCyclesItsStateSavesItAndTheRollIsOfferedAsItSays()
 	{
-		Paused();
-		foreach (string state in new[] { "OFF IN COMBAT", "ALWAYS OFF", "ALWAYS ON" })
+		Character enemy = null;
+		Character hero = Paused(null, () =>
+		{
+			Zone.TriggerZone<EnemyTriggerZone>(new Vector3(10, 0, 4), 6);
+			enemy = Zone.Enemy("Rift Crawler", new Vector3(8, 0, 2));
+		});
+		GameObject button = GameObject.Find("UI Root/RollButton");
+		const float shownX = 910;
+		foreach (string state in new[] { "OFF IN COMBAT", "ALWAYS OFF" })
 		{
 			World.Do("click UI Root/MenuPopup/RollSwitch");
 			Assert.Equal(state, World.Label("UI Root/MenuPopup/RollSwitch"));
 			Assert.Equal(RollSwitch.Instance.currentRollState, SharedStorage.Instance.getCurrentRollState());
 		}
+		World.Do("click UI Root/MenuPopup");
+		World.Do("wait 1.5");
+		Assert.Equal(shownX + 500, button.transform.localPosition.x);
+		World.Do("key M");
+		Assert.IsType<CharacterStateIdle>(hero.getCharacterState());
+
+		World.Do("key Escape");
+		World.Do("wait 1");
+		World.Do("click UI Root/MenuPopup/RollSwitch");
+		Assert.Equal("ALWAYS ON", World.Label("UI Root/MenuPopup/RollSwitch"));
+		World.Do("click UI Root/MenuPopup/RollSwitch");
+		World.Do("click UI Root/MenuPopup");
+		World.Do("wait 1.5");
+		Assert.Equal(shownX, button.transform.localPosition.x);
+		Func<bool> rolls = () =>
+		{
+			World.Do("key M");
+			bool rolled = hero.getCharacterState() is CharacterStateRollFront;
+			World.Do("wait 1");
+			return rolled;
+		};
+		Assert.True(rolls());
+
+		Input.device.SetAxis("Vertical", 1);
+		for (int i = 0; i < 50 && !GameController.Instance.isOnCombatMode(); i++) World.Do("wait 0.1");
+		Input.device.SetAxis("Vertical", 0);
+		Assert.True(GameController.Instance.isOnCombatMode());
+		World.Do("wait 1");
+		Assert.Equal(shownX + 500, button.transform.localPosition.x);
+		Assert.False(rolls());
+
+		enemy.decreaseHealthBy(enemy.currentProperties.characterHealth, hero);
+		World.Do("wait 2");
+		Assert.False(GameController.Instance.isOnCombatMode());
+		Assert.Equal(shownX, button.transform.localPosition.x);
+		Assert.True(rolls());
 	}
 
 	[Fact]
