@@ -204,7 +204,7 @@ public class ServerTests
 	}
 
 	[Fact]
-	public void AGiftIsClaimedOnceAndRestoredWithThePurchases()
+	public void AGiftIsClaimedOnceAndRestoredWithThePurchasesButTheStoresPackageIsNoGift()
 	{
 		using (GameServer server = Serve())
 		{
@@ -213,9 +213,11 @@ public class ServerTests
 			Call(ServerAccess.Instance.Register("hal", "pw"));
 			Assert.Equal("success", Heard(caller => ServerAccess.Instance.processGift("gift_1", caller, "success", "failure")));
 			Assert.Equal("failure", Heard(caller => ServerAccess.Instance.processGift("gift_1", caller, "success", "failure")));
+			Assert.Equal("failure", Heard(caller => ServerAccess.Instance.processGift("oraiarift_theoracle_package", caller, "success", "failure")));
 			SharedStorage.Instance.loadGameSave("a");
 			Call(ServerAccess.Instance.GetUserProducts());
 			Assert.True(SharedStorage.Instance.isPackagePurchased("gift_1"));
+			Assert.False(SharedStorage.Instance.isPackagePurchased("oraiarift_theoracle_package"));
 			Assert.Equal("Purchases restored!", World.Label("UI Root/NotificationsBoard/Text"));
 		}
 	}

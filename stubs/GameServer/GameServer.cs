@@ -3,8 +3,8 @@
 // wrapped in a <string> element as the service does. Accounts, login tokens, saved files,
 // products and subscriptions live in memory; the e-mails it would send are kept in outbox. Form
 // values are read as the client writes them, unescaped. It accepts no purchase receipt (BuyItem,
-// Subscribe) unless a test hosting it set acceptsReceipts, and a new member stays unverified until
-// a test calls verify.
+// Subscribe) unless a test hosting it set acceptsReceipts, refuses a store's product as a gift, and
+// a new member stays unverified until a test calls verify.
 // Start: dotnet run --project stubs/GameServer -- PORT
 using System;
 using System.Collections.Generic;
@@ -32,6 +32,10 @@ public class GameServer : IDisposable
 	readonly HttpListener listener = new HttpListener();
 	readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
 	readonly Dictionary<string, Account> tokens = new Dictionary<string, Account>();
+
+	/// <summary>The products the app store sells (the portal package IAPController buys): bought with a
+	/// receipt only, never claimed as a gift.</summary>
+	static readonly string[] storeProducts = { "oraiarift_theoracle_package" };
 
 	/// <summary>Set by a test only: receipts are refused unless it is true.</summary>
 	public bool acceptsReceipts;
@@ -134,6 +138,7 @@ public class GameServer : IDisposable
 				string product = method == "BuyItem" ? Receipt(field("recipt")) : field("productID");
 				if (product == null) return Failed("Receipt refused");
 				if (method == "processGift" && account.products.Contains(product)) return Failed("Gift already claimed");
+				if (method == "processGift" && storeProducts.Contains(product)) return Failed("Sold in the store, not a gift");
 				account.products.Add(product);
 				return Done("Product", product);
 			case "GetUserProducts":
