@@ -90,12 +90,14 @@ public class CombatTests
 	[Fact]
 	public void AZoneWakesItsEnemiesForTheHeroTheyHitItAndAfterItDiesTheGameGoesOnAndTheZoneRests()
 	{
-		Character witch = null;
+		Character witch = null, behind = null;
 		Character hero = Zone.Enter(1, () =>
 		{
 			Zone.TriggerZone<EnemyTriggerZone>(new Vector3(10, 0, 4), 6);
 			Zone.EnemySpawner(new Vector3(8, 0, 3), false, "Rift Crawler");
 			witch = Zone.Enemy("Marsh Witch", new Vector3(12, 0, 2));
+			Zone.TriggerZone<EnemyTriggerZone>(new Vector3(10, 0, 16), 6);
+			behind = Zone.Enemy("Marsh Witch", new Vector3(10, 0, 17));
 		});
 		World.Do("click UI Root/ActionButton");
 		World.Do("wait 2");
@@ -127,8 +129,15 @@ public class CombatTests
 		World.Do("wait 2");
 		Walk(1);
 		Assert.False(GameController.Instance.isOnCombatMode());
-		SharedStorage.Instance.setgamePlayTotalMinutes(181);
+		// The zone behind the spawn point, another root of the scene, keeps its own rest.
 		Walk(-1);
+		Walk(-1);
+		Assert.True(GameController.Instance.isOnCombatMode());
+		behind.decreaseHealthBy(HP(behind), Zone.hero);
+		World.Do("wait 2");
+		Assert.False(GameController.Instance.isOnCombatMode());
+		SharedStorage.Instance.setgamePlayTotalMinutes(181);
+		Walk(1);
 		Walk(1);
 		Assert.True(GameController.Instance.isOnCombatMode());
 	}

@@ -356,7 +356,13 @@ namespace UnityEngine
 		public Transform root { get { Transform t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
+		/// <summary>The place among the parent's children; a root object's place among its scene's root
+		/// objects, those kept on load being a scene of their own.</summary>
+		public int GetSiblingIndex()
+		{
+			if (parentTransform != null) return parentTransform.children.IndexOf(this);
+			return PlayerLoop.SceneObjects().Where(g => g.transform.parentTransform == null && g.keptOnLoad == gameObject.keptOnLoad).ToList().IndexOf(gameObject);
+		}
 
 		internal void SetParentRaw(Transform newParent) { parentTransform = newParent; newParent.children.Add(this); }
 		public void SetParent(Transform newParent, bool worldPositionStays)
