@@ -153,30 +153,21 @@ public class GameController : Singleton<GameController> {
 	/// </summary>
 	public Character getClosestEnemy(Vector3 pPosition)
 	{
-		return getClosest(playersList, pPosition, player => player.isNPC && player.isPlayerEnemy && !player.isDead() && player.readyForCombat());
-	}
-
-	/// <summary>
-	/// The one of pCandidates nearest to pPosition that passes pIsTarget, or null.
-	/// </summary>
-	private static T getClosest<T>(List<T> pCandidates, Vector3 pPosition, System.Predicate<T> pIsTarget) where T : Component
-	{
-		T closest = null;
+		Character closestEnemy = null;
 		float closestDistance = float.MaxValue;
-		foreach (T candidate in pCandidates)
+		foreach (Character player in playersList)
 		{
-			if (candidate == null || !pIsTarget(candidate))
+			if (player != null && player.isNPC && player.isPlayerEnemy && !player.isDead() && player.readyForCombat())
 			{
-				continue;
-			}
-			float distance = Vector3.Distance(candidate.transform.position, pPosition);
-			if (distance < closestDistance)
-			{
-				closestDistance = distance;
-				closest = candidate;
+				float distance = Vector3.Distance(player.transform.position, pPosition);
+				if (distance < closestDistance)
+				{
+					closestDistance = distance;
+					closestEnemy = player;
+				}
 			}
 		}
-		return closest;
+		return closestEnemy;
 	}
 
 	/// <summary>
@@ -255,7 +246,13 @@ public class GameController : Singleton<GameController> {
 	/// </summary>
 	private void checkCombatCompleted()
 	{
-		activeMonstersList.RemoveAll(monster => monster == null || monster.isDead());
+		for (int i = activeMonstersList.Count - 1; i >= 0; i--)
+		{
+			if (activeMonstersList[i] == null || activeMonstersList[i].isDead())
+			{
+				activeMonstersList.RemoveAt(i);
+			}
+		}
 		if (activeMonstersList.Count == 0 && isCombatMode)
 		{
 			isCombatMode = false;
@@ -448,7 +445,21 @@ public class GameController : Singleton<GameController> {
 	/// </summary>
 	private SpellSwitch getClosestSpellSwitch(Vector3 pPosition)
 	{
-		return getClosest(spellSwitchesList, pPosition, spellSwitch => spellSwitch.GetComponent<Collider>() != null);
+		SpellSwitch closestSpellSwitch = null;
+		float closestDistance = float.MaxValue;
+		foreach (SpellSwitch spellSwitch in spellSwitchesList)
+		{
+			if (spellSwitch != null && spellSwitch.GetComponent<Collider>() != null)
+			{
+				float distance = Vector3.Distance(spellSwitch.transform.position, pPosition);
+				if (distance < closestDistance)
+				{
+					closestDistance = distance;
+					closestSpellSwitch = spellSwitch;
+				}
+			}
+		}
+		return closestSpellSwitch;
 	}
 
 	/// <summary>
@@ -491,7 +502,13 @@ public class GameController : Singleton<GameController> {
 	/// </summary>
 	private void gameEventUpdated()
 	{
-		eventSubscribersList.RemoveAll(subscriber => subscriber == null);
+		for (int i = eventSubscribersList.Count - 1; i >= 0; i--)
+		{
+			if (eventSubscribersList[i] == null)
+			{
+				eventSubscribersList.RemoveAt(i);
+			}
+		}
 		foreach (MonoBehaviour subscriber in eventSubscribersList.ToArray())
 		{
 			if (subscriber != null)

@@ -62,7 +62,4 @@ public class StoryTellersList : Singleton<StoryTellersList> {
 		}
 		return storyTellersList[p_StoryTellerID - 1];
 	}
-	public int getStoryTellersCount() {
-		return storyTellersList.Count;
-	}
 }
