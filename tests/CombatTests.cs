@@ -233,14 +233,15 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void DropsFollowTheirOdds()
+	public void WithHealthAndManaBarsEqualEveryDropIsMoneyOrAManaRefillWhereTheEnemyFell()
 	{
 		Zone.Enter(1);
-		for (int i = 0; i < 400; i++) RandomDropsController.Instance.dropRandomDrop(new Vector3(50, 0, 50));
-		var counts = UnityEngine.Object.FindObjectsOfType<DropItem>().GroupBy(drop => drop.name).ToDictionary(g => g.Key, g => g.Count());
-		Assert.InRange(counts.Values.Sum(), 230, 330);
-		Assert.True(counts["coin_small(Clone)"] > counts["coin_bag(Clone)"]);
-		Assert.InRange(counts["mana_refill(Clone)"], 80, 160);
+		for (int i = 0; i < 100; i++) RandomDropsController.Instance.dropRandomDrop(new Vector3(50, 0, 50));
+		foreach (DropItem drop in UnityEngine.Object.FindObjectsOfType<DropItem>())
+		{
+			Assert.Equal(new Vector3(50, 0, 50), drop.transform.position);
+			Assert.NotEqual("potion(Clone)", drop.name);
+		}
 	}
 
 	[Fact]

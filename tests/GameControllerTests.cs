@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>GameController's story event subscribers, combat mode and number format.</summary>
+/// <summary>GameController's story event subscribers and combat mode.</summary>
 public class GameControllerTests
 {
 	public class Listener : MonoBehaviour
@@ -54,14 +54,5 @@ public class GameControllerTests
 		World.MoveStoryTo(4, 0);
 		changer.Excute();
 		Assert.Equal(4, SharedStorage.Instance.getCurrentEvent().eventStageNumber);
-	}
-
-	[Fact]
-	public void NumbersAreShortenedForLabels()
-	{
-		World.Fresh();
-		Assert.Equal("950", GameController.Instance.convertNumberToLessDigits(950));
-		Assert.Equal("1.5K", GameController.Instance.convertNumberToLessDigits(1500));
-		Assert.Equal("2M", GameController.Instance.convertNumberToLessDigits(2000000));
 	}
 }

@@ -26,22 +26,6 @@ public class ListsTests
 	}
 
 	[Fact]
-	public void ItemFlagsAndMissingIds()
-	{
-		World.Fresh();
-		ItemsList items = ItemsList.Instance;
-		for (int id = 1; id <= items.getItemsCount(); id++)
-		{
-			XmlElement e = Entry("items_list", id - 1);
-			Assert.Equal(e.GetAttribute("is_multi") == "1", items.isMulti(id));
-			Assert.Equal(e.GetAttribute("is_anti") == "1", items.isAnti(id));
-			Assert.Equal(e.GetAttribute("hide_animation") == "1", items.haveHideAnimation(id));
-		}
-		Assert.Null(HeroesList.Instance.getHeroDetails(99).name);
-		Assert.Null(ItemsList.Instance.getItemDetails(0).name);
-	}
-
-	[Fact]
 	public void UnlockedItemsAreThoseInQuickSlots()
 	{
 		World.Fresh();

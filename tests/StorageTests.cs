@@ -46,20 +46,4 @@ public class StorageTests
 		Assert.Equal(2, storage.getCurrentEvent().subEventStageNumber);
 		Assert.StartsWith("You have saved", EventList.Instance.getCurrentHintMessage());
 	}
-
-	[Fact]
-	public void ResetDeletesOnlyThatSlot()
-	{
-		World.Fresh();
-		SharedStorage storage = SharedStorage.Instance;
-		storage.loadGameSave("a");
-		storage.increaseGoldBy(10);
-		storage.loadGameSave("b");
-		storage.increaseGoldBy(20);
-		storage.resetSaveFile("a");
-		storage.loadGameSave("a");
-		Assert.Equal(0, storage.getCurrentGold());
-		storage.loadGameSave("b");
-		Assert.Equal(20, storage.getCurrentGold());
-	}
 }

@@ -22,29 +22,6 @@ public class StoryTests
 		World.Do("wait 1.5");
 	}
 
-	static DropItem Drop(int eventNumber, int subEvent, Vector3 position)
-	{
-		DropItem drop = (Object.Instantiate(Resources.Load("Money/Prefabs/coin_bag", typeof(GameObject))) as GameObject).GetComponent<DropItem>();
-		drop.transform.position = position;
-		drop.activateStartingEvent = eventNumber;
-		drop.activateStartingSubEvent = subEvent;
-		return drop;
-	}
-
-	static Gate Gate(string zone, int eventNumber, int subEvent, Vector3 position)
-	{
-		GameObject gate = new GameObject("Gate");
-		gate.transform.position = position;
-		gate.AddComponent<BoxCollider>();
-		gate.AddComponent<Snapper>();
-		Zone.Child(gate, "portal_glow", position);
-		Gate script = gate.AddComponent<Gate>();
-		script.GateGoToZoneName = zone;
-		script.activateStartingEvent = eventNumber;
-		script.activateStartingSubEvent = subEvent;
-		return script;
-	}
-
 	[Fact]
 	public void TalkingToAnEventCharacterMovesTheStoryOnAndEverySubscriberRefreshes()
 	{
@@ -61,10 +38,14 @@ public class StoryTests
 			EventDestroyer destroyer = ruin.AddComponent<EventDestroyer>();
 			destroyer.eventID = 1;
 			destroyer.subEventID = 1;
-			drop = Drop(1, 1, new Vector3(0, 0, 20));
+			drop = Zone.Drop("Money/Prefabs/coin_bag", new Vector3(0, 0, 20));
+			drop.activateStartingEvent = 1;
+			drop.activateStartingSubEvent = 1;
 			drop.dropReward.reward = Reward.RewardTypes.ChangeEvent;
 			Zone.Changer(drop, 1, 2);
-			gate = Gate("ForgettenWoods", 1, 1, new Vector3(20, 0, 20));
+			gate = Zone.Portal(new Vector3(20, 0, 20), "ForgettenWoods", null);
+			gate.activateStartingEvent = 1;
+			gate.activateStartingSubEvent = 1;
 		});
 		Assert.True(Shown(elder));
 		Assert.False(Shown(elderAtTheEnd));
