@@ -74,8 +74,10 @@ public class PurchaseTests
 			server.verify("ann");
 			Use(portal);
 			Assert.True(SharedStorage.Instance.isPackagePurchased(Package()));
-			World.Do("wait 6");
+			// Queued behind "Success, processing!" unless the receipt check took longer than it shows.
+			ServerTests.Until(() => GameObject.Find("UI Root/NotificationsBoard") != null && World.Label("UI Root/NotificationsBoard/Text") == "Purchasing success!");
 			Assert.Equal("Purchasing success!", World.Label("UI Root/NotificationsBoard/Text"));
+			World.Do("wait 6");
 			Assert.Equal("Teleport portal", World.Label("UI Root/TextBoard/InfoCharTitle"));
 			Assert.Equal("Do you want to teleport?", World.Label("UI Root/TextBoard/InfoTextSpace"));
 			Assert.Null(GameObject.Find("UI Root/WaitBlackScreen"));
