@@ -274,8 +274,8 @@ public class CombatTests
 
 		World.Do("click UI Root/SuperItemsContainer/1");
 		World.Do("click UI Root/SuperItemsContainer/1");
-		World.Do("wait 3");
 		Assert.Equal(80, hero.currentProperties.characterMana);
+		World.Do("wait 3");
 		Assert.Equal(new[] { 0f, 40f, 120f }, enemies.Select(HP).OrderBy(hp => hp));
 
 		World.Do("wait 2");
