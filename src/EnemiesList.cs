@@ -41,7 +41,7 @@ public class EnemiesList : Singleton<EnemiesList> {
 				// Button image name comes from the xml attribute with its extension swapped to
 				// .svg.
 				tempEnemy.buttonSVG = element.GetAttribute("xml").Replace(".xml",".svg");
-				tempEnemy.weaponPowerMultiplier = float.Parse(element.GetAttribute("power_multiplier"));
+				tempEnemy.weaponPowerMultiplier = float.Parse(element.GetAttribute("power_multiplier"), System.Globalization.CultureInfo.InvariantCulture);
 				tempEnemy.gender = element.GetAttribute("gender");
 				
 				enemiesList.Add(tempEnemy);
