@@ -182,7 +182,7 @@ public class SharedStorage : Singleton<SharedStorage> {
     public void setUserCredintials(string username, string password, string token, int loginType)
     {
         setSettingDataAttr("player_username", username);
-        setSettingDataAttr("player_password", password);
+        setSettingDataAttr("player_password", string.Empty);
         setSettingDataAttr("player_logintoken", token);
         setSettingDataAttr("player_logintype", loginType.ToString());
     }
@@ -755,7 +755,7 @@ public class SharedStorage : Singleton<SharedStorage> {
             ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
             XmlElement element = node as XmlElement;
             element.SetAttribute("level", "0");
-            element.SetAttribute("quantity", "0");
+            element.SetAttribute("quantity", "1");
         }
         xmldoc.Save(GameSaveFilePath);
     }
@@ -820,7 +820,7 @@ public class SharedStorage : Singleton<SharedStorage> {
             xmldoc.Save(GameSaveFilePath);
         }
 
-        node = node["item_" + itemID];
+        node = rootnode["battleItems_details"]["item_" + itemID];
 
         if (node == null)
         {
@@ -834,6 +834,7 @@ public class SharedStorage : Singleton<SharedStorage> {
 
         XmlElement element1 = node as XmlElement;
         element1.SetAttribute("level", level.ToString());
+        xmldoc.Save(GameSaveFilePath);
     }
 
     public int getBattleItemQuantity(int itemID)
@@ -897,7 +898,7 @@ public class SharedStorage : Singleton<SharedStorage> {
             xmldoc.Save(GameSaveFilePath);
         }
 
-        node = node["item_" + itemID];
+        node = rootnode["battleItems_details"]["item_" + itemID];
 
         if (node == null)
         {
@@ -911,6 +912,7 @@ public class SharedStorage : Singleton<SharedStorage> {
 
         XmlElement element1 = node as XmlElement;
         element1.SetAttribute("quantity", quantity.ToString());
+        xmldoc.Save(GameSaveFilePath);
     }
 
     private string getSettingDataAttr(string key, string defaultVal)

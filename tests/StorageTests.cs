@@ -16,6 +16,7 @@ public class StorageTests
 		storage.setCheckPointPOS(new Vector3(1.5f, 2, -3.25f));
 		World.MoveStoryTo(3, 1);
 		storage.setGameMusic(0.25f);
+		storage.setBattleItemLevel(2, 3);
 
 		World.Restart();
 		storage = SharedStorage.Instance;
@@ -28,11 +29,18 @@ public class StorageTests
 		Assert.Equal(3, storage.getCurrentEvent().eventStageNumber);
 		Assert.Equal(1, storage.getCurrentEvent().subEventStageNumber);
 		Assert.Equal(0.25f, storage.getGameMusic());
+		Assert.Equal(3, storage.getBattleItemLevel(2));
 
 		storage.loadGameSave("b");
 		Assert.Equal(0, storage.getCurrentGold());
 		Assert.Equal(string.Empty, storage.getCheckPoint());
 		Assert.False(storage.isCheckPointPosRecorded());
+		storage.setBattleItemQuantity(2, 5);
+		storage.loadGameSave("b");
+		Assert.Equal(5, storage.getBattleItemQuantity(2));
+		storage.loadFileFromText("<data><battleItems_details /></data>");
+		storage.addOneBattleitem(2);
+		Assert.Equal(1, storage.getBattleItemQuantity(2));
 	}
 
 	[Fact]
