@@ -60,6 +60,7 @@ public class ServerAccess : Singleton<ServerAccess>
                 Debug.Log("Token received");
                 loginToken = (string)result["token"];
                 mLoginType = (int)loginType.memeber;
+                Singleton<SharedStorage>.Instance.setUserCredintials(username, password, loginToken, mLoginType);
             }
 
             else
@@ -237,7 +238,7 @@ public class ServerAccess : Singleton<ServerAccess>
     public IEnumerator save(string filename, string file_content)
     {
         string URL = serverUrl + "save";
-        string data = "token=" + loginToken + "&filename=" + filename + "&file_content=" + file_content;
+        string data = "token=" + loginToken + "&filename=" + filename + "&file_content=" + System.Net.WebUtility.UrlEncode(file_content);
         byte[] postDataBytes = System.Text.Encoding.UTF8.GetBytes(data);
 
 

@@ -94,7 +94,7 @@ public class ServerTests
 			Assert.Equal("Username is already taken", World.Label("UI Root/NotificationsBoard/Text"));
 			World.Restart();
 			Assert.Equal("ann", SharedStorage.Instance.getPlayerUsername());
-			Assert.Equal("secret", SharedStorage.Instance.getPlayerPassword());
+			Assert.DoesNotContain("secret", File.ReadAllText(Path.Combine(World.SaveFolder, "setting_data.xml")));
 
 			Call(ServerAccess.Instance.GuestLogin("guest", "g"));
 			Assert.Equal(2, SharedStorage.Instance.getPlayerLoginType());
@@ -106,7 +106,9 @@ public class ServerTests
 			Call(ServerAccess.Instance.login("ann", "wrong"));
 			Assert.Equal("Wrong username or password", World.Label("UI Root/NotificationsBoard/Text"));
 			Call(ServerAccess.Instance.login("ann", "secret"));
+			World.Restart();
 			Assert.Equal(0, ServerAccess.Instance.mLoginType);
+			Assert.Equal("ann", SharedStorage.Instance.getPlayerUsername());
 
 			server.Dispose();
 			PlayerLoop.Run(6);
@@ -159,6 +161,7 @@ public class ServerTests
 			Call(ServerAccess.Instance.Register("eve", "pw"));
 			SharedStorage.Instance.loadGameSave("a");
 			SharedStorage.Instance.setgamePlayTotalMinutes(77);
+			SharedStorage.Instance.setCheckPoint("Fish & Chips +1 100%");
 			string file = File.ReadAllText(Path.Combine(World.SaveFolder, "game_data_a.xml"));
 			Assert.Contains("value=\"77\"", file);
 			Call(ServerAccess.Instance.save("game_data_a.xml", file));

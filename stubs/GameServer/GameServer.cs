@@ -2,9 +2,9 @@
 // server on 127.0.0.1 that answers each method by the last segment of the path, with its JSON
 // wrapped in a <string> element as the service does. Accounts, login tokens, saved files,
 // products and subscriptions live in memory; the e-mails it would send are kept in outbox. Form
-// values are read as the client writes them, unescaped. It accepts no purchase receipt (BuyItem,
-// Subscribe) unless a test hosting it set acceptsReceipts, refuses a store's product as a gift, and
-// a new member stays unverified until a test calls verify.
+// fields are decoded as an ASP.NET service decodes a posted form ('+' a space, %XX a byte). It
+// accepts no purchase receipt (BuyItem, Subscribe) unless a test hosting it set acceptsReceipts,
+// refuses a store's product as a gift, and a new member stays unverified until a test calls verify.
 // Start: dotnet run --project stubs/GameServer -- PORT
 using System;
 using System.Collections.Generic;
@@ -73,7 +73,7 @@ public class GameServer : IDisposable
 		foreach (string field in new StreamReader(context.Request.InputStream).ReadToEnd().Split('&'))
 		{
 			int equals = field.IndexOf('=');
-			if (equals > 0) form[field.Substring(0, equals)] = field.Substring(equals + 1);
+			if (equals > 0) form[WebUtility.UrlDecode(field.Substring(0, equals))] = WebUtility.UrlDecode(field.Substring(equals + 1));
 		}
 		Dictionary<string, object> answer;
 		lock (accounts) answer = Answer(context.Request.Url.Segments.Last(), form);
