@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Linq;
 
 /// <summary>
 /// A crate that breaks once when the player is close enough. Its loose pieces scatter, and a random
@@ -66,7 +67,8 @@ public class BreakableItem : MonoBehaviour {
 
             float timeToDestroyAfter = 2;
             // Rendered children are hidden as the intact shell. Each child without a renderer is
-            // treated as a group of pieces, which are unparented so they outlive this object.
+            // treated as a group of pieces, which are unparented so they outlive this object; the
+            // group is walked from a copy, as each unparented piece leaves it.
             foreach (Transform child in transform)
             {
                 if (child.GetComponent<MeshRenderer>() != null)
@@ -75,7 +77,7 @@ public class BreakableItem : MonoBehaviour {
                 }
                 else
                 {
-                    foreach (Transform child2 in child)
+                    foreach (Transform child2 in child.Cast<Transform>().ToList())
                     {
                         child2.parent = null;
                         child2.gameObject.AddComponent<SpecialEffectAutoDestroy>().breakablePartAutoDestroyAfter(timeToDestroyAfter);

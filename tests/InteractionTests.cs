@@ -124,6 +124,7 @@ public class InteractionTests
 	{
 		BreakableItem crate = null;
 		Character hero = Zone.Summoned(1, () => crate = Zone.Crate(new Vector3(20, 0.5f, 10.8f)));
+		Transform[] pieces = { crate.transform.Find("Pieces").GetChild(0), crate.transform.Find("Pieces").GetChild(1) };
 		StandAt(hero, 20, 10);
 		Assert.Equal("Break", Zone.ActionLabel());
 		World.Do("click UI Root/ActionButton");
@@ -132,6 +133,7 @@ public class InteractionTests
 		World.Do("wait 0.1");
 		Assert.True(crate.isBroken);
 		Assert.False(crate.transform.Find("OnePieceBox").gameObject.activeSelf);
+		Assert.All(pieces, piece => Assert.Null(piece.parent));
 		World.Do("wait 4.5");
 		Assert.True(crate == null);
 	}

@@ -411,7 +411,9 @@ namespace UnityEngine
 			if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, worldUp);
 		}
 
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+		/// <summary>Walks the children by index, as Unity does: a child moved out while walking shifts
+		/// the next one into its place.</summary>
+		public IEnumerator GetEnumerator() { for (int i = 0; i < children.Count; i++) yield return children[i]; }
 	}
 
 	/// <summary>Finds and calls a script's methods by name, private ones included, as Unity's messages do.</summary>
