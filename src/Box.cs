@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// A pushable box that moves two units per push along its own axes. Its position is saved under
@@ -64,7 +65,7 @@ public class Box : MonoBehaviour {
         
         // This is the fallback for getBoxLocation when nothing is stored yet. It is captured
         // before the saved position is applied, so it always holds the scene-placed position.
-        xyzDefaultBoxLocation = transform.position.x + "," + transform.position.y+ "," + transform.position.z;
+        xyzDefaultBoxLocation = transform.position.x.ToString(CultureInfo.InvariantCulture) + "," + transform.position.y.ToString(CultureInfo.InvariantCulture)+ "," + transform.position.z.ToString(CultureInfo.InvariantCulture);
 
         // The reset target is the scene position, not the saved one, because this runs before
         // transform.position is overwritten.
@@ -152,19 +153,19 @@ public class Box : MonoBehaviour {
         AnimationBase.runAnimationNamed(this.gameObject, "BoxSmoke",true,false,false);
     }
     /// <summary>
-    /// The stored value is "x,y,z" text. float.Parse uses the current culture, so a locale that
-    /// writes decimals with a comma would split wrongly.
+    /// The stored value is "x,y,z" text, written and parsed with the invariant culture, so a locale
+    /// that writes decimals with a comma does not split it wrongly.
     /// </summary>
     private Vector3 getBoxLocation()
     {
         string xyz = Singleton<SharedStorage>.Instance.getMainBoxLocation(keyName,xyzDefaultBoxLocation);
         string[] xyzAsArray = xyz.Split(',');
-        return new Vector3(float.Parse(xyzAsArray[0]), float.Parse(xyzAsArray[1]), float.Parse(xyzAsArray[2]));
+        return new Vector3(float.Parse(xyzAsArray[0], CultureInfo.InvariantCulture), float.Parse(xyzAsArray[1], CultureInfo.InvariantCulture), float.Parse(xyzAsArray[2], CultureInfo.InvariantCulture));
     }
     private void setBoxLocation()
     {
         // This is the same "x,y,z" format that getBoxLocation parses back.
-        string xyz = transform.position.x + "," + transform.position.y + "," + transform.position.z;
+        string xyz = transform.position.x.ToString(CultureInfo.InvariantCulture) + "," + transform.position.y.ToString(CultureInfo.InvariantCulture) + "," + transform.position.z.ToString(CultureInfo.InvariantCulture);
         Singleton<SharedStorage>.Instance.setMainBoxLocation(keyName, xyz);
     }
 

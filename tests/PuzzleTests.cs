@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 using static InteractionTests;
@@ -119,17 +120,26 @@ public class PuzzleTests
 	public void TheSavedSwitchAndBoxPlaceComeBackWithTheZoneAndTheGroupCountsThemSoItsGateOpens()
 	{
 		PuzzleGroup group = null;
-		Box box = null;
-		Zone.Enter(1, () =>
+		Box box = null, unsaved = null;
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
 		{
-			SharedStorage.Instance.setSwitchState("switch_SkyFang_2", true);
-			SharedStorage.Instance.setMainBoxLocation("movingbox_SkyFang_1", "20,0.5,13");
-			group = Zone.Puzzle(1, new Vector3(20, 0, 25));
-			box = Zone.Box(group, 1, new Vector3(20, 0.5f, 12));
-			Zone.Plate<GateButton>(group, new Vector3(20, 0, 13));
-			Zone.Plate<SwitchButton>(group, new Vector3(26, 0, 10), 2);
-		});
+			Assert.Equal("1,5", 1.5f.ToString());
+			Zone.Enter(1, () =>
+			{
+				SharedStorage.Instance.setSwitchState("switch_SkyFang_2", true);
+				SharedStorage.Instance.setMainBoxLocation("movingbox_SkyFang_1", "20,0.5,13");
+				group = Zone.Puzzle(1, new Vector3(20, 0, 25));
+				box = Zone.Box(group, 1, new Vector3(20, 0.5f, 12));
+				unsaved = Zone.Box(group, 2, new Vector3(23, 0.5f, 12));
+				Zone.Plate<GateButton>(group, new Vector3(20, 0, 13));
+				Zone.Plate<SwitchButton>(group, new Vector3(26, 0, 10), 2);
+			});
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 		Assert.Equal(new Vector3(20, 0.5f, 13), box.transform.position);
+		Assert.Equal(new Vector3(23, 0.5f, 12), unsaved.transform.position);
 		Assert.False(group.GetComponentInChildren<LockedGate>().isGateLocked());
 	}
 
