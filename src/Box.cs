@@ -406,8 +406,7 @@ public class Box : MonoBehaviour {
         deExtendFourButtons();
 		if (!isBoxMoving) {
             Singleton<InputController>.Instance.currentMovingBox = this;
-			// direction is overwritten by refreshWaysButtons during every check. It must be set
-			// right before the check and the player walk that read it.
+			// direction is set right before the check and the player walk that read it.
 			direction = transform.TransformDirection(Vector3.forward) * halfBoxSize;
             Debug.Log("FORWARD");
 			
@@ -517,11 +516,12 @@ public class Box : MonoBehaviour {
     }
 
     /// <summary>
-    /// This overwrites the shared direction field. A later push must set direction again before
-    /// using it.
+    /// The check runs on the shared direction and nextPOS fields, so both are put back afterwards:
+    /// a push chosen before the refresh keeps its own.
     /// </summary>
     public void refreshWayButton(Vector3 pDirection,bool pIsLeftRight, GameObject pGameObject)
     {
+        Vector3 chosenDirection = direction, chosenNextPOS = nextPOS;
         // Because the check returns false while the box moves, all arrows are hidden during a
         // slide.
         direction = transform.TransformDirection(pDirection) * halfBoxSize;
@@ -535,6 +535,8 @@ public class Box : MonoBehaviour {
         {
             cachedIsCanMove = checkForwardBackwardDirection();
         }
+        direction = chosenDirection;
+        nextPOS = chosenNextPOS;
         if(cachedIsCanMove){
             AnimationBase.runAnimationNamed(pGameObject, "showarrow", true, true, false);
         }else{

@@ -114,6 +114,13 @@ public class PuzzleTests
 		Push();
 		Assert.IsType<CharacterStateIdle>(hero.getCharacterState());
 		Assert.Equal(new Vector3(20, 0.5f, 12), box.transform.position);
+
+		StandAt(hero, 21.2f, 12);
+		World.Do("click UI Root/ActionButton");
+		World.Do("wait 0.05");
+		box.transform.Find("DirectionButtons/Extender").GetComponent<Button3D>().onButtonClicked();
+		World.Do("wait 3");
+		Assert.Equal(new Vector3(19, 0.5f, 12), box.transform.position);
 	}
 
 	[Fact]
