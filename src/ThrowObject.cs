@@ -32,11 +32,11 @@ public class ThrowObject : MonoBehaviour {
         newThrow.GetComponent<BoxCollider>().size = newThrow.GetComponent<BoxCollider>().size * 3;
         if (reverse == true)
         {
-            newThrow.GetComponent<PathAnimator>().runAnimation();
+            newThrow.GetComponent<PathAnimator>().runAnimationReversed();
         }
         else
         {
-            newThrow.GetComponent<PathAnimator>().runAnimationReversed();
+            newThrow.GetComponent<PathAnimator>().runAnimation();
         }
         // Example: a 3.6 s path gives (int)5.6 = 5 s before auto destroy.
         newThrow.AddComponent<SpecialEffectAutoDestroy>().autoDestroyAfter((int)(newThrow.GetComponent<PathAnimator>().time + 2));

@@ -222,14 +222,17 @@ public class PuzzleTests
 		World.Do("wait 1");
 		Assert.Equal(new Vector3(20, 2.5f, 7.5f), CameraController.Instance.transform.position);
 		Assert.Equal(InputController.InputType.ShooterGame, InputController.Instance.currentInputType);
-		var thrown = new HashSet<GameObject>();
+		var thrown = new List<GameObject>();
+		float firstAt = 0;
 		for (int i = 0; i < 34; i++)
 		{
 			GameObject bomb = GameObject.Find("Bomb(Clone)");
-			if (bomb != null && bomb.transform.position.x > 10 && bomb.transform.position.x < 30) thrown.Add(bomb);
+			if (bomb != null && bomb.transform.position.x > 10 && bomb.transform.position.x < 30 && !thrown.Contains(bomb)) thrown.Add(bomb);
+			if (thrown.Count > 0 && thrown[0] != null) firstAt = thrown[0].transform.position.x;
 			World.Do("wait 0.5");
 		}
 		Assert.Equal(4, thrown.Count);
+		Assert.Equal(10, firstAt);
 		Assert.Equal(InputController.InputType.Walk, InputController.Instance.currentInputType);
 		Assert.True(CameraController.Instance.isFollowingObject());
 		Assert.True(InputController.Instance.isTouchEnabled);
