@@ -62,9 +62,9 @@ public class ShootingMiniGame : MonoBehaviour {
 			isReversed = false;
 
 			if ( throwObjectsList.Count > 0 ) {
-				// The int overload of Random.Range excludes the upper bound, so the last entry is
-				// never chosen while two or more remain.
-				int rnd = Random.Range(0, throwObjectsList.Count - 1);
+				// The int overload of Random.Range excludes the upper bound, so any entry may be
+				// chosen.
+				int rnd = Random.Range(0, throwObjectsList.Count);
 				throwObjectsList[rnd].throwNewInstance( isReversed );
 				throwObjectsList.RemoveAt( rnd );
 			}
@@ -72,7 +72,7 @@ public class ShootingMiniGame : MonoBehaviour {
 			isReversed = true;
 
 			if ( throwObjectsList.Count > 0 ) {
-				int rnd = Random.Range(0, throwObjectsList.Count - 1);
+				int rnd = Random.Range(0, throwObjectsList.Count);
 				throwObjectsList[rnd].throwNewInstance( isReversed );
 				throwObjectsList.RemoveAt( rnd );
 			}
