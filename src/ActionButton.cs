@@ -127,7 +127,11 @@ public class ActionButton : Singleton<ActionButton> {
 			return;
 		}
 		// Later matches overwrite earlier ones, so an object with several components gets the last
-		// matching label.
+		// matching label; a snapper with no labelled component gets "Action".
+		if(closestActionObject.GetComponent<Snapper>() != null)
+		{
+			buttonText.GetComponent<UILabel>().text = "Action";
+		}
 		if(closestActionObject.GetComponent<Box>() != null)
 		{
 			buttonText.GetComponent<UILabel>().text = "Push";

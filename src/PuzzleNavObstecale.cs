@@ -9,9 +9,6 @@ public class PuzzleNavObstecale : MonoBehaviour {
 	void Start () {
 		Destroy (GetComponent<MeshFilter>());
 		Destroy (GetComponent<MeshRenderer>());
-		// The collider is shrunk to half a unit so it triggers only on a box placed centrally, not
-		// on neighbours.
-		GetComponent<BoxCollider>().size = Vector3.one * 0.5f;
 		if ( GetComponent<Rigidbody> () == null )
 		{
 			gameObject.AddComponent<Rigidbody>();
@@ -24,6 +21,9 @@ public class PuzzleNavObstecale : MonoBehaviour {
 		{
 			Singleton<WarningsPopup>.Instance.showWarningMessageBoard("No box collider attached to SwitchButton");
 		} else {
+			// The collider is shrunk to half a unit so it triggers only on a box placed centrally,
+			// not on neighbours.
+			GetComponent<BoxCollider>().size = Vector3.one * 0.5f;
 			GetComponent<BoxCollider>().isTrigger = true;
 		}
 	}
