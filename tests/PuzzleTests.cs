@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 using static InteractionTests;
@@ -113,23 +114,39 @@ public class PuzzleTests
 		Push();
 		Assert.IsType<CharacterStateIdle>(hero.getCharacterState());
 		Assert.Equal(new Vector3(20, 0.5f, 12), box.transform.position);
+
+		StandAt(hero, 21.2f, 12);
+		World.Do("click UI Root/ActionButton");
+		World.Do("wait 0.05");
+		box.transform.Find("DirectionButtons/Extender").GetComponent<Button3D>().onButtonClicked();
+		World.Do("wait 3");
+		Assert.Equal(new Vector3(19, 0.5f, 12), box.transform.position);
 	}
 
 	[Fact]
 	public void TheSavedSwitchAndBoxPlaceComeBackWithTheZoneAndTheGroupCountsThemSoItsGateOpens()
 	{
 		PuzzleGroup group = null;
-		Box box = null;
-		Zone.Enter(1, () =>
+		Box box = null, unsaved = null;
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
 		{
-			SharedStorage.Instance.setSwitchState("switch_SkyFang_2", true);
-			SharedStorage.Instance.setMainBoxLocation("movingbox_SkyFang_1", "20,0.5,13");
-			group = Zone.Puzzle(1, new Vector3(20, 0, 25));
-			box = Zone.Box(group, 1, new Vector3(20, 0.5f, 12));
-			Zone.Plate<GateButton>(group, new Vector3(20, 0, 13));
-			Zone.Plate<SwitchButton>(group, new Vector3(26, 0, 10), 2);
-		});
+			Assert.Equal("1,5", 1.5f.ToString());
+			Zone.Enter(1, () =>
+			{
+				SharedStorage.Instance.setSwitchState("switch_SkyFang_2", true);
+				SharedStorage.Instance.setMainBoxLocation("movingbox_SkyFang_1", "20,0.5,13");
+				group = Zone.Puzzle(1, new Vector3(20, 0, 25));
+				box = Zone.Box(group, 1, new Vector3(20, 0.5f, 12));
+				unsaved = Zone.Box(group, 2, new Vector3(23, 0.5f, 12));
+				Zone.Plate<GateButton>(group, new Vector3(20, 0, 13));
+				Zone.Plate<SwitchButton>(group, new Vector3(26, 0, 10), 2);
+			});
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 		Assert.Equal(new Vector3(20, 0.5f, 13), box.transform.position);
+		Assert.Equal(new Vector3(23, 0.5f, 12), unsaved.transform.position);
 		Assert.False(group.GetComponentInChildren<LockedGate>().isGateLocked());
 	}
 
@@ -205,14 +222,17 @@ public class PuzzleTests
 		World.Do("wait 1");
 		Assert.Equal(new Vector3(20, 2.5f, 7.5f), CameraController.Instance.transform.position);
 		Assert.Equal(InputController.InputType.ShooterGame, InputController.Instance.currentInputType);
-		var thrown = new HashSet<GameObject>();
+		var thrown = new List<GameObject>();
+		float firstAt = 0;
 		for (int i = 0; i < 34; i++)
 		{
 			GameObject bomb = GameObject.Find("Bomb(Clone)");
-			if (bomb != null && bomb.transform.position.x > 10 && bomb.transform.position.x < 30) thrown.Add(bomb);
+			if (bomb != null && bomb.transform.position.x > 10 && bomb.transform.position.x < 30 && !thrown.Contains(bomb)) thrown.Add(bomb);
+			if (thrown.Count > 0 && thrown[0] != null) firstAt = thrown[0].transform.position.x;
 			World.Do("wait 0.5");
 		}
 		Assert.Equal(4, thrown.Count);
+		Assert.Equal(10, firstAt);
 		Assert.Equal(InputController.InputType.Walk, InputController.Instance.currentInputType);
 		Assert.True(CameraController.Instance.isFollowingObject());
 		Assert.True(InputController.Instance.isTouchEnabled);
