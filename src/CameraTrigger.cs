@@ -62,6 +62,7 @@ public class CameraTrigger : MonoBehaviour {
         CameraController.Instance.resetCameraPosWithAnimation();
         CameraController.Instance.resetCameraRotationWithAnimation();
         CancelInvoke("resetCameraBack");
+        Invoke("resetCameraBack", 1f);
     }
 
     public void resetCameraBack() {

@@ -112,6 +112,8 @@ public class CombatTests
 		Assert.IsType<CharacterStateAttacking>(crawler.getCharacterState());
 		Assert.IsType<CharacterStateAttacking>(witch.getCharacterState());
 		Events(crawler).runEffect1();
+		// A left-hand shot the right-hand one replaces.
+		Events(witch).attachBulletLeftHand();
 		Events(witch).attachBulletRightHand();
 		Events(witch).fireBulletOnTarget();
 		World.Do("wait 1");
@@ -202,8 +204,16 @@ public class CombatTests
 	[Fact]
 	public void AKilledEnemyDiesCountsAndHealsItsKillerAndTheBossTakesTheOthersWithIt()
 	{
-		Character[] enemies = Fight(2, () => SharedStorage.Instance.setUpgradePurchased("Weapon_Upgrade_3"), "Marsh Witch", "Marsh Witch", "Aurora the cold");
+		CameraTrigger battleView = null;
+		Character[] enemies = Fight(2, () =>
+		{
+			SharedStorage.Instance.setUpgradePurchased("Weapon_Upgrade_3");
+			battleView = Zone.TriggerZone<CameraTrigger>(new Vector3(10, 0, 7), 1);
+			Zone.Child(battleView.gameObject, "Camera", Vector3.zero);
+		}, "Marsh Witch", "Marsh Witch", "Aurora the cold");
 		Character hero = Zone.hero, boss = enemies[2];
+		float radius = CameraController.Instance.radious;
+		Assert.Same(battleView.transform, CameraController.Instance.objectToFollow);
 		hero.currentProperties.characterHealth = 50;
 		World.Do("key Space");
 		World.Do("wait 0.1");
@@ -230,6 +240,10 @@ public class CombatTests
 		Assert.Equal(3, SharedStorage.Instance.getgamePlayTotalKilledEnemies());
 		World.Do("wait 1");
 		Assert.False(GameController.Instance.isOnCombatMode());
+		// The battle view widened the camera by half; once the fight is over it is given back.
+		World.Do("wait 1");
+		Assert.Equal(radius / 1.5f, CameraController.Instance.radious, 3);
+		Assert.Same(hero.transform, CameraController.Instance.objectToFollow);
 	}
 
 	[Fact]
