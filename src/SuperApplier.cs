@@ -115,9 +115,9 @@ public class SuperApplier : MonoBehaviour {
 	
 	private void bleedEffect(){
 		
-		// While totalDuration is 15, bleedVal 60 deals 60/30 = 2 per tick, or 0.5 at the 0.25
-		// multiplier.
-		GetComponent<Character>().decreaseHealthBy (superDetails.bleedVal/(totalDuration*2) * damageMultiplier, fromChar);
+		// The bleed is split evenly over its 30 ticks: bleedVal 60 deals 60/30 = 2 per tick, or 0.5
+		// at the 0.25 multiplier.
+		GetComponent<Character>().decreaseHealthBy (superDetails.bleedVal/30f * damageMultiplier, fromChar);
 		bleedsRemaining --;
 		if(bleedsRemaining <= 0){
 			CancelInvoke("bleedEffect");
