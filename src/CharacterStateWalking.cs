@@ -50,9 +50,9 @@ public class CharacterStateWalking : CharacterStateBase {
 			if(currentProperties.movingDistanceMargine < 0.2f){
 				currentProperties.movingDistanceMargine = 0.2f;
 			}
-			// A speed below 1 sends the state back to the search branch instead of ending the
-			// walk.
-			if(Vector3.Magnitude(currentProperties.agent.velocity) < 1){
+			// A speed below 1 outside the arrival margin sends the state back to the search branch
+			// instead of ending the walk.
+			if(Vector3.Magnitude(currentProperties.agent.velocity) < 1 && currentProperties.agent.remainingDistance > currentProperties.movingDistanceMargine){
 				pathFound = false;
 			}else if (currentProperties.agent.remainingDistance <= currentProperties.movingDistanceMargine) {
 				Debug.Log ("Walking complete inside excute state");

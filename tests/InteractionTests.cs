@@ -80,6 +80,16 @@ public class InteractionTests
 		World.Do("wait 4");
 		Assert.True(Vector3.Distance(hero.transform.position, new Vector3(8, 0, 6.1f)) < 1);
 		Assert.True(chest.isChestOpen());
+		CloseBoard();
+		World.Do("wait 1.5");
+
+		// A slowed hero, below speed 1, walks up to a chest close by and opens it too.
+		ChestBoxes near = Zone.Chest(2, new Vector3(12, 0.5f, 5), "Money/Prefabs/coin_bag");
+		StandAt(hero, 12, 6.9f);
+		hero.slowDownCharacter();
+		Tap(new Vector3(12, 0.5f, 5));
+		World.Do("wait 2");
+		Assert.True(near.isChestOpen());
 	}
 
 	[Fact]
