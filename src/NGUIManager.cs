@@ -384,7 +384,7 @@ public class NGUIManager : Singleton<NGUIManager>
 			iTween.Stop(getMenuPopup());
 			// Once the tween finishes, the cursor controller rebuilds its list of selectable
 			// items.
-			iTween.MoveTo( getMenuPopup(), iTween.Hash("position",new Vector3(0,0,0), "islocal",true, "time", guiAnimationSpeed, "easetype", iTween.EaseType.easeInOutQuad,
+			iTween.MoveTo( getMenuPopup(), iTween.Hash("position",new Vector3(0,0,0), "islocal",true, "time", guiAnimationSpeed, "easetype", iTween.EaseType.easeInOutQuad, "ignoretimescale",true,
 			                                            "oncompletetarget",Singleton<CursorController>.Instance.gameObject,"oncomplete","refreshCursorableItems"));
 
 			CancelInvoke("hideMainMenu");
@@ -393,7 +393,7 @@ public class NGUIManager : Singleton<NGUIManager>
 
 			Invoke("showMainMenu", guiAnimationSpeed * 2);
 
-			// The game is paused after the tween starts.
+			// The game is paused after the tween starts; the tween runs on real time.
 			Time.timeScale = 0;
 		}
 	}

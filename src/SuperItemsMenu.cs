@@ -56,8 +56,8 @@ public class SuperItemsMenu : Singleton<SuperItemsMenu> {
             SharedStorage.Instance.setSpellItem(itemSlot1, itemID2);
             SharedStorage.Instance.setSpellItem(itemSlot2, itemID1);
 
-            iTween.MoveTo(firstItem.gameObject, iTween.Hash("position", pos2, "time", NGUIManager.guiAnimationSpeed/2, "islocal",true,"easetype",iTween.EaseType.easeInOutQuad));
-            iTween.MoveTo(secondItem.gameObject, iTween.Hash("position", pos1, "time", NGUIManager.guiAnimationSpeed/2, "islocal",true,"easetype",iTween.EaseType.easeInOutQuad));
+            iTween.MoveTo(firstItem.gameObject, iTween.Hash("position", pos2, "time", NGUIManager.guiAnimationSpeed/2, "islocal",true,"easetype",iTween.EaseType.easeInOutQuad,"ignoretimescale",true));
+            iTween.MoveTo(secondItem.gameObject, iTween.Hash("position", pos1, "time", NGUIManager.guiAnimationSpeed/2, "islocal",true,"easetype",iTween.EaseType.easeInOutQuad,"ignoretimescale",true));
         }
     }
 
@@ -67,7 +67,7 @@ public class SuperItemsMenu : Singleton<SuperItemsMenu> {
             if(go != pException) {
                 // This very long time plus a loop type keeps the shake going until StopByName is
                 // called with the same name.
-                iTween.ShakeRotation(go.gameObject, iTween.Hash("name", "itemshake","amount",Vector3.one*5,"time",100000000f,"looptype",iTween.LoopType.loop));
+                iTween.ShakeRotation(go.gameObject, iTween.Hash("name", "itemshake","amount",Vector3.one*5,"time",100000000f,"looptype",iTween.LoopType.loop,"ignoretimescale",true));
             }
         }
     }

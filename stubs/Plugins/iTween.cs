@@ -3,7 +3,7 @@
 // and is removed as soon as it ends or is stopped (so GetComponent<iTween>() tells whether one
 // runs). Keys: time (default 1), delay, easetype (default easeOutExpo), looptype (none, loop,
 // pingPong), islocal, ignoretimescale (then Time.unscaledDeltaTime, else Time.deltaTime; left out,
-// real time, as the game's pause menu needs: it slides in and swaps spells after time stops), name,
+// false, as in iTween: a tween runs on scaled time unless it asks for real time), name,
 // onupdate/onupdatetarget/onupdateparams, oncomplete/oncompletetarget/oncompleteparams; the
 // callbacks are sent by method name with SendMessage to the target (default: the tweened object);
 // a looped tween sends oncomplete at the end of each pass. Start values are taken when the delay
@@ -121,7 +121,7 @@ public class iTween : MonoBehaviour
 		t.ease = Parse(args["easetype"], EaseType.easeOutExpo);
 		t.loop = Parse(args["looptype"], LoopType.none);
 		t.isLocal = args.ContainsKey("islocal") && Convert.ToBoolean(args["islocal"]);
-		t.realTime = !args.ContainsKey("ignoretimescale") || Convert.ToBoolean(args["ignoretimescale"]);
+		t.realTime = args.ContainsKey("ignoretimescale") && Convert.ToBoolean(args["ignoretimescale"]);
 		t.tweenName = args["name"] as string;
 	}
 
