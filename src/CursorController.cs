@@ -86,9 +86,9 @@ public class CursorController : Singleton<CursorController> {
 	}
 
 	void selectNearestObject(Vector2 p_position, GameObject exceptionObject = null){
-		selectedGO = null;
-		// If no item lies nearer than 99999 units, selectedGO stays null and the cursor does not
-		// move.
+		selectedGO = exceptionObject;
+		// If no other item lies nearer than 99999 units, the current selection (none on a first
+		// pick) stays and the cursor does not move.
 		float lowestDistance = 99999;
 		foreach(GameObject availablGO in cursorableItems) {
 			// The current selection is excluded, so a move always leaves it when any other item

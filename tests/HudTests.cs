@@ -197,6 +197,26 @@ public class HudTests
 	}
 
 	[Fact]
+	public void WithAJoystickADirectionLeadingToNoOtherItemKeepsTheCursorOnItsKnobWhichStillDrags()
+	{
+		Input.device.joystickNames = new[] { "pad" };
+		try
+		{
+			Paused();
+			GameObject knob = GameObject.Find("UI Root/MenuPopup/SoundSlider/Knob");
+			CursorController.Instance.cursorableItems.RemoveAll(item => item != knob);
+			World.Do("key JoystickButton4");
+			World.Do("key JoystickButton4");
+			Assert.Same(knob, CursorController.Instance.selectedGO);
+			Input.device.HoldKey(KeyCode.Space, true);
+			Input.device.HoldKey(KeyCode.JoystickButton7, true);
+			World.Do("wait 0.2");
+			Assert.True(AudioListener.volume < 1);
+		}
+		finally { Input.device.joystickNames = new string[0]; }
+	}
+
+	[Fact]
 	public void TheMenuShowsTheKillsTheCompletionOfEventsAndItemsAndThePlayTimeOfTheSaveSlot()
 	{
 		Paused(() =>
