@@ -4,6 +4,8 @@ public class iTunesReview : MonoBehaviour {
 
 	public string tutorialName = "itunesReviewTuturial1";
 
+	bool isShown;
+
 	// Use this for initialization
 	void Start () {
 		// check database
@@ -14,7 +16,8 @@ public class iTunesReview : MonoBehaviour {
 	}
 	
 	void OnDestroy(){
-		Singleton<SharedStorage>.Instance.setTutorialCompleted(tutorialName,true);
+		// Only a prompt that was shown counts as completed, not one whose zone was left first.
+		if(isShown) Singleton<SharedStorage>.Instance.setTutorialCompleted(tutorialName,true);
 		Singleton<InputController>.Instance.isTouchEnabled = true;
 	}	
 
@@ -26,6 +29,7 @@ public class iTunesReview : MonoBehaviour {
 				this,"Rate (Get 500 Gold)", "rateClicked","No, thanks", "noClicked");
 
 			Destroy(GetComponent<BoxCollider>());
+			isShown = true;
 			Singleton<InputController>.Instance.isTouchEnabled = false;
 		}
 	}

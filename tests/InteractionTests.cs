@@ -274,7 +274,13 @@ public class InteractionTests
 	public void TheRatePromptOpensTheStorePageAndGives500GoldOnceAndIsNeverShownAgain()
 	{
 		iTunesReview prompt = null;
-		Character hero = Zone.Summoned(1, () => prompt = Zone.RatePrompt(new Vector3(20, 0, 12)));
+		Zone.Summoned(1, () => prompt = Zone.RatePrompt(new Vector3(20, 0, 12)));
+		LevelController.Instance.LoadNewZone("SkyFang", "GameBegin");
+		World.Do("wait 8");
+		Assert.True(prompt != null);
+		Character hero = Zone.hero;
+		World.Do("click UI Root/ActionButton");
+		World.Do("wait 2");
 		int gold = Gold();
 		StandAt(hero, 20, 11.5f);
 		World.Do("wait 2");
