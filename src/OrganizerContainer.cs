@@ -82,8 +82,8 @@ public class OrganizerContainer : MonoBehaviour
 	{
 		int index = 0;
 		float currentPos = 0;
-		// Indexes before the loop, so an empty list throws here.
-		imagesList[index].localPosition = Vector3.zero;
+		// With no active child there is nothing to place.
+		if(imagesList.Count > 0) imagesList[index].localPosition = Vector3.zero;
 
 		while(index < imagesList.Count) 
 		{
@@ -97,7 +97,7 @@ public class OrganizerContainer : MonoBehaviour
 	{
 		int index = 0;
 		float currentPos = 0;
-		imagesList[index].localPosition = Vector3.zero;
+		if(imagesList.Count > 0) imagesList[index].localPosition = Vector3.zero;
 
 		while(index < imagesList.Count) 
 		{

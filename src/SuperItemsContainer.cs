@@ -59,8 +59,8 @@ public class SuperItemsContainer : Singleton<SuperItemsContainer> {
     }
 
     private void animateItem(GameObject pItem,Vector2 pPos,float pAniTime) {
-        // This stops tweens on the container itself, not on pItem, so a slide already running on
-        // the item keeps going alongside the new one.
+        // This stops tweens on the container itself, not on pItem; a slide already running on the
+        // item is stopped by iTween itself when the new move starts.
         iTween.Stop(gameObject);
         iTween.easeOutExpoMovingEffect(pItem, pPos, pAniTime);
     }
