@@ -18,7 +18,7 @@ public class ParticlesControllerAnimation : AnimationBase
 
 	public override void runAnimation(GameObject onCompleteObject,string onCompleteMethode)
 	{
-		Invoke("runAnimation",delay);
+		Invoke("setAnimationValues",delay);
 		// Completion is reported at once. The particle settings apply only after delay.
 		onCompleteObject.SendMessage(onCompleteMethode);
 	}

@@ -32,6 +32,11 @@ public class InteractionTests
 		{
 			chest = Zone.Chest(1, new Vector3(20, 0.5f, 11.2f), "Money/Prefabs/coin_bag");
 			farther = Zone.Chest(2, new Vector3(21.2f, 0.5f, 10.5f), "Money/Prefabs/coin_bag");
+			GameObject glow = chest.transform.Find("Chestbox Glow").gameObject;
+			glow.AddComponent<ParticleSystem>();
+			ParticlesControllerAnimation fade = glow.AddComponent<ParticlesControllerAnimation>();
+			fade.delay = 1;
+			glow.GetComponent<AnimationSequenceRunner>().animationsList = new AnimationBase[] { fade };
 		});
 		StandAt(hero, 20, 10);
 		Assert.Equal("Open", Zone.ActionLabel());
@@ -45,6 +50,8 @@ public class InteractionTests
 		CloseBoard();
 		Assert.Equal(gold + 50, Gold());
 		Assert.False(farther.isChestOpen());
+		World.Do("wait 1");
+		Assert.False(chest.transform.Find("Chestbox Glow").GetComponent<ParticleSystem>().enableEmission);
 
 		ChestBoxes again = Zone.Chest(1, new Vector3(30, 0.5f, 10), "Money/Prefabs/coin_bag");
 		World.Do("wait 0.1");
