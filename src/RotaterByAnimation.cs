@@ -27,6 +27,6 @@ public class RotaterByAnimation : AnimationTweenBase
 	[ContextMenu("Copy current properties")]
 	public override void copyCurrentProperties()
 	{
-		rotateBy = transform.localEulerAngles;
+		rotateBy = transform.localEulerAngles / 360;
 	}
 }
