@@ -46,6 +46,8 @@ public class GameCredits : Singleton<GameCredits>
 	}
 
 	void cutSceneCompleted() {
+		// A skip also drops the run's pending start and timed end, so neither reaches a later run.
+		CancelInvoke ();
 		isCutSceneActive = false;
 		this.FadeOut ();
 		// Deactivates once the 1 s fade-out has finished.
