@@ -303,9 +303,10 @@ public class SoundEffectsController : Singleton<SoundEffectsController> {
 		{
 			levelBackgroundMusic.GetComponent<LoopSoundEffectObject>().stopSoundEffect();
 		}
-		// Cleared even when nothing was playing; currentMusic is left unchanged, so loading the
-		// same name next is still refused.
+		// Cleared even when nothing was playing, with currentMusic, so the same name can be loaded
+		// next.
 		levelBackgroundMusic = null;
+		currentMusic = string.Empty;
 	}
 	
 	public void SetLevelMusicVolume(float volume)
