@@ -7,9 +7,8 @@ public class DestroyController : AnimationBase
 	// Use this for initialization
 	void Start () 
 	{
-		// With autoStart the wait happens twice: Start waits delay, then runAnimation waits delay
-		// again. With delay 1 the object is destroyed after 2 s.
-		if(autoStart)Invoke("runAnimation",delay);
+		// With autoStart the object is destroyed after delay, e.g. 1 s with delay 1.
+		if(autoStart)Invoke("destroySelf",delay);
 	}
 	
 	[ContextMenu("runAnimation")]

@@ -22,7 +22,7 @@ public class SpriteSheetAnimation : AnimationBase
 
 	public override void runAnimation(GameObject onCompleteObject,string onCompleteMethode)
 	{
-		Invoke("runAnimation",delay);
+		Invoke("nextSprite",delay);
 		onCompleteObject.SendMessage(onCompleteMethode);
 	}
 
