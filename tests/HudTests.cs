@@ -197,6 +197,38 @@ public class HudTests
 	}
 
 	[Fact]
+	public void WithAJoystickADirectionLeadingToNoOtherItemKeepsTheCursorOnItsKnobWhichStillDrags()
+	{
+		Input.device.joystickNames = new[] { "pad" };
+		try
+		{
+			Paused();
+			GameObject knob = GameObject.Find("UI Root/MenuPopup/SoundSlider/Knob");
+			CursorController.Instance.cursorableItems.RemoveAll(item => item != knob);
+			World.Do("key JoystickButton4");
+			World.Do("key JoystickButton4");
+			Assert.Same(knob, CursorController.Instance.selectedGO);
+			Input.device.HoldKey(KeyCode.Space, true);
+			Input.device.HoldKey(KeyCode.JoystickButton7, true);
+			World.Do("wait 0.2");
+			Assert.True(AudioListener.volume < 1);
+		}
+		finally { Input.device.joystickNames = new string[0]; }
+	}
+
+	[Fact]
+	public void ARowOfIconsWhoseIconsAreAllHiddenLaysOutNothingEitherWay()
+	{
+		foreach (var sort in new[] { OrganizerContainer.SortingDirection.HorizontalToRight, OrganizerContainer.SortingDirection.HorizontalToLeft })
+		{
+			OrganizerContainer row = new GameObject("Row").AddComponent<OrganizerContainer>();
+			Zone.Child(row.gameObject, "Icon", Vector3.zero).SetActive(false);
+			row.sortType = sort;
+			row.SortingDirectionsCaller();
+		}
+	}
+
+	[Fact]
 	public void TheMenuShowsTheKillsTheCompletionOfEventsAndItemsAndThePlayTimeOfTheSaveSlot()
 	{
 		Paused(() =>

@@ -32,6 +32,11 @@ public class InteractionTests
 		{
 			chest = Zone.Chest(1, new Vector3(20, 0.5f, 11.2f), "Money/Prefabs/coin_bag");
 			farther = Zone.Chest(2, new Vector3(21.2f, 0.5f, 10.5f), "Money/Prefabs/coin_bag");
+			GameObject glow = chest.transform.Find("Chestbox Glow").gameObject;
+			glow.AddComponent<ParticleSystem>();
+			ParticlesControllerAnimation fade = glow.AddComponent<ParticlesControllerAnimation>();
+			fade.delay = 1;
+			glow.GetComponent<AnimationSequenceRunner>().animationsList = new AnimationBase[] { fade };
 		});
 		StandAt(hero, 20, 10);
 		Assert.Equal("Open", Zone.ActionLabel());
@@ -45,6 +50,8 @@ public class InteractionTests
 		CloseBoard();
 		Assert.Equal(gold + 50, Gold());
 		Assert.False(farther.isChestOpen());
+		World.Do("wait 1");
+		Assert.False(chest.transform.Find("Chestbox Glow").GetComponent<ParticleSystem>().enableEmission);
 
 		ChestBoxes again = Zone.Chest(1, new Vector3(30, 0.5f, 10), "Money/Prefabs/coin_bag");
 		World.Do("wait 0.1");
@@ -286,7 +293,13 @@ public class InteractionTests
 	public void TheRatePromptOpensTheStorePageAndGives500GoldOnceAndIsNeverShownAgain()
 	{
 		iTunesReview prompt = null;
-		Character hero = Zone.Summoned(1, () => prompt = Zone.RatePrompt(new Vector3(20, 0, 12)));
+		Zone.Summoned(1, () => prompt = Zone.RatePrompt(new Vector3(20, 0, 12)));
+		LevelController.Instance.LoadNewZone("SkyFang", "GameBegin");
+		World.Do("wait 8");
+		Assert.True(prompt != null);
+		Character hero = Zone.hero;
+		World.Do("click UI Root/ActionButton");
+		World.Do("wait 2");
 		int gold = Gold();
 		StandAt(hero, 20, 11.5f);
 		World.Do("wait 2");
