@@ -66,6 +66,17 @@ public class EventCharacter : MonoBehaviour {
 		// Captured before GameEventUpdated, because hiding scales the transform towards zero.
 		// showEventCharacter punches back to this value.
 		originalCharScale = transform.localScale;
+
+		// Start throws if no child named FaceChild exists. Its world position becomes the second
+		// walk point and the initial facing; it is read before GameEventUpdated, whose show turns
+		// a standing character towards walkPointB.
+		GameObject faceGuide = transform.FindChild("FaceChild").gameObject;
+
+		faceGuide.transform.parent = null;
+
+		// walkPointA is the spawn position.
+		walkPointA = transform.position;
+		walkPointB = faceGuide.transform.position;
 		
 		Singleton<GameController>.Instance.subscribeToGameEventChanges(this);
 		// With walk set, showing only schedules the walk 0.1 s later, so it runs after the
@@ -88,17 +99,6 @@ public class EventCharacter : MonoBehaviour {
 
 
 
-		// Start throws if no child named FaceChild exists. Its world position becomes the second
-		// walk point and the initial facing.
-		GameObject faceGuide = transform.FindChild("FaceChild").gameObject;
-
-		faceGuide.transform.parent = null;
-
-		// walkPointA is the spawn position.
-		walkPointA = transform.position;
-		walkPointB = faceGuide.transform.position;
-
-	
 		characterBlender.transform.LookAt(faceGuide.transform.position);
 
 		// Keep only the yaw so the mesh stays upright when FaceChild sits higher or lower than the

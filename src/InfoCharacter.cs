@@ -42,6 +42,16 @@ public class InfoCharacter : MonoBehaviour
 		
 		originalCharScale = transform.localScale;
 		
+		// FaceChild is unparented first so the walkPointB read next is a world position that will
+		// not move with this object later. Both points are set before GameEventUpdated, whose show
+		// turns a standing villager towards walkPointB.
+		GameObject faceChild = transform.FindChild ("FaceChild").gameObject;
+		faceChild.transform.parent = null;
+		
+		// Patrol runs from the spawn position to FaceChild; idle villagers face walkPointB.
+		walkPointA = transform.position;
+		walkPointB = faceChild.transform.position;
+		
 		Singleton<GameController>.Instance.subscribeToGameEventChanges (this);
 		// Called once right away so the villager matches the current event before any change is
 		// reported.
@@ -60,15 +70,6 @@ public class InfoCharacter : MonoBehaviour
 		} else {
 			Invoke ("DeleteAgent", 2f);
 		}
-		
-		// FaceChild is unparented first so the walkPointB read next is a world position that will
-		// not move with this object later.
-		GameObject faceChild = transform.FindChild ("FaceChild").gameObject;
-		faceChild.transform.parent = null;
-		
-		// Patrol runs from the spawn position to FaceChild; idle villagers face walkPointB.
-		walkPointA = transform.position;
-		walkPointB = faceChild.transform.position;
 		
 		characterBlender.transform.LookAt (faceChild.transform.position);
 		// Only yaw is kept so the mesh stays upright when FaceChild sits higher or lower.

@@ -44,6 +44,14 @@ public class StoryTellerCharacter : MonoBehaviour {
         // rather than to zero.
         originalCharScale = transform.localScale;
 
+        // FaceChild is detached before reading its position so it becomes the fixed second walk
+        // point and facing target, then destroyed. Both points are set before GameEventUpdated,
+        // whose show turns a standing character towards walkPointB.
+        GameObject myFace = transform.FindChild("FaceChild").gameObject;
+        myFace.transform.parent = null;
+
+        walkPointA = transform.position;
+        walkPointB = myFace.transform.position;
 
         // Runs the visibility check once right away, so a character whose events are not yet
         // passed starts hidden.
@@ -65,14 +73,6 @@ public class StoryTellerCharacter : MonoBehaviour {
         {
             Invoke("DeleteAgent", 2);
         }
-
-        // FaceChild is detached before reading its position so it becomes the fixed second walk
-        // point and facing target, then destroyed.
-        GameObject myFace = transform.FindChild("FaceChild").gameObject;
-        myFace.transform.parent = null;
-
-        walkPointA = transform.position;
-        walkPointB = myFace.transform.position;
 
         characterBlender.transform.LookAt(myFace.transform.position);
         // Only the yaw is kept so the mesh never tilts toward a face point that sits higher or

@@ -11,6 +11,8 @@ public class StoryTests
 	static EventStage Story() { return SharedStorage.Instance.getCurrentEvent(); }
 	static bool Shown(Component villager) { return villager.GetComponent<Collider>().enabled && villager.transform.localScale.x > 0; }
 	static string Playing(Component villager) { return villager.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).tagHash == Animator.StringToHash("Walking") ? "Walking" : "Idle"; }
+	/// <summary>The yaw of the villager's mesh, which turns towards its FaceChild while it stands.</summary>
+	static float Facing(Component villager) { return villager.GetComponentInChildren<Animator>().transform.eulerAngles.y; }
 
 	/// <summary>The hero is put beside the object, whose action the action button names and runs.</summary>
 	static void Use(Character hero, Component target, string label)
@@ -48,6 +50,7 @@ public class StoryTests
 			gate.activateStartingSubEvent = 1;
 		});
 		Assert.True(Shown(elder));
+		Assert.Equal(90, Facing(elder), 1);
 		Assert.False(Shown(elderAtTheEnd));
 		Assert.False(drop.rotatingChild.gameObject.activeSelf);
 		Assert.False(gate.transform.Find("portal_glow").gameObject.activeSelf);
@@ -125,14 +128,18 @@ public class StoryTests
 	[Fact]
 	public void AnInfoVillagerWalksAndTalksOnlyBetweenItsEvents()
 	{
-		InfoCharacter guard = null;
+		InfoCharacter guard = null, farmer = null;
 		Character hero = Zone.Summoned(3, () =>
 		{
 			guard = Zone.Villager<InfoCharacter>(new Vector3(14, 0, 10), new Vector3(14, 0, 13));
 			guard.dummyInfoID = 2;
 			guard.walk = true;
+			farmer = Zone.Villager<InfoCharacter>(new Vector3(0, 0, 20), new Vector3(2, 0, 20));
+			farmer.dummyInfoID = 1;
 		});
 		Assert.False(Shown(guard));
+		Assert.True(Shown(farmer));
+		Assert.Equal(90, Facing(farmer), 1);
 		Assert.Equal("Guard", guard.GetComponentInChildren<SkinnedMeshRenderer>(true).sharedMaterial.name);
 
 		World.MoveStoryTo(1, 2);
@@ -170,6 +177,7 @@ public class StoryTests
 			teller = Zone.Villager<StoryTellerCharacter>(new Vector3(14, 0, 10), new Vector3(16, 0, 10));
 			teller.storyTellerID = 1;
 		});
+		Assert.Equal(90, Facing(teller), 1);
 		Use(hero, teller, "Talk");
 		Assert.Equal("Elder", Board("InfoCharTitle"));
 		Assert.StartsWith("Sit, hero.", Board("InfoTextSpace"));
