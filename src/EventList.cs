@@ -115,9 +115,11 @@ public class EventList : Singleton<EventList> {
 	}
 	
 	public bool isThreeStagesEvent(int p_EventID) {
-		// The third hint containing "NA" marks a two-stage event; a mismatched id yields a null
-		// hint here, which throws.
-		if(getEventDetails(p_EventID).hintTwo.Contains("NA")) {
+		// The third hint containing "NA" marks a two-stage event; a mismatched id (such as event 0
+		// from getPreviousEvent) yields a null hint, logged by getEventDetails and taken as two
+		// stages.
+		string hintTwo = getEventDetails(p_EventID).hintTwo;
+		if(hintTwo == null || hintTwo.Contains("NA")) {
 			return false;
 		}
 		return true;
