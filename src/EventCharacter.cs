@@ -398,7 +398,7 @@ public class EventCharacter : MonoBehaviour {
 		CancelInvoke("walkToNextPoint");
 
 		lookAtObjectSmoothly(Singleton<InputController>.Instance.selectedPlayer.transform.position);
-		characterAnimationComponent.Play("DwarfIdle");
+		characterAnimationComponent.Play(idleAnimationName);
 	}
 	
 	public void talkToHeroStateComplete()

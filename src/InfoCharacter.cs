@@ -310,8 +310,7 @@ public class InfoCharacter : MonoBehaviour
 		//look at player
 		lookAtObjectSmoothly(Singleton<InputController>.Instance.selectedPlayer.transform.position);
 		
-		// Plays the fixed "DwarfIdle" name, not idleAnimationName.
-		characterAnimationComponent.Play ("DwarfIdle");
+		characterAnimationComponent.Play (idleAnimationName);
 	}
 	
 	public void talkToHeroStateComplete(){

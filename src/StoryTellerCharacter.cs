@@ -319,7 +319,7 @@ public class StoryTellerCharacter : MonoBehaviour {
         CancelInvoke("walkToNextPoint");
 
         lookAtObjectSmoothly(Singleton<InputController>.Instance.selectedPlayer.transform.position);
-        characterAnimationComponent.Play("DwarfIdle");
+        characterAnimationComponent.Play(idleAnimationName);
     }
 
     public void talkToHeroStateComplete()

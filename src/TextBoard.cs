@@ -148,7 +148,9 @@ public class TextBoard : Singleton<TextBoard> {
     }
 
     private void textSequenceAnimation() {
-        // Typing one character per step; each step schedules the next until temp is empty.
+        // Typing one character per step; each step schedules the next until temp is empty. A page
+        // started while another is still typing cancels its pending step, so one chain types.
+        CancelInvoke("textSequenceAnimation");
         if(temp.Length > 0) {
             // The allowance keeps the typing sound from playing more than once every 0.05 s.
             SoundEffectsController.Instance.playSoundEffectOneShotIfAllowancePassedSinceLastPlayed("dialog_text_typing", 0.05f);
