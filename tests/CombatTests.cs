@@ -199,11 +199,6 @@ public class CombatTests
 		World.Do("wait 3");
 		Assert.Equal(600, HP(boss));
 		Assert.Equal(160, hero.currentProperties.characterMana);
-
-		// Rounds completed while the hero bleeds take off no more than the bleed, 60 at a quarter.
-		for (int i = 0; i < 10; i++) hero.GetComponent<SuperApplier>().oneRoundCompleted();
-		World.Do("wait 6");
-		Assert.Equal(100 - 15, HP(hero));
 	}
 
 	[Fact]

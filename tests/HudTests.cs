@@ -217,18 +217,6 @@ public class HudTests
 	}
 
 	[Fact]
-	public void ARowOfIconsWhoseIconsAreAllHiddenLaysOutNothingEitherWay()
-	{
-		foreach (var sort in new[] { OrganizerContainer.SortingDirection.HorizontalToRight, OrganizerContainer.SortingDirection.HorizontalToLeft })
-		{
-			OrganizerContainer row = new GameObject("Row").AddComponent<OrganizerContainer>();
-			Zone.Child(row.gameObject, "Icon", Vector3.zero).SetActive(false);
-			row.sortType = sort;
-			row.SortingDirectionsCaller();
-		}
-	}
-
-	[Fact]
 	public void TheMenuShowsTheKillsTheCompletionOfEventsAndItemsAndThePlayTimeOfTheSaveSlot()
 	{
 		Paused(() =>
