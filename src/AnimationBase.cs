@@ -95,8 +95,8 @@ public abstract class AnimationBase : MonoBehaviour
 
 		if(includeChildsBoolean)
 		{
-			iTween[] animScripts2 = pGO.GetComponentsInChildren<iTween>();
-			foreach(iTween animScript in animScripts2)
+			iTween[] childAnimScripts = pGO.GetComponentsInChildren<iTween>();
+			foreach(iTween animScript in childAnimScripts)
 			{
 				Destroy(animScript);
 			}
