@@ -45,12 +45,12 @@ public class SpawnerAnimation : AnimationBase
 	{
 		// The clone copies the template's parent and local transform and is then activated, so the
 		// template itself can stay inactive.
-		GameObject mGameObjectL = GameObject.Instantiate(mGameObject) as GameObject;
-		mGameObjectL.transform.parent = mGameObject.transform.parent;
-		mGameObjectL.transform.localPosition = mGameObject.transform.localPosition;
-		mGameObjectL.transform.localEulerAngles = mGameObject.transform.localEulerAngles;
-		mGameObjectL.transform.localScale = mGameObject.transform.localScale;
-		mGameObjectL.SetActive (true);
+		GameObject spawnedObject = GameObject.Instantiate(mGameObject);
+		spawnedObject.transform.parent = mGameObject.transform.parent;
+		spawnedObject.transform.localPosition = mGameObject.transform.localPosition;
+		spawnedObject.transform.localEulerAngles = mGameObject.transform.localEulerAngles;
+		spawnedObject.transform.localScale = mGameObject.transform.localScale;
+		spawnedObject.SetActive (true);
 
 		if(loop)
 		{
