@@ -59,17 +59,17 @@ public class SpecialEffectAutoDestroy : MonoBehaviour
         }
         
         var spawners = gameObject.GetComponentsInChildren<SpawnerAnimation>();
-        foreach (var pP in spawners)
+        foreach (var spawner in spawners)
         {
-            pP.stopSpawning();
+            spawner.stopSpawning();
         }
         
         var animationBases = gameObject.GetComponentsInChildren<AnimationBase>();
-        foreach (var pP in animationBases) {
-            if (pP.animationName == "hide") {
+        foreach (var animationBase in animationBases) {
+            if (animationBase.animationName == "hide") {
                 // Running tweens are stopped first, and the hide animation starts 0.1 s later.
-                iTween.Stop(pP.gameObject);
-                pP.Invoke("runAnimation", .1f);
+                iTween.Stop(animationBase.gameObject);
+                animationBase.Invoke("runAnimation", .1f);
             }
         }
     }
