@@ -7,10 +7,10 @@ public class GameStoryIntro : Singleton<GameStoryIntro>
 	private void Start()
 	{
 		// Reading Instance registers this object as the singleton before it deactivates itself.
-		GameStoryIntro instance = Singleton<GameStoryIntro>.Instance;
+		_ = Singleton<GameStoryIntro>.Instance;
 		base.gameObject.SetActive(false);
 		this.isGameStoryHiding = false;
-		base.transform.FindChild("Oracle").localPosition = new Vector2(-(float)Singleton<NGUIManager>.Instance.screenWidth / 2f, -(float)Singleton<NGUIManager>.Instance.screenHeight / 2f);
+		base.transform.FindChild("Oracle").localPosition = new Vector2(-Singleton<NGUIManager>.Instance.screenWidth / 2f, -Singleton<NGUIManager>.Instance.screenHeight / 2f);
 	}
 
 	public void showGameStory()
