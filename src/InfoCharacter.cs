@@ -156,7 +156,7 @@ public class InfoCharacter : MonoBehaviour
 	}
 	
 	bool enableDummyCharacter(){
-		EventStage gameEvent = Singleton<SharedStorage>.Instance.getCurrentEvent ();
+		_ = Singleton<SharedStorage>.Instance.getCurrentEvent ();
 		InfoStruct currentDetails = Singleton<InfoList>.Instance.getDetails (dummyInfoID);
 		
 		// Shown once the appearance event has passed; a negative disappearanceEvent means it never
