@@ -165,7 +165,7 @@ public class StoryTellerCharacter : MonoBehaviour {
     /// </summary>
     bool enableStoryTeller()
     {
-        EventStage currentEvent = Singleton<SharedStorage>.Instance.getCurrentEvent();
+        _ = Singleton<SharedStorage>.Instance.getCurrentEvent();
         StoryTellerStruct details = Singleton<StoryTellersList>.Instance.getStoryTellerDetails(storyTellerID);
 
         if (EventList.eventPassed(details.appearanceEvent, details.appearanceSubEvent) == true)
