@@ -205,8 +205,8 @@ public class InfoCharacter : MonoBehaviour
 		// Only the first child with a SkinnedMeshRenderer gets the material and layer; the loop
 		// stops there.
 		foreach (Transform child in characterBlender.transform) {
-			SkinnedMeshRenderer skinnedSkirnt = child.GetComponent<SkinnedMeshRenderer>();
-			if(skinnedSkirnt == null){
+			SkinnedMeshRenderer skinnedMesh = child.GetComponent<SkinnedMeshRenderer>();
+			if(skinnedMesh == null){
 				//not our character material
 			}else{
 				child.gameObject.GetComponent<Renderer>().sharedMaterial = Resources.Load ("Characters/Citizens/" 
