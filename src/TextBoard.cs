@@ -21,7 +21,7 @@ public class TextBoard : Singleton<TextBoard> {
     private UILabel Option1Text, Option2Text, Option3Text, Option4Text;
 
     private string text;
-    private string temp;
+    private string untypedText;
     private MonoBehaviour TriggerObject;
     private string YesFunctionName;
     private string NoFunctionName;
@@ -148,15 +148,15 @@ public class TextBoard : Singleton<TextBoard> {
     }
 
     private void textSequenceAnimation() {
-        // Typing one character per step; each step schedules the next until temp is empty. A page
+        // Typing one character per step; each step schedules the next until untypedText is empty. A page
         // started while another is still typing cancels its pending step, so one chain types.
         CancelInvoke("textSequenceAnimation");
-        if(temp.Length > 0) {
+        if(untypedText.Length > 0) {
             // The allowance keeps the typing sound from playing more than once every 0.05 s.
             SoundEffectsController.Instance.playSoundEffectOneShotIfAllowancePassedSinceLastPlayed("dialog_text_typing", 0.05f);
-            InfoTextSpace.text += temp[0];
-            temp = temp.Substring(1);
-            if(temp.Length > 0) {
+            InfoTextSpace.text += untypedText[0];
+            untypedText = untypedText.Substring(1);
+            if(untypedText.Length > 0) {
                 // Invoke delays are bounded by the frame rate, so in practice this types about one
                 // character per frame.
                 Invoke("textSequenceAnimation", 0.003f);
@@ -170,7 +170,7 @@ public class TextBoard : Singleton<TextBoard> {
         // and any other mode closes.
         if(textList.Count > 0) {
             text = textList[0];
-            temp = text;
+            untypedText = text;
             textList.RemoveAt(0);
             InfoTextSpace.text = string.Empty;
             textSequenceAnimation();
@@ -235,7 +235,7 @@ public class TextBoard : Singleton<TextBoard> {
         textList = textSpliter();
         // The first page is typed straight away; any remaining pages wait for nextText.
         text = textList[0];
-        temp = text;
+        untypedText = text;
         textList.RemoveAt(0);
         InfoTextSpace.text = string.Empty;
         textSequenceAnimation();
@@ -270,7 +270,7 @@ public class TextBoard : Singleton<TextBoard> {
         text = pText;
         textList = textSpliter();
         text = textList[0];
-        temp = text;
+        untypedText = text;
         textList.RemoveAt(0);
         InfoTextSpace.text = string.Empty;
         textSequenceAnimation();
@@ -305,7 +305,7 @@ public class TextBoard : Singleton<TextBoard> {
         text = storyTellerData.mainDialog;
         textList = textSpliter();
         text = textList[0];
-        temp = text;
+        untypedText = text;
         textList.RemoveAt(0);
         InfoTextSpace.text = string.Empty;
         textSequenceAnimation();
@@ -332,7 +332,7 @@ public class TextBoard : Singleton<TextBoard> {
         text = storyTellerData.firstA;
         textList = textSpliter();
         text = textList[0];
-        temp = text;
+        untypedText = text;
         textList.RemoveAt(0);
         InfoTextSpace.text = string.Empty;
         textSequenceAnimation();
@@ -350,7 +350,7 @@ public class TextBoard : Singleton<TextBoard> {
         text = storyTellerData.secondA;
         textList = textSpliter();
         text = textList[0];
-        temp = text;
+        untypedText = text;
         textList.RemoveAt(0);
         InfoTextSpace.text = string.Empty;
         textSequenceAnimation();
@@ -368,7 +368,7 @@ public class TextBoard : Singleton<TextBoard> {
         text = storyTellerData.thirdA;
         textList = textSpliter();
         text = textList[0];
-        temp = text;
+        untypedText = text;
         textList.RemoveAt(0);
         InfoTextSpace.text = string.Empty;
         textSequenceAnimation();
@@ -391,7 +391,7 @@ public class TextBoard : Singleton<TextBoard> {
     private void showTextAnimationWithoutSplit(string pText) {
         connectToActionButton();
         InfoTextSpace.text = string.Empty;
-        temp = pText;
+        untypedText = pText;
         textSequenceAnimation();
     }
 
