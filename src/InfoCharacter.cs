@@ -156,7 +156,7 @@ public class InfoCharacter : MonoBehaviour
 	}
 	
 	bool enableDummyCharacter(){
-		EventStage gameEvent = Singleton<SharedStorage>.Instance.getCurrentEvent ();
+		_ = Singleton<SharedStorage>.Instance.getCurrentEvent ();
 		InfoStruct currentDetails = Singleton<InfoList>.Instance.getDetails (dummyInfoID);
 		
 		// Shown once the appearance event has passed; a negative disappearanceEvent means it never
@@ -205,8 +205,8 @@ public class InfoCharacter : MonoBehaviour
 		// Only the first child with a SkinnedMeshRenderer gets the material and layer; the loop
 		// stops there.
 		foreach (Transform child in characterBlender.transform) {
-			SkinnedMeshRenderer skinnedSkirnt = child.GetComponent<SkinnedMeshRenderer>();
-			if(skinnedSkirnt == null){
+			SkinnedMeshRenderer skinnedMesh = child.GetComponent<SkinnedMeshRenderer>();
+			if(skinnedMesh == null){
 				//not our character material
 			}else{
 				child.gameObject.GetComponent<Renderer>().sharedMaterial = Resources.Load ("Characters/Citizens/" 
