@@ -7,7 +7,6 @@ public class CharacterStateWaitingSuper : CharacterStateBase {
 
 	public override void startState ()
 	{
-		float strAtkRate = 1f / Time.timeScale;
 		// Holds the Idle pose while the character waits to use a super.
 		runAnimation ("Idle");
 	}
