@@ -596,7 +596,7 @@ public class Character : MonoBehaviour {
 	{
 		// The template keeps its prefab local transform under the spine.
 		// attachHunterArrowToRightHand copies it and then moves the copy to the right hand.
-		hunterArrow=(GameObject)Instantiate(Resources.Load("Weapons/"+characterName+"/Arrow",typeof(GameObject))) as GameObject;
+		hunterArrow=(GameObject)Instantiate(Resources.Load("Weapons/"+characterName+"/Arrow",typeof(GameObject)));
 		hunterArrow.name="Arrow";
 		
 		Vector3 tempLocalPos=hunterArrow.transform.localPosition;
@@ -1216,7 +1216,7 @@ public class Character : MonoBehaviour {
 		if(bulletEffect!=null && bulletEffect.transform.parent!=null)
 		Destroy(bulletEffect);
 		
-		bulletEffect=Instantiate(hunterArrow) as GameObject;
+		bulletEffect=Instantiate(hunterArrow);
 		bulletEffect.transform.parent=hunterArrow.transform.parent;
 		bulletEffect.transform.localPosition=hunterArrow.transform.localPosition;
 		bulletEffect.transform.localScale=hunterArrow.transform.localScale;
@@ -1260,7 +1260,7 @@ public class Character : MonoBehaviour {
 		
 		if(swordTrailRenderer!=null)
 		{
-			tempSwordTrailRenderer=Instantiate(swordTrailRenderer)as GameObject;
+			tempSwordTrailRenderer=Instantiate(swordTrailRenderer);
 			tempSwordTrailRenderer.transform.parent=swordTrailRenderer.transform.parent;
 			tempSwordTrailRenderer.transform.position=swordTrailRenderer.transform.position;
 			tempSwordTrailRenderer.transform.localScale=swordTrailRenderer.transform.localScale;
@@ -1371,7 +1371,7 @@ public class Character : MonoBehaviour {
 		{
 			if(effect1!=null)
 			{
-				GameObject go=Instantiate(effect1)as GameObject;
+				GameObject go=Instantiate(effect1);
 				go.transform.position=effect1.transform.position;
 				go.transform.eulerAngles=effect1.transform.eulerAngles;
 				// lossyScale is used because the clone has no parent, which keeps its world size.
@@ -1395,7 +1395,7 @@ public class Character : MonoBehaviour {
 			
 			if(effect2!=null)
 			{
-				GameObject go=Instantiate(effect2)as GameObject;
+				GameObject go=Instantiate(effect2);
 				go.transform.position=effect2.transform.position;
 				go.transform.eulerAngles=effect2.transform.eulerAngles;
 				go.transform.localScale=effect2.transform.lossyScale;
@@ -1417,7 +1417,7 @@ public class Character : MonoBehaviour {
 		{
 			if(effect3!=null)
 			{
-				GameObject go=Instantiate(effect3)as GameObject;
+				GameObject go=Instantiate(effect3);
 				go.transform.position=effect3.transform.position;
 				go.transform.eulerAngles=effect3.transform.eulerAngles;
 				go.transform.localScale=effect3.transform.lossyScale;
@@ -1447,7 +1447,7 @@ public class Character : MonoBehaviour {
 		{
 			if(effect4!=null)
 			{
-				GameObject go=Instantiate(effect4)as GameObject;
+				GameObject go=Instantiate(effect4);
 				go.transform.position=effect4.transform.position;
 				go.transform.eulerAngles=effect4.transform.eulerAngles;
 				go.transform.localScale=effect4.transform.lossyScale;
@@ -1474,7 +1474,7 @@ public class Character : MonoBehaviour {
 	{
 		if(effect5!=null)
 		{		
-			GameObject go=Instantiate(effect5)as GameObject;
+			GameObject go=Instantiate(effect5);
 			go.transform.position=effect5.transform.position;
 			go.transform.eulerAngles=effect5.transform.eulerAngles;
 			go.transform.localScale=effect5.transform.lossyScale;
