@@ -603,9 +603,9 @@ public class Character : MonoBehaviour {
 		Quaternion tempLocalRot=hunterArrow.transform.localRotation;
 		Vector3 tempScale=hunterArrow.transform.localScale;
 		
-		string leftHandParentName="metarig/hips/spine";
+		string spineParentName="metarig/hips/spine";
 		
-		hunterArrow.transform.parent=currentProperties.characterBlender.transform.FindChild(leftHandParentName);
+		hunterArrow.transform.parent=currentProperties.characterBlender.transform.FindChild(spineParentName);
 		
 		hunterArrow.transform.localPosition=tempLocalPos;
 		hunterArrow.transform.localRotation=tempLocalRot;
@@ -626,12 +626,12 @@ public class Character : MonoBehaviour {
 		
 		// The last non-Weapon skinned mesh becomes characterRenderer. Every mesh, weapon meshes
 		// included, gets the same character material.
-		foreach(SkinnedMeshRenderer sndMesh in skinnedMeshRendererLst)
+		foreach(SkinnedMeshRenderer skinnedMesh in skinnedMeshRendererLst)
 		{
-			if(!sndMesh.gameObject.name.Contains("Weapon"))
-			currentProperties.characterRenderer=sndMesh;
+			if(!skinnedMesh.gameObject.name.Contains("Weapon"))
+			currentProperties.characterRenderer=skinnedMesh;
 			
-			sndMesh.sharedMaterial=Resources.Load("Characters/"+characterMaterialName,typeof(Material)) as Material;
+			skinnedMesh.sharedMaterial=Resources.Load("Characters/"+characterMaterialName,typeof(Material)) as Material;
 			// Precondition: the first mesh processed must not be a weapon, or characterRenderer is
 			// still null here.
 			currentProperties.CharacterMaterial=currentProperties.characterRenderer.sharedMaterial;
