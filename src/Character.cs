@@ -1606,14 +1606,14 @@ public class Character : MonoBehaviour {
 		}
 	}
 	
-	public void pauseCharacter(bool pPause)
+	public void pauseCharacter(bool pEnabled)
 	{
 		// Despite the name, true turns the character on and false pauses it.
-		enabled=pPause;
-		currentProperties.characterBlender.GetComponent<Animator>().enabled=pPause;
-		GetComponent<SuperApplier>().enabled=pPause;
-		GetComponent<AntiApplier>().enabled=pPause;
-		GetComponent<NavMeshAgent>().enabled=pPause;
+		enabled=pEnabled;
+		currentProperties.characterBlender.GetComponent<Animator>().enabled=pEnabled;
+		GetComponent<SuperApplier>().enabled=pEnabled;
+		GetComponent<AntiApplier>().enabled=pEnabled;
+		GetComponent<NavMeshAgent>().enabled=pEnabled;
 	}
 	public void enableCharacterBlender(bool pEnabler)
 	{
