@@ -54,9 +54,9 @@ public class CharacterStateDead : CharacterStateBase {
         if (currentProperties.parentCharacter.isNPC && currentProperties.parentCharacter.isPlayerEnemy) {
             // Moves the body 3 units down over 6 s. The agent is disabled first so it does not
             // hold the body on the NavMesh.
-            Vector3 aboveGroundPos = transform.position + new Vector3(0, -3, 0);
+            Vector3 belowGroundPos = transform.position + new Vector3(0, -3, 0);
             currentProperties.agent.enabled = false;
-            iTween.MoveTo(gameObject, iTween.Hash("position", aboveGroundPos, "time", 6.0f, "oncomplete", "DestroyAfterDieAnimationComplete"));
+            iTween.MoveTo(gameObject, iTween.Hash("position", belowGroundPos, "time", 6.0f, "oncomplete", "DestroyAfterDieAnimationComplete"));
             
             GameController.Instance.monestorDeactivated();
             
