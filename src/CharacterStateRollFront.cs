@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CharacterStateRollFront : CharacterStateBase {
 	private Vector3 positionInFrontOfPlayer;
-	private float knockBackSpeed = 9f;
+	private float rollSpeed = 9f;
 
     public override void startState()
 	{
@@ -21,13 +21,13 @@ public class CharacterStateRollFront : CharacterStateBase {
 				+ currentProperties.characterBlender.transform.forward * 3;
 		
 		
-		Vector3 knockBackDir = positionInFrontOfPlayer - transform.position;
-		// The vector is normalised, so the speed comes only from knockBackSpeed, which is 9 units
+		Vector3 rollDir = positionInFrontOfPlayer - transform.position;
+		// The vector is normalised, so the speed comes only from rollSpeed, which is 9 units
 		// per second.
-		knockBackDir.Normalize();
+		rollDir.Normalize();
 		
-		Vector3 knockbackForce = knockBackDir * knockBackSpeed * Time.deltaTime;
-		currentProperties.agent.Move(knockbackForce);
+		Vector3 rollMove = rollDir * rollSpeed * Time.deltaTime;
+		currentProperties.agent.Move(rollMove);
 
         if (CameraController.Instance.isFollowingObject())
 		{
