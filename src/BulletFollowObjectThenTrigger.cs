@@ -38,11 +38,11 @@ public class BulletFollowObjectThenTrigger : MonoBehaviour {
 			// first frame after 0.15s.
 			distance = 0;
 		}else{
-			Vector3 forwardVector = targetBox.position;
+			Vector3 targetPosition = targetBox.position;
 			
-			gameObject.transform.LookAt(forwardVector);
-			transform.position = Vector3.MoveTowards(transform.position,forwardVector,speed*Time.deltaTime);
-			distance = Vector3.Distance(transform.position,forwardVector);
+			gameObject.transform.LookAt(targetPosition);
+			transform.position = Vector3.MoveTowards(transform.position,targetPosition,speed*Time.deltaTime);
+			distance = Vector3.Distance(transform.position,targetPosition);
 		}
 
         // The 0.15s minimum stops an immediate impact when the bullet spawns within 0.2 of the
@@ -78,22 +78,22 @@ public class BulletFollowObjectThenTrigger : MonoBehaviour {
 
     public void runHideAnimation()    {
 
-        ParticleSystem[] t = this.gameObject.GetComponentsInChildren<ParticleSystem>();
-        foreach (ParticleSystem p in t)
+        ParticleSystem[] particleSystems = this.gameObject.GetComponentsInChildren<ParticleSystem>();
+        foreach (ParticleSystem pSystem in particleSystems)
         {
             // Loop is turned off so the running particles finish their cycle instead of stopping
             // abruptly.
-            p.loop = false;
+            pSystem.loop = false;
         }
-        AnimationBase[] ab = this.gameObject.GetComponentsInChildren<AnimationBase>();
-        foreach (AnimationBase p in ab)
+        AnimationBase[] animationScripts = this.gameObject.GetComponentsInChildren<AnimationBase>();
+        foreach (AnimationBase animationScript in animationScripts)
         {
-            if (p.animationName == "hide")
+            if (animationScript.animationName == "hide")
             {
                 // Stopping the tween first prevents it from fighting the hide animation started
                 // 0.1s later.
-                iTween.Stop(p.gameObject);
-                p.Invoke("runAnimation", 0.1f);
+                iTween.Stop(animationScript.gameObject);
+                animationScript.Invoke("runAnimation", 0.1f);
                 
             }
         }
