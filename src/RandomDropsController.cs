@@ -76,8 +76,8 @@ public class RandomDropsController : Singleton<RandomDropsController>
 	}
 	void loadDrop(Vector3 pPosition,string prefabPath)
 	{
-	GameObject parentObjFoeTile=Instantiate(Resources.Load(prefabPath,typeof(GameObject))) as GameObject;
-	parentObjFoeTile.transform.position=pPosition;
+	GameObject dropObject=Instantiate(Resources.Load(prefabPath,typeof(GameObject))) as GameObject;
+	dropObject.transform.position=pPosition;
 	}
 
 }
