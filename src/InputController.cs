@@ -298,11 +298,8 @@ public class InputController : Singleton<InputController> {
 
 		if(isTouchEnabled && isPressed)
 		{
-			float posX = 0f;
-			float posY = 0f;
-
-			posX = UICamera.lastTouchPosition.x;
-			posY = UICamera.lastTouchPosition.y;
+			float posX = UICamera.lastTouchPosition.x;
+			float posY = UICamera.lastTouchPosition.y;
 			
 			if(Input.touchCount >= 1 + touchCounterMargine)
 			{
