@@ -231,7 +231,6 @@ public class CameraController : Singleton<CameraController>
 	public void smoothMoveToPosition (Vector3 pPosition)
 	{
 		if (isFollowingObject () && objectToFollow != null) {
-			Vector3 displacement = pPosition - objectToFollow.position;
 			refreshDistance ();
 		}
 	}
