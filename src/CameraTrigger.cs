@@ -56,9 +56,8 @@ public class CameraTrigger : MonoBehaviour {
         // spot while the player moves.
         transform.position = InputController.Instance.selectedPlayer.transform.position;
         CameraController.Instance.objectToFollow = transform;
-        float factor = 1.5f;
         // Widens the camera distance by half, e.g. radius 10 becomes 15.
-        CameraController.Instance.radious *= factor;
+        CameraController.Instance.radious *= 1.5f;
         CameraController.Instance.resetCameraPosWithAnimation();
         CameraController.Instance.resetCameraRotationWithAnimation();
         CancelInvoke("resetCameraBack");
