@@ -88,12 +88,12 @@ public class TimedSwitch : MonoBehaviour {
     {
         isSwitchActive = true;
 
-        AudioAnimation[] abc = GetComponentsInChildren<AudioAnimation>();
-        foreach(AudioAnimation da in abc)
+        AudioAnimation[] audioAnimations = GetComponentsInChildren<AudioAnimation>();
+        foreach(AudioAnimation audioAnimation in audioAnimations)
         {
-            if(da.GetComponent<AudioSource>().loop == false)
+            if(audioAnimation.GetComponent<AudioSource>().loop == false)
             {
-                Destroy(da);
+                Destroy(audioAnimation);
             }
         }
 
