@@ -43,12 +43,12 @@ public class GateButton : MonoBehaviour {
 		Singleton<SoundEffectsController>.Instance.playSoundEffectOneShotIfAllowancePassedSinceLastPlayed("groun_button", 0.5f);
 		//run animation here
 		AnimationBase[] allAnimations = gameObject.GetComponents<AnimationBase>();
-		foreach (AnimationBase tab in allAnimations)
+		foreach (AnimationBase animation in allAnimations)
 		{
 
-			if (tab.animationName == "press")
+			if (animation.animationName == "press")
 			{
-				tab.runAnimation();
+				animation.runAnimation();
 			}
 		}
 
@@ -61,12 +61,12 @@ public class GateButton : MonoBehaviour {
 		mPuzzzleGroup.onePuzzleButtonUnPressed();
 		Singleton<SoundEffectsController>.Instance.playSoundEffectOneShotIfAllowancePassedSinceLastPlayed("groun_button", 0.5f);
 		AnimationBase[] allAnimations = gameObject.GetComponents<AnimationBase>();
-		foreach (AnimationBase tab in allAnimations)
+		foreach (AnimationBase animation in allAnimations)
 		{
-			Debug.Log("Animaion name found is "+tab.animationName);
-			if (tab.animationName == "unpress")
+			Debug.Log("Animaion name found is "+animation.animationName);
+			if (animation.animationName == "unpress")
 			{
-				tab.runAnimation();
+				animation.runAnimation();
 			}
 		}
 		
