@@ -77,10 +77,10 @@ public class BreakableItem : MonoBehaviour {
                 }
                 else
                 {
-                    foreach (Transform child2 in child.Cast<Transform>().ToList())
+                    foreach (Transform piece in child.Cast<Transform>().ToList())
                     {
-                        child2.parent = null;
-                        child2.gameObject.AddComponent<SpecialEffectAutoDestroy>().breakablePartAutoDestroyAfter(timeToDestroyAfter);
+                        piece.parent = null;
+                        piece.gameObject.AddComponent<SpecialEffectAutoDestroy>().breakablePartAutoDestroyAfter(timeToDestroyAfter);
                         // Pieces are removed 0.1s apart, starting at 2s.
                         timeToDestroyAfter += 0.1f;
                         
