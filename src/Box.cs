@@ -610,24 +610,24 @@ public class Box : MonoBehaviour {
         {
             float longerDist = Vector3.Distance(Singleton<InputController>.Instance.selectedPlayer.transform.position, forwardGO.transform.position);
             selectedCollideMoveDirection = forwardGO;
-            float shorterDist = Vector3.Distance(Singleton<InputController>.Instance.selectedPlayer.transform.position, backwardGO.transform.position);
-            if (shorterDist > longerDist)
+            float candidateDist = Vector3.Distance(Singleton<InputController>.Instance.selectedPlayer.transform.position, backwardGO.transform.position);
+            if (candidateDist > longerDist)
             {
-                longerDist = shorterDist;
+                longerDist = candidateDist;
                 selectedCollideMoveDirection = backwardGO;
             }
 
-            shorterDist = Vector3.Distance(Singleton<InputController>.Instance.selectedPlayer.transform.position, rightGO.transform.position);
-            if (shorterDist > longerDist)
+            candidateDist = Vector3.Distance(Singleton<InputController>.Instance.selectedPlayer.transform.position, rightGO.transform.position);
+            if (candidateDist > longerDist)
             {
-                longerDist = shorterDist;
+                longerDist = candidateDist;
                 selectedCollideMoveDirection = rightGO;
             }
 
-            shorterDist = Vector3.Distance(Singleton<InputController>.Instance.selectedPlayer.transform.position, leftGO.transform.position);
-            if (shorterDist > longerDist)
+            candidateDist = Vector3.Distance(Singleton<InputController>.Instance.selectedPlayer.transform.position, leftGO.transform.position);
+            if (candidateDist > longerDist)
             {
-                longerDist = shorterDist;
+                longerDist = candidateDist;
                 selectedCollideMoveDirection = leftGO;
             }
 
