@@ -31,12 +31,12 @@ public class NGUIManager : Singleton<NGUIManager>
 
 		// Width in virtual units, from the fixed UIRoot height times the aspect ratio; for example
 		// 1080 * (1920 / 1080) gives 1920, and 1080 * (2400 / 1080) gives 2400.
-		screenWidth = GetComponent<UIRoot>().manualHeight * ((float)Screen.width / (float)Screen.height);
+		screenWidth = GetComponent<UIRoot>().manualHeight * ((float)Screen.width / Screen.height);
 
 		screenHeight = GetComponent<UIRoot>().manualHeight;
 
 		// Pixels per virtual unit; a 540-pixel-tall screen with manualHeight 1080 gives 0.5.
-		screenScale = ((float)Screen.height / (float)GetComponent<UIRoot>().manualHeight);
+		screenScale = ((float)Screen.height / GetComponent<UIRoot>().manualHeight);
 
 		NGUICamera = transform.FindChild("Camera").GetComponent<Camera>();
 
