@@ -25,7 +25,7 @@ public class ActionButton : Singleton<ActionButton> {
 	// Use this for initialization
 	void Start () 
 	{
-		ActionButton pref = Singleton<ActionButton>.Instance;
+		_ = Singleton<ActionButton>.Instance;
 		// Anchored near the bottom-right corner: 50 units in from the right edge, 20 up from the
 		// bottom.
 		transform.localPosition = new Vector3(Singleton<NGUIManager>.Instance.screenWidth/2 - 50,-Singleton<NGUIManager>.Instance.screenHeight/2+20);
@@ -296,11 +296,11 @@ public class ActionButton : Singleton<ActionButton> {
 			{
 				Singleton<InputController>.Instance.selectedPlayer.GetComponent<CharacterStateActionButtonAttack>().onActionButtonPressed();
 				Singleton<InputController>.Instance.selectedPlayer.GetComponent<CharacterStateActionButtonAttack>().addBoxToQ(closestActionObject.GetComponent<BreakableItem>());
-				foreach(GameObject objectsInRange in objectsInTrigger)
+				foreach(GameObject objectInRange in objectsInTrigger)
 				{
-					if(objectsInRange.GetComponent<BreakableItem>() != null)
+					if(objectInRange.GetComponent<BreakableItem>() != null)
 					{
-						Singleton<InputController>.Instance.selectedPlayer.GetComponent<CharacterStateActionButtonAttack>().addBoxToQ(objectsInRange.GetComponent<BreakableItem>());
+						Singleton<InputController>.Instance.selectedPlayer.GetComponent<CharacterStateActionButtonAttack>().addBoxToQ(objectInRange.GetComponent<BreakableItem>());
 					}
 				}
 				
@@ -338,14 +338,14 @@ public class ActionButton : Singleton<ActionButton> {
 		GameObject closestObject = objectsInTrigger[0];
 		float closestDistance = Vector3.Distance(objectsInTrigger[0].transform.position, Singleton<InputController>.Instance.selectedPlayer.GetComponent<CharacterStateActionButtonAttack>().getPosInFrontOfCharacter());
 		
-		foreach(GameObject oIT in objectsInTrigger)
+		foreach(GameObject trackedObject in objectsInTrigger)
 		{
-			float testDistance = Vector3.Distance(oIT.transform.position, Singleton<InputController>.Instance.selectedPlayer.GetComponent<CharacterStateActionButtonAttack>().getPosInFrontOfCharacter());
+			float testDistance = Vector3.Distance(trackedObject.transform.position, Singleton<InputController>.Instance.selectedPlayer.GetComponent<CharacterStateActionButtonAttack>().getPosInFrontOfCharacter());
 			
 			if(testDistance < closestDistance)
 			{
 				closestDistance = testDistance;
-				closestObject = oIT;
+				closestObject = trackedObject;
 			}
 		}
 
