@@ -13,7 +13,7 @@ public class CursorController : Singleton<CursorController> {
 	List<string> safeNames = new List<string>();
 
 	void Start () {
-		CursorController pPlayerWallet = CursorController.Instance;
+		_ = CursorController.Instance;
 		safeNames.Clear ();
 		safeNames.Add ("ActionButton");
 		safeNames.Add ("MenuPopup");
@@ -44,12 +44,12 @@ public class CursorController : Singleton<CursorController> {
 		}
 
 		UIButton[] allButtons = NGUIManager.Instance.gameObject.GetComponentsInChildren<UIButton>();
-		foreach(UIButton buttonGO in allButtons) {
+		foreach(UIButton button in allButtons) {
 			// Buttons without click handlers are skipped.
-			if(buttonGO.gameObject.activeInHierarchy && buttonGO.onClick.Count != 0) {
-				if (isAlphaNotZero(buttonGO.gameObject)) {
-					if(!safeNames.Contains(buttonGO.gameObject.name)) {
-						cursorableItems.Add (buttonGO.gameObject);
+			if(button.gameObject.activeInHierarchy && button.onClick.Count != 0) {
+				if (isAlphaNotZero(button.gameObject)) {
+					if(!safeNames.Contains(button.gameObject.name)) {
+						cursorableItems.Add (button.gameObject);
 					}
 				}
 			}
@@ -94,7 +94,7 @@ public class CursorController : Singleton<CursorController> {
 			// The current selection is excluded, so a move always leaves it when any other item
 			// exists.
 			if (availablGO != exceptionObject) {
-				Vector3 globalPostion = (Vector3)NGUIManager.getGlobalNGUIPos(availablGO.transform);
+				Vector3 globalPostion = NGUIManager.getGlobalNGUIPos(availablGO.transform);
 				float distance = Vector2.Distance (new Vector2 (globalPostion.x, globalPostion.y), p_position);
 				if (distance < lowestDistance) {
 					lowestDistance = distance;
