@@ -20,12 +20,12 @@ public class HeroesMenu : Singleton<HeroesMenu>
 
 	private void Start()
 	{
-		HeroesMenu instance = Singleton<HeroesMenu>.Instance;
+		_ = Singleton<HeroesMenu>.Instance;
 		base.gameObject.SetActive(false);
 		// Icons sit at the left screen edge; the small additions in size cover the edges.
-		this.iconsBackground.transform.localPosition = new Vector2(-(float)Singleton<NGUIManager>.Instance.screenWidth / 2f, 0f);
+		this.iconsBackground.transform.localPosition = new Vector2(-Singleton<NGUIManager>.Instance.screenWidth / 2f, 0f);
 		this.iconsBackground.GetComponent<UITexture>().height = (int)Singleton<NGUIManager>.Instance.screenHeight + 4;
-		this.inactiveIcons.transform.localPosition = new Vector2(-(float)Singleton<NGUIManager>.Instance.screenWidth / 2f + 62f, 0f);
+		this.inactiveIcons.transform.localPosition = new Vector2(-Singleton<NGUIManager>.Instance.screenWidth / 2f + 62f, 0f);
 		this.heroIconsParent.transform.localPosition = this.inactiveIcons.transform.localPosition;
 		this.menuBackground.GetComponent<UITexture>().width = (int)Singleton<NGUIManager>.Instance.screenWidth + 2;
 		// Preselects the second child icon so selectedHeroID is set before the player chooses.
@@ -36,29 +36,29 @@ public class HeroesMenu : Singleton<HeroesMenu>
 	{
 		// int.Parse throws if the button name is not a number.
 		this.selectedHeroID = int.Parse(pGO_name);
-		foreach (Transform transforms in this.heroIconsParent.transform)
+		foreach (Transform heroIcon in this.heroIconsParent.transform)
 		{
-			if (transforms.gameObject.name == pGO_name)
+			if (heroIcon.gameObject.name == pGO_name)
 			{
-				transforms.GetComponent<UITexture>().alpha = 1f;
+				heroIcon.GetComponent<UITexture>().alpha = 1f;
 			}
 			else
 			{
 				// Unselected icons are dimmed to 0.01 instead of hidden; their TweenColor is
 				// destroyed so it cannot override the alpha.
-				transforms.GetComponent<UITexture>().alpha = 0.01f;
+				heroIcon.GetComponent<UITexture>().alpha = 0.01f;
 			}
-			UnityEngine.Object.Destroy(transforms.GetComponent<TweenColor>());
+			UnityEngine.Object.Destroy(heroIcon.GetComponent<TweenColor>());
 		}
-		foreach (Transform transforms1 in this.heroImagesParent.transform)
+		foreach (Transform heroImage in this.heroImagesParent.transform)
 		{
-			if (transforms1.gameObject.name == pGO_name)
+			if (heroImage.gameObject.name == pGO_name)
 			{
-				transforms1.GetComponent<UITexture>().enabled = true;
+				heroImage.GetComponent<UITexture>().enabled = true;
 			}
 			else
 			{
-				transforms1.GetComponent<UITexture>().enabled = false;
+				heroImage.GetComponent<UITexture>().enabled = false;
 			}
 		}
 	}
@@ -70,10 +70,8 @@ public class HeroesMenu : Singleton<HeroesMenu>
 		Singleton<SharedStorage>.Instance.setPlayerName(this.selectedHeroID);
 		// All colliders go off so no further clicks or joystick presses reach the menu during the
 		// fade.
-		BoxCollider[] componentsInChildren = base.GetComponentsInChildren<BoxCollider>();
-		for (int i = 0; i < (int)componentsInChildren.Length; i++)
+		foreach (BoxCollider boxCollider in base.GetComponentsInChildren<BoxCollider>())
 		{
-			BoxCollider boxCollider = componentsInChildren[i];
 			boxCollider.enabled = false;
 		}
 		Singleton<LoadingScreen>.Instance.FadeIn(3f);
