@@ -10,7 +10,7 @@ public class MenuWallpaper : Singleton<MenuWallpaper>
 	private void Start()
 	{
 		this.fadeInPercantage = 0.7f;
-		MenuWallpaper instance = Singleton<MenuWallpaper>.Instance;
+		_ = Singleton<MenuWallpaper>.Instance;
 		// Starts fully transparent and is deactivated after 1 s unless a fade cancels that first.
 		base.transform.GetComponent<UITexture>().color = new Color(1f, 1f, 1f, 0f);
 		base.Invoke("DisableLoadingScreen", 1f);
@@ -30,10 +30,10 @@ public class MenuWallpaper : Singleton<MenuWallpaper>
 		this.EnableLoadingScreen();
 		base.CancelInvoke("DisableLoadingScreen");
 		iTween.Stop(base.gameObject);
-		float single = 0.5f;
-		iTween.ValueTo(base.gameObject, iTween.Hash(new object[] { "from", base.transform.GetComponent<UITexture>().color.a, "to", this.fadeInPercantage, "time", single, "easetype", "linear", "onupdate", "setAlpha" }));
+		float fadeTime = 0.5f;
+		iTween.ValueTo(base.gameObject, iTween.Hash(new object[] { "from", base.transform.GetComponent<UITexture>().color.a, "to", this.fadeInPercantage, "time", fadeTime, "easetype", "linear", "onupdate", "setAlpha" }));
 		// Returns the 0.5 s fade length so callers can wait for it.
-		return single;
+		return fadeTime;
 	}
 
 	private void setAlpha(float newAlpha)
