@@ -4,7 +4,7 @@ public class OnScreenInstructions : Singleton<OnScreenInstructions>
 {
 	void Start () 
 	{
-		OnScreenInstructions instance = Singleton<OnScreenInstructions>.Instance;
+		_ = Singleton<OnScreenInstructions>.Instance;
 
 		// Leaves 100 units of margin on each side.
 		GetComponent<UILabel>().width = (int)(Singleton<NGUIManager>.Instance.screenWidth - 200);
