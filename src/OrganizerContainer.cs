@@ -56,7 +56,7 @@ public class OrganizerContainer : MonoBehaviour
 		else 
 		{
 			// An odd count centres the middle child; three children land at -1, 0 and 1 spacings.
-			int centerIndex = (int)(imagesList.Count/2);
+			int centerIndex = imagesList.Count/2;
 
 			imagesList[centerIndex].localPosition = Vector3.zero;
 
