@@ -10,7 +10,7 @@ public class RollButton : Singleton<RollButton>
 	
 	void Start () 
 	{
-		RollButton instance = Singleton<RollButton>.Instance;
+		_ = Singleton<RollButton>.Instance;
 
 		// Anchored 50 units in from the right edge and 280 up from the bottom.
 		transform.localPosition = new Vector3(Singleton<NGUIManager>.Instance.screenWidth/2-50,-Singleton<NGUIManager>.Instance.screenHeight/2+280);
