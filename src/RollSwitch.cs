@@ -9,7 +9,7 @@ public class RollSwitch: Singleton<RollSwitch>
 
 	void Start () 
 	{
-		RollSwitch instance = Singleton<RollSwitch>.Instance;
+		_ = Singleton<RollSwitch>.Instance;
 
 		refreshRollStateText();
 	}
