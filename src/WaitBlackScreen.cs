@@ -9,7 +9,7 @@ public class WaitBlackScreen : Singleton<WaitBlackScreen> {
 	private float time = 0.5f;
 	
 	void Start() {
-		WaitBlackScreen screen = WaitBlackScreen.Instance;
+		_ = WaitBlackScreen.Instance;
 		setAlpha(0);
 		// Starts transparent and is deactivated after one second unless a fade-in cancels that
 		// first.
