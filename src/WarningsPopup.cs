@@ -15,7 +15,7 @@ public class WarningsPopup : Singleton<WarningsPopup> {
 	private List<string> notificationsQ = new List<string>();
 	void Start() {
 		GetComponent<BoxCollider>().enabled = false;
-		WarningsPopup popup = WarningsPopup.Instance;
+		_ = WarningsPopup.Instance;
 		messageBoxParent.transform.localScale = Vector3.zero;
 		setAlpha(0);
 		hideWarningMessageBoard();
