@@ -12,7 +12,7 @@ public class GameCredits : Singleton<GameCredits>
 
 		transform.GetComponent<UITexture>().color = new Color (1, 1, 1, 0);
 		originalLabelPos = GetComponentInChildren<UILabel> ().transform.localPosition;
-		GameCredits pGameCredits = GameCredits.Instance;
+		_ = GameCredits.Instance;
 		this.gameObject.SetActive (false);
 
 		// The full-screen texture doubles as a button. A click ends the credits without the 10 s
