@@ -17,7 +17,7 @@ public class SuperItemsContainer : Singleton<SuperItemsContainer> {
 
     // Use this for initialization
     void Start () {
-        SuperItemsContainer myInstance = SuperItemsContainer.Instance;
+        _ = SuperItemsContainer.Instance;
 
         // The show and hide positions below are measured from the screen centre, so this container
         // has to sit at the origin first.
@@ -67,13 +67,13 @@ public class SuperItemsContainer : Singleton<SuperItemsContainer> {
 
     public void SuperItemsContainerUpdate() {
         // Any child without a SuperItemButton gets one added before its info is refreshed.
-        foreach(Transform go in transform) {
-            go.GetOrAddComponent<SuperItemButton>().updateItemButtonInfo();
+        foreach(Transform child in transform) {
+            child.GetOrAddComponent<SuperItemButton>().updateItemButtonInfo();
             // An ID of -1 means the slot is empty, so its button is hidden.
-            if(go.GetComponent<SuperItemButton>().superItemID == -1) {
-                go.gameObject.SetActive(false);
+            if(child.GetComponent<SuperItemButton>().superItemID == -1) {
+                child.gameObject.SetActive(false);
             } else {
-                go.gameObject.SetActive(true);
+                child.gameObject.SetActive(true);
             }
         }
     }
