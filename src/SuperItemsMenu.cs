@@ -16,8 +16,8 @@ public class SuperItemsMenu : Singleton<SuperItemsMenu> {
     }
 
     public void refreshSuperItemsMenu() {
-        foreach(Transform go in transform) {
-            go.GetOrAddComponent<SuperItemsMenuButton>().updateItemButtonInfo();
+        foreach(Transform child in transform) {
+            child.GetOrAddComponent<SuperItemsMenuButton>().updateItemButtonInfo();
         }
     }
 
@@ -63,21 +63,21 @@ public class SuperItemsMenu : Singleton<SuperItemsMenu> {
 
     private void shakeAllItems(Transform pException) {
         isForExchange = true;
-        foreach(Transform go in transform) {
-            if(go != pException) {
+        foreach(Transform child in transform) {
+            if(child != pException) {
                 // This very long time plus a loop type keeps the shake going until StopByName is
                 // called with the same name.
-                iTween.ShakeRotation(go.gameObject, iTween.Hash("name", "itemshake","amount",Vector3.one*5,"time",100000000f,"looptype",iTween.LoopType.loop,"ignoretimescale",true));
+                iTween.ShakeRotation(child.gameObject, iTween.Hash("name", "itemshake","amount",Vector3.one*5,"time",100000000f,"looptype",iTween.LoopType.loop,"ignoretimescale",true));
             }
         }
     }
 
     public void stopShakingAllItems() {
         isForExchange = false;
-        foreach(Transform go in transform) {
-            iTween.StopByName(go.gameObject, "itemshake");
+        foreach(Transform child in transform) {
+            iTween.StopByName(child.gameObject, "itemshake");
             // Stopping the shake can leave a button tilted, so the rotation is reset here.
-            go.eulerAngles = Vector3.zero;
+            child.eulerAngles = Vector3.zero;
         }
     }
 
