@@ -16,7 +16,7 @@ public class HUDFPS : Singleton<HUDFPS>
 
 	private void Start()
 	{
-		HUDFPS instance = Singleton<HUDFPS>.Instance;
+		_ = Singleton<HUDFPS>.Instance;
 		UnityEngine.Object.DontDestroyOnLoad(base.transform.gameObject);
 	}
 
@@ -28,12 +28,11 @@ public class HUDFPS : Singleton<HUDFPS>
 		{
 			// Frames over elapsed time, for example 15 frames in 0.26 s is about 57.7 FPS;
 			// subtracting the interval rather than zeroing keeps leftover time.
-			this.fps = (float)this.frameCount / this.dt;
+			this.fps = this.frameCount / this.dt;
 			this.frameCount = 0;
 			this.dt -= 1f / this.updateRate;
 		}
-		string str = string.Format("{0:F2} FPS", this.fps);
-		base.transform.GetComponent<UILabel>().text = str;
+		base.transform.GetComponent<UILabel>().text = string.Format("{0:F2} FPS", this.fps);
 		// Below 30 red, 30 to under 58 yellow, 58 and above green.
 		if (this.fps < 30f)
 		{
