@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Globalization;
 
 /// <summary>
-/// A pushable box that moves two units per push along its own axes. Its position is saved under
+/// A pushable box that moves one unit per push along its own axes. Its position is saved under
 /// keyName and restored on load.
 /// </summary>
 public class Box : MonoBehaviour {
@@ -172,7 +172,7 @@ public class Box : MonoBehaviour {
     /// <summary>
     /// This checks a push along direction, which is expected to be half a box long. It returns
     /// false while moving, or when any of the six rays hits a non-trigger obstacle. On success it
-    /// sets nextPOS two units ahead.
+    /// sets nextPOS one unit ahead.
     /// </summary>
     bool checkForwardBackwardDirection()
     {
@@ -202,8 +202,6 @@ public class Box : MonoBehaviour {
         // down plus (0, 0.5, 0) gives about -0.4 + 0.5 in y, so the rear ray starts near the box
         // centre height. It checks the space the player needs behind the box.
         Vector3 baLT = transform.position - (direction * 0.9f) + (down + new Vector3(0, halfBoxSize, 0));
-        Vector3 baLR = transform.position - (direction * 0.9f) + (down + new Vector3(0.3f, halfBoxSize, 0));
-        Vector3 baLL = transform.position - (direction * 0.9f) + (down + new Vector3(-0.3f, halfBoxSize, 0));
 
         Debug.DrawRay(baLT, -direction * 2f, Color.gray, 200f);
         // The ray length is 0.95 units from the face. The DrawRay length of 2 is only a visual
@@ -313,8 +311,6 @@ public class Box : MonoBehaviour {
 
         // The rear probe offset mirrors the forward/backward case.
         Vector3 baLT = transform.position - (direction * 0.9f) + (down+ new Vector3(0, halfBoxSize,0));
-        Vector3 baLR = transform.position - (direction * 0.9f) + (down + new Vector3(0, halfBoxSize, 0.3f));
-        Vector3 baLL = transform.position - (direction * 0.9f) + (down + new Vector3(0, halfBoxSize, -0.3f));
 
         Debug.DrawRay(baLT,-direction*2f, Color.gray,200f);
         Ray rayLT = new Ray(baLT, -direction * rayCastCheckDistance);
