@@ -46,7 +46,7 @@ public class ChestBoxes : MonoBehaviour {
 
         } else {
             if (rewardPrefab != null) {
-                rewardObject = Instantiate(rewardPrefab) as GameObject;
+                rewardObject = Instantiate(rewardPrefab);
 
                 rewardObject.GetComponent<DropItem>().isInsideChestBox = true;
                 rewardObject.GetComponent<DropItem>().parentChestBox = this;
