@@ -10,20 +10,20 @@ public class GameLogo : Singleton<GameLogo>
 {
 	private UIButton button;
 
-	private EventDelegate tempDelegate;
+	private EventDelegate logoClickDelegate;
 
 	private void Start()
 	{
-		GameLogo instance = Singleton<GameLogo>.Instance;
+		_ = Singleton<GameLogo>.Instance;
 		base.gameObject.GetComponent<BoxCollider>().enabled = false;
 		// Slot labels are filled half a second after Start rather than immediately.
 		base.Invoke("refreshSaveSlotsText", 0.5f);
 		// Width over height picks the splash: below 1.45 (for example 2048/1536 = 1.33) uses the
 		// iPadRetina texture, otherwise (for example 1334/750 = 1.78) the iPhone6 one; the other
 		// child is hidden.
-		float num = (float)Singleton<NGUIManager>.Instance.screenWidth / (float)Singleton<NGUIManager>.Instance.screenHeight;
-		Debug.Log("Aspect ratio is " + num);
-		if (num < 1.45f)
+		float aspectRatio = Singleton<NGUIManager>.Instance.screenWidth / Singleton<NGUIManager>.Instance.screenHeight;
+		Debug.Log("Aspect ratio is " + aspectRatio);
+		if (aspectRatio < 1.45f)
 		{
 			this.refreshSplshSize(base.transform.FindChild("iPadRetina").gameObject);
 			base.transform.FindChild("iPhone6").gameObject.SetActive(false);
@@ -57,9 +57,9 @@ public class GameLogo : Singleton<GameLogo>
 	{
 		base.gameObject.GetComponent<BoxCollider>().enabled = true;
 		this.button = base.transform.gameObject.GetComponent<UIButton>();
-		this.tempDelegate = new EventDelegate(this, "onGameLogoClicked");
-		this.tempDelegate.oneShot = false;
-		this.button.onClick.Add(this.tempDelegate);
+		this.logoClickDelegate = new EventDelegate(this, "onGameLogoClicked");
+		this.logoClickDelegate.oneShot = false;
+		this.button.onClick.Add(this.logoClickDelegate);
 	}
 
 	public void onGameLogoClicked()
@@ -99,10 +99,8 @@ public class GameLogo : Singleton<GameLogo>
 
 	public void disableAllChildColliders()
 	{
-		BoxCollider[] componentsInChildren = base.GetComponentsInChildren<BoxCollider>();
-		for (int i = 0; i < (int)componentsInChildren.Length; i++)
+		foreach (BoxCollider boxCollider in base.GetComponentsInChildren<BoxCollider>())
 		{
-			BoxCollider boxCollider = componentsInChildren[i];
 			boxCollider.enabled = false;
 		}
 	}
@@ -110,8 +108,7 @@ public class GameLogo : Singleton<GameLogo>
 	public void refreshSaveSlotsText()
 	{
 		Singleton<SharedStorage>.Instance.loadGameSave("a");
-		string empty = string.Empty;
-		empty = TimeStatusText.getTimeStatusText();
+		string playtimeText = TimeStatusText.getTimeStatusText();
 		// Fewer than 3 minutes of total playtime shows the slot as EMPTY.
 		if (Singleton<SharedStorage>.Instance.getgamePlayTotalMinutes() < 3)
 		{
@@ -119,27 +116,27 @@ public class GameLogo : Singleton<GameLogo>
 		}
 		else
 		{
-			base.transform.FindChild("SaveSlotA").FindChild("Playtime").GetComponent<UILabel>().text = string.Concat("PLAYTIME ", empty);
+			base.transform.FindChild("SaveSlotA").FindChild("Playtime").GetComponent<UILabel>().text = string.Concat("PLAYTIME ", playtimeText);
 		}
 		Singleton<SharedStorage>.Instance.loadGameSave("b");
-		empty = TimeStatusText.getTimeStatusText();
+		playtimeText = TimeStatusText.getTimeStatusText();
 		if (Singleton<SharedStorage>.Instance.getgamePlayTotalMinutes() < 3)
 		{
 			base.transform.FindChild("SaveSlotB").FindChild("Playtime").GetComponent<UILabel>().text = "EMPTY";
 		}
 		else
 		{
-			base.transform.FindChild("SaveSlotB").FindChild("Playtime").GetComponent<UILabel>().text = string.Concat("PLAYTIME ", empty);
+			base.transform.FindChild("SaveSlotB").FindChild("Playtime").GetComponent<UILabel>().text = string.Concat("PLAYTIME ", playtimeText);
 		}
 		Singleton<SharedStorage>.Instance.loadGameSave("c");
-		empty = TimeStatusText.getTimeStatusText();
+		playtimeText = TimeStatusText.getTimeStatusText();
 		if (Singleton<SharedStorage>.Instance.getgamePlayTotalMinutes() < 3)
 		{
 			base.transform.FindChild("SaveSlotC").FindChild("Playtime").GetComponent<UILabel>().text = "EMPTY";
 		}
 		else
 		{
-			base.transform.FindChild("SaveSlotC").FindChild("Playtime").GetComponent<UILabel>().text = string.Concat("PLAYTIME ", empty);
+			base.transform.FindChild("SaveSlotC").FindChild("Playtime").GetComponent<UILabel>().text = string.Concat("PLAYTIME ", playtimeText);
 		}
 		Singleton<CursorController>.Instance.Invoke("refreshCursorableItems", 7f);
 	}
@@ -175,8 +172,8 @@ public class GameLogo : Singleton<GameLogo>
 	public void noSaveStoreA()
 	{
 		Singleton<SoundEffectsController>.Instance.playSoundEffectOneShot("button");
-		string text = base.transform.FindChild("SaveSlotA").FindChild("DeleteButton").GetComponentInChildren<UILabel>().text;
-		if (text.ToLower() == "no")
+		string deleteLabelText = base.transform.FindChild("SaveSlotA").FindChild("DeleteButton").GetComponentInChildren<UILabel>().text;
+		if (deleteLabelText.ToLower() == "no")
 		{
 			base.transform.FindChild("SaveSlotA").FindChild("DeleteButton").GetComponentInChildren<UILabel>().text = "DELETE";
 			base.transform.FindChild("SaveSlotA").FindChild("ConfirmButton").gameObject.SetActive(false);
@@ -192,8 +189,8 @@ public class GameLogo : Singleton<GameLogo>
 	public void noSaveStoreB()
 	{
 		Singleton<SoundEffectsController>.Instance.playSoundEffectOneShot("button");
-		string text = base.transform.FindChild("SaveSlotB").FindChild("DeleteButton").GetComponentInChildren<UILabel>().text;
-		if (text.ToLower() == "no")
+		string deleteLabelText = base.transform.FindChild("SaveSlotB").FindChild("DeleteButton").GetComponentInChildren<UILabel>().text;
+		if (deleteLabelText.ToLower() == "no")
 		{
 			base.transform.FindChild("SaveSlotB").FindChild("DeleteButton").GetComponentInChildren<UILabel>().text = "DELETE";
 			base.transform.FindChild("SaveSlotB").FindChild("ConfirmButton").gameObject.SetActive(false);
@@ -209,8 +206,8 @@ public class GameLogo : Singleton<GameLogo>
 	public void noSaveStoreC()
 	{
 		Singleton<SoundEffectsController>.Instance.playSoundEffectOneShot("button");
-		string text = base.transform.FindChild("SaveSlotC").FindChild("DeleteButton").GetComponentInChildren<UILabel>().text;
-		if (text.ToLower() == "no")
+		string deleteLabelText = base.transform.FindChild("SaveSlotC").FindChild("DeleteButton").GetComponentInChildren<UILabel>().text;
+		if (deleteLabelText.ToLower() == "no")
 		{
 			base.transform.FindChild("SaveSlotC").FindChild("DeleteButton").GetComponentInChildren<UILabel>().text = "DELETE";
 			base.transform.FindChild("SaveSlotC").FindChild("ConfirmButton").gameObject.SetActive(false);
@@ -280,8 +277,7 @@ public class GameLogo : Singleton<GameLogo>
 		// waiting for the init event.
 		if (SA_Singleton<SPTwitter>.Instance.IsInited)
 		{
-			TWResult tWResult = new TWResult(true, string.Empty);
-			this.OnInit(tWResult);
+			this.OnInit(new TWResult(true, string.Empty));
 		}
 		else
 		{
