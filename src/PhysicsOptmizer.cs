@@ -25,73 +25,51 @@ public class PhysicsOptmizer : MonoBehaviour
 		{
 			Debug.LogError("Adding components to disabled mesh");
 		}
-		using (List<Transform>.Enumerator enumerator = pPhysicsTransforms.GetEnumerator())
+		foreach (Transform physicsTransform in pPhysicsTransforms)
 		{
-			while (enumerator.MoveNext())
+			foreach (BoxCollider boxCollider in physicsTransform.GetComponents<BoxCollider>())
 			{
-				Transform current = enumerator.Current;
-				BoxCollider[] components = current.GetComponents<BoxCollider>();
-				BoxCollider[] array = components;
-				for (int i = 0; i < array.Length; i++)
+				// Triggers and colliders tagged "Box" are never switched.
+				if (!boxCollider.isTrigger && boxCollider.tag != "Box")
 				{
-					BoxCollider boxCollider = array[i];
-					// Triggers and colliders tagged "Box" are never switched.
-					if (!boxCollider.isTrigger && boxCollider.tag != "Box")
-					{
-						BoxCollidersList.Add(boxCollider);
-					}
+					BoxCollidersList.Add(boxCollider);
 				}
-				MeshCollider[] components2 = current.GetComponents<MeshCollider>();
-				MeshCollider[] array2 = components2;
-				for (int j = 0; j < array2.Length; j++)
+			}
+			foreach (MeshCollider meshCollider in physicsTransform.GetComponents<MeshCollider>())
+			{
+				if (!meshCollider.isTrigger && meshCollider.tag != "Box")
 				{
-					MeshCollider meshCollider = array2[j];
-					if (!meshCollider.isTrigger && meshCollider.tag != "Box")
-					{
-						MeshCollidersList.Add(meshCollider);
-					}
+					MeshCollidersList.Add(meshCollider);
 				}
-				CapsuleCollider[] components3 = current.GetComponents<CapsuleCollider>();
-				CapsuleCollider[] array3 = components3;
-				for (int k = 0; k < array3.Length; k++)
+			}
+			foreach (CapsuleCollider capsuleCollider in physicsTransform.GetComponents<CapsuleCollider>())
+			{
+				if (!capsuleCollider.isTrigger && capsuleCollider.tag != "Box")
 				{
-					CapsuleCollider capsuleCollider = array3[k];
-					if (!capsuleCollider.isTrigger && capsuleCollider.tag != "Box")
-					{
-						CapsuleCollidersList.Add(capsuleCollider);
-					}
+					CapsuleCollidersList.Add(capsuleCollider);
 				}
-				// Results also include current's own colliders, so those enter the lists twice.
-				// Setting enabled twice has the same effect.
-				components = current.GetComponentsInChildren<BoxCollider>();
-				array = components;
-				for (int l = 0; l < array.Length; l++)
+			}
+			// Results also include physicsTransform's own colliders, so those enter the lists twice.
+			// Setting enabled twice has the same effect.
+			foreach (BoxCollider boxCollider in physicsTransform.GetComponentsInChildren<BoxCollider>())
+			{
+				if (!boxCollider.isTrigger && boxCollider.tag != "Box")
 				{
-					BoxCollider boxCollider2 = array[l];
-					if (!boxCollider2.isTrigger && boxCollider2.tag != "Box")
-					{
-						BoxCollidersList.Add(boxCollider2);
-					}
+					BoxCollidersList.Add(boxCollider);
 				}
-				components2 = current.GetComponentsInChildren<MeshCollider>();
-				array2 = components2;
-				for (int m = 0; m < array2.Length; m++)
+			}
+			foreach (MeshCollider meshCollider in physicsTransform.GetComponentsInChildren<MeshCollider>())
+			{
+				if (!meshCollider.isTrigger && meshCollider.tag != "Box")
 				{
-					MeshCollider meshCollider2 = array2[m];
-					if (!meshCollider2.isTrigger && meshCollider2.tag != "Box")
-					{
-						MeshCollidersList.Add(meshCollider2);
-					}
+					MeshCollidersList.Add(meshCollider);
 				}
-				components3 = current.GetComponentsInChildren<CapsuleCollider>();
-				array3 = components3;
-				for (int n = 0; n < array3.Length; n++)
+			}
+			foreach (CapsuleCollider capsuleCollider in physicsTransform.GetComponentsInChildren<CapsuleCollider>())
+			{
+				if (!capsuleCollider.isTrigger && capsuleCollider.tag != "Box")
 				{
-					CapsuleCollider capsuleCollider2 = array3[n];
-					if (!capsuleCollider2.isTrigger && capsuleCollider2.tag != "Box")
-					{
-						CapsuleCollidersList.Add(capsuleCollider2);
-					}
+					CapsuleCollidersList.Add(capsuleCollider);
 				}
 			}
 		}
@@ -109,31 +87,22 @@ public class PhysicsOptmizer : MonoBehaviour
 		{
 			Debug.LogError("Adding components to disabled mesh");
 		}
-		BoxCollider[] components = GetComponents<BoxCollider>();
-		BoxCollider[] array = components;
-		for (int i = 0; i < array.Length; i++)
+		foreach (BoxCollider boxCollider in GetComponents<BoxCollider>())
 		{
-			BoxCollider boxCollider = array[i];
 			if (!boxCollider.isTrigger && boxCollider.tag != "Box")
 			{
 				BoxCollidersList.Add(boxCollider);
 			}
 		}
-		MeshCollider[] components2 = GetComponents<MeshCollider>();
-		MeshCollider[] array2 = components2;
-		for (int j = 0; j < array2.Length; j++)
+		foreach (MeshCollider meshCollider in GetComponents<MeshCollider>())
 		{
-			MeshCollider meshCollider = array2[j];
 			if (!meshCollider.isTrigger && meshCollider.tag != "Box")
 			{
 				MeshCollidersList.Add(meshCollider);
 			}
 		}
-		CapsuleCollider[] components3 = GetComponents<CapsuleCollider>();
-		CapsuleCollider[] array3 = components3;
-		for (int k = 0; k < array3.Length; k++)
+		foreach (CapsuleCollider capsuleCollider in GetComponents<CapsuleCollider>())
 		{
-			CapsuleCollider capsuleCollider = array3[k];
 			if (!capsuleCollider.isTrigger && capsuleCollider.tag != "Box")
 			{
 				CapsuleCollidersList.Add(capsuleCollider);
