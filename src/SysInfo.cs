@@ -23,7 +23,7 @@ public class SysInfo : Singleton<SysInfo> {
         // Pins the overlay 15 units in from the left edge.
         transform.localPosition = new Vector3(-NGUIManager.Instance.screenWidth/2+15, -322, 0);
 
-        SysInfo myInstance = SysInfo.Instance;
+        _ = SysInfo.Instance;
 
         UpdateQuality ();
 
