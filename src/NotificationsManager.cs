@@ -10,7 +10,7 @@ public class NotificationsManager : Singleton<NotificationsManager>
 	private bool isNotifcationActive = false;
 	
 	private UILabel notificationsText;
-	private float timeSinceLastMessageAppeared = 0f;
+	private float lastMessageAppearedTime = 0f;
 	
 	private Vector3 showPos = new Vector3(0f, 420f, 0f);
 	private Vector3 hidePos = new Vector3(0f, 650f, 0f);
@@ -20,7 +20,7 @@ public class NotificationsManager : Singleton<NotificationsManager>
 	{
 		// Touching Instance makes sure the singleton is registered to this object before the bar
 		// deactivates itself.
-		NotificationsManager temp = Singleton<NotificationsManager>.Instance;
+		_ = Singleton<NotificationsManager>.Instance;
 		
 		// Starts off-screen above; showPos is 230 units lower.
 		transform.localPosition = hidePos;
@@ -51,7 +51,7 @@ public class NotificationsManager : Singleton<NotificationsManager>
 		{
 			// Timeline per message: slides in at 0.5 s, slides out at 4.5 s, and the next one
 			// starts at 5.5 s.
-			timeSinceLastMessageAppeared = Time.realtimeSinceStartup;
+			lastMessageAppearedTime = Time.realtimeSinceStartup;
 			isNotifcationActive = true;
 
 			string notificationMessage = notificationsQ[0];
@@ -79,7 +79,7 @@ public class NotificationsManager : Singleton<NotificationsManager>
 			// Watchdog: if a message has stayed active over 15 s while others wait, e.g. the
 			// timers were lost because the object was inactive, it is forced to finish.
 			if ( notificationsQ.Count > 0 && 
-			     Time.realtimeSinceStartup - timeSinceLastMessageAppeared > 15 )
+			     Time.realtimeSinceStartup - lastMessageAppearedTime > 15 )
 			{
 				Debug.LogWarning("there are some queded messages, and error, one message is lagged more than 15 seconds", this.gameObject);
 				notificationMessageFinished();
