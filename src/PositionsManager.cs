@@ -12,8 +12,7 @@ public class PositionsManager : MonoBehaviour
 
 		// Position markers are visible only in the editor; their meshes are stripped at runtime so
 		// the transforms remain as plain anchors.
-		MeshRenderer[] meshRendereres = this.GetComponentsInChildren<MeshRenderer>();
-		foreach (MeshRenderer meshRenderer in meshRendereres) {
+		foreach (MeshRenderer meshRenderer in this.GetComponentsInChildren<MeshRenderer>()) {
 			Destroy(meshRenderer.GetComponent<MeshFilter>());
 			Destroy(meshRenderer.GetComponent<MeshRenderer>());
 		}
