@@ -600,8 +600,8 @@ public class SharedStorage : Singleton<SharedStorage> {
         }
 
         XmlNode sequenceNode = node.FirstChild;
-        int tempVal = 1;
-        int totalNullSequences = 0;
+        int sequenceID = 1;
+        int storedSequencesCount = 0;
         int heroesCount = Singleton<HeroesList>.Instance.getHerosCount();
 
         //Count number of stored sequences
@@ -610,25 +610,25 @@ public class SharedStorage : Singleton<SharedStorage> {
             XmlElement element = sequenceNode as XmlElement;
             if (element != null)
             {
-                totalNullSequences++;
+                storedSequencesCount++;
             }
             sequenceNode = sequenceNode.NextSibling;
         }
 
-        if(heroesCount != totalNullSequences)
+        if(heroesCount != storedSequencesCount)
         {
             node.RemoveAll();
             sequenceNode = null;
 
-            while (tempVal <= heroesCount)
+            while (sequenceID <= heroesCount)
             {
-                Debug.Log("Heroes Count: " + tempVal);
+                Debug.Log("Heroes Count: " + sequenceID);
                 sequenceNode = xmldoc.CreateNode(XmlNodeType.Element, "sequence_rank", null) as XmlElement;
                 XmlElement element = sequenceNode as XmlElement;
-                element.SetAttribute("sequenceid", tempVal.ToString());
-                element.SetAttribute("heroid", tempVal.ToString());
+                element.SetAttribute("sequenceid", sequenceID.ToString());
+                element.SetAttribute("heroid", sequenceID.ToString());
                 node.AppendChild(sequenceNode);
-                tempVal++;
+                sequenceID++;
             }
         }
 
@@ -652,9 +652,9 @@ public class SharedStorage : Singleton<SharedStorage> {
     public void setHeroesList(Hashtable hash)
     {
         Debug.Log("setHeroesList_1");
-        int tempVal = 1;
+        int sequenceID = 1;
 
-        XmlNode sequenceNode = ((XmlNode)xmldoc["data"])["hero_sequence"].FirstChild;
+        XmlNode sequenceNode = xmldoc["data"]["hero_sequence"].FirstChild;
 
         while (sequenceNode != null)
         {
@@ -663,11 +663,11 @@ public class SharedStorage : Singleton<SharedStorage> {
             if (element != null)
             {
                 Debug.Log("setHeroesList_3");
-                element.SetAttribute("sequenceid", tempVal.ToString());
-                element.SetAttribute("heroid", (hash[tempVal]).ToString());
+                element.SetAttribute("sequenceid", sequenceID.ToString());
+                element.SetAttribute("heroid", (hash[sequenceID]).ToString());
             }
 
-            tempVal++;
+            sequenceID++;
             sequenceNode = sequenceNode.NextSibling;
         }
         xmldoc.Save(GameSaveFilePath);
@@ -675,7 +675,7 @@ public class SharedStorage : Singleton<SharedStorage> {
 
     public void setSummonerBattleItem(int slotNumber, int itemsID)
     {
-        XmlNode node = ((XmlNode)xmldoc["data"])["summoner_items_slot"]["slot_" + slotNumber];
+        XmlNode node = xmldoc["data"]["summoner_items_slot"]["slot_" + slotNumber];
 
         if (node != null)
         {
@@ -685,7 +685,7 @@ public class SharedStorage : Singleton<SharedStorage> {
         else
         {
             node = xmldoc.CreateNode(XmlNodeType.Element, "slot_" + slotNumber, null) as XmlElement;
-            ((XmlNode)rootnode["summoner_items_slot"]).AppendChild(node);
+            rootnode["summoner_items_slot"].AppendChild(node);
             XmlElement element = node as XmlElement;
             element.SetAttribute("item_id", itemsID.ToString());
         }
@@ -719,7 +719,7 @@ public class SharedStorage : Singleton<SharedStorage> {
 
     public void removeOneBattleitem(int itemID)
     {
-        XmlNode node = ((XmlNode)xmldoc["data"])["battleItems_details"]["item_" + itemID];
+        XmlNode node = xmldoc["data"]["battleItems_details"]["item_" + itemID];
 
         if (node != null )
         {
@@ -730,7 +730,7 @@ public class SharedStorage : Singleton<SharedStorage> {
         else
         {
             node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + itemID, null) as XmlElement;
-            ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+            rootnode["battleItems_details"].AppendChild(node);
             XmlElement element = node as XmlElement;
             element.SetAttribute("level", "0");
             element.SetAttribute("quantity", "0");
@@ -741,7 +741,7 @@ public class SharedStorage : Singleton<SharedStorage> {
 
     public void addOneBattleitem(int itemID)
     {
-        XmlNode node = ((XmlNode)xmldoc["data"])["battleItems_details"]["item_" + itemID];
+        XmlNode node = xmldoc["data"]["battleItems_details"]["item_" + itemID];
 
         if (node != null)
         {
@@ -752,7 +752,7 @@ public class SharedStorage : Singleton<SharedStorage> {
         else
         {
             node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + itemID, null) as XmlElement;
-            ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+            rootnode["battleItems_details"].AppendChild(node);
             XmlElement element = node as XmlElement;
             element.SetAttribute("level", "0");
             element.SetAttribute("quantity", "1");
@@ -772,7 +772,7 @@ public class SharedStorage : Singleton<SharedStorage> {
             for (int i = 1; i <= Singleton<ItemsList>.Instance.getItemsCount(); i++)
             {
                 node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + i, null) as XmlElement;
-                ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+                rootnode["battleItems_details"].AppendChild(node);
                 XmlElement element = node as XmlElement;
                 element.SetAttribute("level", "0");
                 element.SetAttribute("quantity", "0");
@@ -787,7 +787,7 @@ public class SharedStorage : Singleton<SharedStorage> {
         if (node == null)
         {
             node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + itemID, null) as XmlElement;
-            ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+            rootnode["battleItems_details"].AppendChild(node);
             XmlElement element = node as XmlElement;
             element.SetAttribute("level", "0");
             element.SetAttribute("quantity", "0");
@@ -811,7 +811,7 @@ public class SharedStorage : Singleton<SharedStorage> {
             for (int i = 1; i <= Singleton<ItemsList>.Instance.getItemsCount(); i++)
             {
                 node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + i, null) as XmlElement;
-                ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+                rootnode["battleItems_details"].AppendChild(node);
                 XmlElement element = node as XmlElement;
                 element.SetAttribute("level", "0");
                 element.SetAttribute("quantity", "0");
@@ -825,7 +825,7 @@ public class SharedStorage : Singleton<SharedStorage> {
         if (node == null)
         {
             node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + itemID, null) as XmlElement;
-            ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+            rootnode["battleItems_details"].AppendChild(node);
             XmlElement element = node as XmlElement;
             element.SetAttribute("level", "0");
             element.SetAttribute("quantity", "0");
@@ -849,7 +849,7 @@ public class SharedStorage : Singleton<SharedStorage> {
             for (int i = 1; i <= Singleton<ItemsList>.Instance.getItemsCount(); i++)
             {
                 node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + i, null) as XmlElement;
-                ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+                rootnode["battleItems_details"].AppendChild(node);
                 XmlElement element = node as XmlElement;
                 element.SetAttribute("level", "0");
                 element.SetAttribute("quantity", "0");
@@ -864,7 +864,7 @@ public class SharedStorage : Singleton<SharedStorage> {
         if (node == null)
         {
             node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + itemID, null) as XmlElement;
-            ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+            rootnode["battleItems_details"].AppendChild(node);
             XmlElement element = node as XmlElement;
             element.SetAttribute("level", "0");
             element.SetAttribute("quantity", "0");
@@ -889,7 +889,7 @@ public class SharedStorage : Singleton<SharedStorage> {
             for (int i = 1; i <= Singleton<ItemsList>.Instance.getItemsCount(); i++)
             {
                 node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + i, null) as XmlElement;
-                ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+                rootnode["battleItems_details"].AppendChild(node);
                 XmlElement element = node as XmlElement;
                 element.SetAttribute("level", "0");
                 element.SetAttribute("quantity", "0");
@@ -903,7 +903,7 @@ public class SharedStorage : Singleton<SharedStorage> {
         if (node == null)
         {
             node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + itemID, null) as XmlElement;
-            ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+            rootnode["battleItems_details"].AppendChild(node);
             XmlElement element = node as XmlElement;
             element.SetAttribute("level", "0");
             element.SetAttribute("quantity", "0");
