@@ -479,9 +479,9 @@ public class SharedStorage : Singleton<SharedStorage> {
         return int.Parse(getDataAttr(gamePlayTotalMinutes, "0"));
     }
 
-    public void setgamePlayOnlineTotal(int totalMinutes)
+    public void setgamePlayOnlineTotal(int totalGames)
     {
-        setDataAttr(gamePlayOnlineTotal, totalMinutes.ToString());
+        setDataAttr(gamePlayOnlineTotal, totalGames.ToString());
     }
 
     public int getgamePlayOnlineTotal()
@@ -489,9 +489,9 @@ public class SharedStorage : Singleton<SharedStorage> {
         return int.Parse(getDataAttr(gamePlayOnlineTotal, "0"));
     }
 
-    public void setgamePlayOnlineTotalWins(int totalMinutes)
+    public void setgamePlayOnlineTotalWins(int totalWins)
     {
-        setDataAttr(gamePlayOnlineTotalWins, totalMinutes.ToString());
+        setDataAttr(gamePlayOnlineTotalWins, totalWins.ToString());
     }
 
     public int getgamePlayOnlineTotalWins()
@@ -499,9 +499,9 @@ public class SharedStorage : Singleton<SharedStorage> {
         return int.Parse(getDataAttr(gamePlayOnlineTotalWins, "0"));
     }
 
-    public void setgamePlayOfflineTotal(int totalMinutes)
+    public void setgamePlayOfflineTotal(int totalGames)
     {
-        setDataAttr(gamePlayOfflineTotal, totalMinutes.ToString());
+        setDataAttr(gamePlayOfflineTotal, totalGames.ToString());
     }
 
     public int getgamePlayOfflineTotal()
@@ -509,9 +509,9 @@ public class SharedStorage : Singleton<SharedStorage> {
         return int.Parse(getDataAttr(gamePlayOfflineTotal, "0"));
     }
 
-    public void setgamePlayOfflineTotalWins(int totalMinutes)
+    public void setgamePlayOfflineTotalWins(int totalWins)
     {
-        setDataAttr(gamePlayOfflineTotalWins, totalMinutes.ToString());
+        setDataAttr(gamePlayOfflineTotalWins, totalWins.ToString());
     }
 
     public int getgamePlayOfflineTotalWins()
@@ -520,9 +520,9 @@ public class SharedStorage : Singleton<SharedStorage> {
     }
 
 
-    public void setgamePlayTotalKilledEnemies(int totalMinutes)
+    public void setgamePlayTotalKilledEnemies(int totalKilledEnemies)
     {
-        setDataAttr(gamePlayTotalKilledEnemies, totalMinutes.ToString());
+        setDataAttr(gamePlayTotalKilledEnemies, totalKilledEnemies.ToString());
     }
 
     public int getgamePlayTotalKilledEnemies()
@@ -530,9 +530,9 @@ public class SharedStorage : Singleton<SharedStorage> {
         return int.Parse(getDataAttr(gamePlayTotalKilledEnemies, "0"));
     }
 
-    public void setgamePlayTotalAchivementsCompleted(int totalMinutes)
+    public void setgamePlayTotalAchivementsCompleted(int totalAchivementsCompleted)
     {
-        setDataAttr(gamePlayTotalAchivementsCompleted, totalMinutes.ToString());
+        setDataAttr(gamePlayTotalAchivementsCompleted, totalAchivementsCompleted.ToString());
     }
 
     public int getgamePlayTotalAchivementsCompleted()
@@ -549,9 +549,9 @@ public class SharedStorage : Singleton<SharedStorage> {
     {
         return int.Parse(getDataAttr(gamePlayTotalHerosAcquired, "0"));
     }
-    public void setgamePlayTotalDistance(int totalMinutes)
+    public void setgamePlayTotalDistance(int totalDistance)
     {
-        setDataAttr(gamePlayTotalDistance, totalMinutes.ToString());
+        setDataAttr(gamePlayTotalDistance, totalDistance.ToString());
     }
 
     public int getgamePlayTotalDistance()
@@ -579,14 +579,14 @@ public class SharedStorage : Singleton<SharedStorage> {
 		return bool.Parse(getDataAttr(SwitchKey, "False"));
 	}
 
-    public void setIsDoorUnlocked(string SwitchKey, bool Value)
+    public void setIsDoorUnlocked(string DoorKey, bool Value)
     {
-        setDataAttr(SwitchKey, Value.ToString());
+        setDataAttr(DoorKey, Value.ToString());
     }
 
-    public bool isDoorUnlocked(string SwitchKey)
+    public bool isDoorUnlocked(string DoorKey)
     {
-        return bool.Parse(getDataAttr(SwitchKey, "False"));
+        return bool.Parse(getDataAttr(DoorKey, "False"));
     }
 
     public Hashtable getHeroesList()
