@@ -695,7 +695,6 @@ public class SharedStorage : Singleton<SharedStorage> {
 
     public string getSummonerBattleItem(int slotNumber)
     {
-        string quantity;
         XmlNode node = rootnode["summoner_items_slot"];
         if (node == null)
         {
@@ -713,8 +712,7 @@ public class SharedStorage : Singleton<SharedStorage> {
         }
 
         XmlElement element = node as XmlElement;
-        quantity = element.GetAttribute("item_id");
-        return quantity;
+        return element.GetAttribute("item_id");
     }
 
     public void removeOneBattleitem(int itemID)
@@ -762,7 +760,6 @@ public class SharedStorage : Singleton<SharedStorage> {
 
     public int getBattleItemLevel(int itemID)
     {
-        int quantity;
         XmlNode node = rootnode["battleItems_details"];
         if (node == null)
         {
@@ -796,8 +793,7 @@ public class SharedStorage : Singleton<SharedStorage> {
         }
 
         XmlElement element1 = node as XmlElement;
-        quantity = int.Parse(element1.GetAttribute("level"));
-        return quantity;
+        return int.Parse(element1.GetAttribute("level"));
     }
 
     public void setBattleItemLevel(int itemID, int level)
@@ -839,7 +835,6 @@ public class SharedStorage : Singleton<SharedStorage> {
 
     public int getBattleItemQuantity(int itemID)
     {
-        int quantity;
         XmlNode node = rootnode["battleItems_details"];
         if (node == null)
         {
@@ -873,8 +868,7 @@ public class SharedStorage : Singleton<SharedStorage> {
         }
 
         XmlElement element1 = node as XmlElement;
-        quantity = int.Parse(element1.GetAttribute("quantity"));
-        return quantity;
+        return int.Parse(element1.GetAttribute("quantity"));
     }
 
 
