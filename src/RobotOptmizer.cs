@@ -80,9 +80,9 @@ public class RobotOptmizer : MonoBehaviour
 			// differs, e.g. "ColliderObjectsGroup 3" then "ColliderObjectsGroup 2".
 			GameObject MergedCollider=new GameObject("ColliderObjectsGroup "+positions.Count);
 			
-			foreach(Transform temp in ObjectsToBeMerged)
+			foreach(Transform objectToMerge in ObjectsToBeMerged)
 			{
-				temp.parent=MergedCollider.transform;
+				objectToMerge.parent=MergedCollider.transform;
 			}
 			
 			StaticBatchingUtility.Combine (MergedCollider);
@@ -95,9 +95,9 @@ public class RobotOptmizer : MonoBehaviour
 		{
 			GameObject MergedCollider=new GameObject("SmallObjectsGroup "+positions.Count);
 			
-			foreach(Transform temp in ObjectsToBeMergedThenDestroyed)
+			foreach(Transform objectToMerge in ObjectsToBeMergedThenDestroyed)
 			{
-				temp.parent=MergedCollider.transform;
+				objectToMerge.parent=MergedCollider.transform;
 			}
 			StaticBatchingUtility.Combine (MergedCollider);
 			MergedCollider.isStatic=true;
@@ -154,9 +154,9 @@ public class RobotOptmizer : MonoBehaviour
 		{
 			GameObject MergedCollider=new GameObject("SmallObjectsGroup "+positions.Count);
 
-			foreach(Transform temp in ObjectsToBeMergedThenDestroyed)
+			foreach(Transform objectToMerge in ObjectsToBeMergedThenDestroyed)
 			{
-				temp.parent=MergedCollider.transform;
+				objectToMerge.parent=MergedCollider.transform;
 			}
 			
 			MergedCollider.AddComponent<CombineChildrenExtended>();
@@ -188,9 +188,9 @@ public class RobotOptmizer : MonoBehaviour
 
 			mergedColliderObjects=true;
 
-			foreach(Transform temp in ObjectsToBeMerged)
+			foreach(Transform objectToMerge in ObjectsToBeMerged)
 			{
-				temp.parent=TempContainer.transform;
+				objectToMerge.parent=TempContainer.transform;
 			}
 			TempContainer.layer=UnderWaterLayer;
 			
@@ -265,9 +265,9 @@ public class RobotOptmizer : MonoBehaviour
 		{
 			GameObject MergedCollider=new GameObject("ColliderObjectsGroup "+positions.Count);
 			
-			foreach(Transform temp in ObjectsToBeMerged)
+			foreach(Transform objectToMerge in ObjectsToBeMerged)
 			{
-				temp.parent=MergedCollider.transform;
+				objectToMerge.parent=MergedCollider.transform;
 			}
 			
 			MergedCollider.layer=UnderWaterLayer;
@@ -298,11 +298,11 @@ public class RobotOptmizer : MonoBehaviour
 			mergedColliderObjects=true;
 			GameObject MergedCollider=new GameObject("UnsmoothObjectsGroup "+positions.Count);
 			
-			foreach(Transform temp in ObjectsToBeMergedUnSmooth)
+			foreach(Transform objectToMerge in ObjectsToBeMergedUnSmooth)
 			{
-				temp.parent=MergedCollider.transform;
-				temp.gameObject.AddComponent<PhysicsOptmizer>().setObjectsListForSelf();
-				temp.gameObject.layer=UnderWaterLayer;
+				objectToMerge.parent=MergedCollider.transform;
+				objectToMerge.gameObject.AddComponent<PhysicsOptmizer>().setObjectsListForSelf();
+				objectToMerge.gameObject.layer=UnderWaterLayer;
 			}
 			
 			MergedCollider.isStatic=true;
@@ -322,9 +322,9 @@ public class RobotOptmizer : MonoBehaviour
 		{
 			GameObject MergedCollider=new GameObject("SmallObjectsGroup "+positions.Count);
 			
-			foreach(Transform temp in ObjectsToBeMergedThenDestroyed)
+			foreach(Transform objectToMerge in ObjectsToBeMergedThenDestroyed)
 			{
-				temp.parent=MergedCollider.transform;
+				objectToMerge.parent=MergedCollider.transform;
 			}
 			MergedCollider.isStatic=true;
 			
