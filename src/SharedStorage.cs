@@ -479,9 +479,9 @@ public class SharedStorage : Singleton<SharedStorage> {
         return int.Parse(getDataAttr(gamePlayTotalMinutes, "0"));
     }
 
-    public void setgamePlayOnlineTotal(int totalMinutes)
+    public void setgamePlayOnlineTotal(int totalGames)
     {
-        setDataAttr(gamePlayOnlineTotal, totalMinutes.ToString());
+        setDataAttr(gamePlayOnlineTotal, totalGames.ToString());
     }
 
     public int getgamePlayOnlineTotal()
@@ -489,9 +489,9 @@ public class SharedStorage : Singleton<SharedStorage> {
         return int.Parse(getDataAttr(gamePlayOnlineTotal, "0"));
     }
 
-    public void setgamePlayOnlineTotalWins(int totalMinutes)
+    public void setgamePlayOnlineTotalWins(int totalWins)
     {
-        setDataAttr(gamePlayOnlineTotalWins, totalMinutes.ToString());
+        setDataAttr(gamePlayOnlineTotalWins, totalWins.ToString());
     }
 
     public int getgamePlayOnlineTotalWins()
@@ -499,9 +499,9 @@ public class SharedStorage : Singleton<SharedStorage> {
         return int.Parse(getDataAttr(gamePlayOnlineTotalWins, "0"));
     }
 
-    public void setgamePlayOfflineTotal(int totalMinutes)
+    public void setgamePlayOfflineTotal(int totalGames)
     {
-        setDataAttr(gamePlayOfflineTotal, totalMinutes.ToString());
+        setDataAttr(gamePlayOfflineTotal, totalGames.ToString());
     }
 
     public int getgamePlayOfflineTotal()
@@ -509,9 +509,9 @@ public class SharedStorage : Singleton<SharedStorage> {
         return int.Parse(getDataAttr(gamePlayOfflineTotal, "0"));
     }
 
-    public void setgamePlayOfflineTotalWins(int totalMinutes)
+    public void setgamePlayOfflineTotalWins(int totalWins)
     {
-        setDataAttr(gamePlayOfflineTotalWins, totalMinutes.ToString());
+        setDataAttr(gamePlayOfflineTotalWins, totalWins.ToString());
     }
 
     public int getgamePlayOfflineTotalWins()
@@ -520,9 +520,9 @@ public class SharedStorage : Singleton<SharedStorage> {
     }
 
 
-    public void setgamePlayTotalKilledEnemies(int totalMinutes)
+    public void setgamePlayTotalKilledEnemies(int totalKilledEnemies)
     {
-        setDataAttr(gamePlayTotalKilledEnemies, totalMinutes.ToString());
+        setDataAttr(gamePlayTotalKilledEnemies, totalKilledEnemies.ToString());
     }
 
     public int getgamePlayTotalKilledEnemies()
@@ -530,9 +530,9 @@ public class SharedStorage : Singleton<SharedStorage> {
         return int.Parse(getDataAttr(gamePlayTotalKilledEnemies, "0"));
     }
 
-    public void setgamePlayTotalAchivementsCompleted(int totalMinutes)
+    public void setgamePlayTotalAchivementsCompleted(int totalAchivementsCompleted)
     {
-        setDataAttr(gamePlayTotalAchivementsCompleted, totalMinutes.ToString());
+        setDataAttr(gamePlayTotalAchivementsCompleted, totalAchivementsCompleted.ToString());
     }
 
     public int getgamePlayTotalAchivementsCompleted()
@@ -549,9 +549,9 @@ public class SharedStorage : Singleton<SharedStorage> {
     {
         return int.Parse(getDataAttr(gamePlayTotalHerosAcquired, "0"));
     }
-    public void setgamePlayTotalDistance(int totalMinutes)
+    public void setgamePlayTotalDistance(int totalDistance)
     {
-        setDataAttr(gamePlayTotalDistance, totalMinutes.ToString());
+        setDataAttr(gamePlayTotalDistance, totalDistance.ToString());
     }
 
     public int getgamePlayTotalDistance()
@@ -579,14 +579,14 @@ public class SharedStorage : Singleton<SharedStorage> {
 		return bool.Parse(getDataAttr(SwitchKey, "False"));
 	}
 
-    public void setIsDoorUnlocked(string SwitchKey, bool Value)
+    public void setIsDoorUnlocked(string DoorKey, bool Value)
     {
-        setDataAttr(SwitchKey, Value.ToString());
+        setDataAttr(DoorKey, Value.ToString());
     }
 
-    public bool isDoorUnlocked(string SwitchKey)
+    public bool isDoorUnlocked(string DoorKey)
     {
-        return bool.Parse(getDataAttr(SwitchKey, "False"));
+        return bool.Parse(getDataAttr(DoorKey, "False"));
     }
 
     public Hashtable getHeroesList()
@@ -600,8 +600,8 @@ public class SharedStorage : Singleton<SharedStorage> {
         }
 
         XmlNode sequenceNode = node.FirstChild;
-        int tempVal = 1;
-        int totalNullSequences = 0;
+        int sequenceID = 1;
+        int storedSequencesCount = 0;
         int heroesCount = Singleton<HeroesList>.Instance.getHerosCount();
 
         //Count number of stored sequences
@@ -610,25 +610,25 @@ public class SharedStorage : Singleton<SharedStorage> {
             XmlElement element = sequenceNode as XmlElement;
             if (element != null)
             {
-                totalNullSequences++;
+                storedSequencesCount++;
             }
             sequenceNode = sequenceNode.NextSibling;
         }
 
-        if(heroesCount != totalNullSequences)
+        if(heroesCount != storedSequencesCount)
         {
             node.RemoveAll();
             sequenceNode = null;
 
-            while (tempVal <= heroesCount)
+            while (sequenceID <= heroesCount)
             {
-                Debug.Log("Heroes Count: " + tempVal);
+                Debug.Log("Heroes Count: " + sequenceID);
                 sequenceNode = xmldoc.CreateNode(XmlNodeType.Element, "sequence_rank", null) as XmlElement;
                 XmlElement element = sequenceNode as XmlElement;
-                element.SetAttribute("sequenceid", tempVal.ToString());
-                element.SetAttribute("heroid", tempVal.ToString());
+                element.SetAttribute("sequenceid", sequenceID.ToString());
+                element.SetAttribute("heroid", sequenceID.ToString());
                 node.AppendChild(sequenceNode);
-                tempVal++;
+                sequenceID++;
             }
         }
 
@@ -652,9 +652,9 @@ public class SharedStorage : Singleton<SharedStorage> {
     public void setHeroesList(Hashtable hash)
     {
         Debug.Log("setHeroesList_1");
-        int tempVal = 1;
+        int sequenceID = 1;
 
-        XmlNode sequenceNode = ((XmlNode)xmldoc["data"])["hero_sequence"].FirstChild;
+        XmlNode sequenceNode = xmldoc["data"]["hero_sequence"].FirstChild;
 
         while (sequenceNode != null)
         {
@@ -663,11 +663,11 @@ public class SharedStorage : Singleton<SharedStorage> {
             if (element != null)
             {
                 Debug.Log("setHeroesList_3");
-                element.SetAttribute("sequenceid", tempVal.ToString());
-                element.SetAttribute("heroid", (hash[tempVal]).ToString());
+                element.SetAttribute("sequenceid", sequenceID.ToString());
+                element.SetAttribute("heroid", (hash[sequenceID]).ToString());
             }
 
-            tempVal++;
+            sequenceID++;
             sequenceNode = sequenceNode.NextSibling;
         }
         xmldoc.Save(GameSaveFilePath);
@@ -675,7 +675,7 @@ public class SharedStorage : Singleton<SharedStorage> {
 
     public void setSummonerBattleItem(int slotNumber, int itemsID)
     {
-        XmlNode node = ((XmlNode)xmldoc["data"])["summoner_items_slot"]["slot_" + slotNumber];
+        XmlNode node = xmldoc["data"]["summoner_items_slot"]["slot_" + slotNumber];
 
         if (node != null)
         {
@@ -685,7 +685,7 @@ public class SharedStorage : Singleton<SharedStorage> {
         else
         {
             node = xmldoc.CreateNode(XmlNodeType.Element, "slot_" + slotNumber, null) as XmlElement;
-            ((XmlNode)rootnode["summoner_items_slot"]).AppendChild(node);
+            rootnode["summoner_items_slot"].AppendChild(node);
             XmlElement element = node as XmlElement;
             element.SetAttribute("item_id", itemsID.ToString());
         }
@@ -695,7 +695,6 @@ public class SharedStorage : Singleton<SharedStorage> {
 
     public string getSummonerBattleItem(int slotNumber)
     {
-        string quantity;
         XmlNode node = rootnode["summoner_items_slot"];
         if (node == null)
         {
@@ -713,13 +712,12 @@ public class SharedStorage : Singleton<SharedStorage> {
         }
 
         XmlElement element = node as XmlElement;
-        quantity = element.GetAttribute("item_id");
-        return quantity;
+        return element.GetAttribute("item_id");
     }
 
     public void removeOneBattleitem(int itemID)
     {
-        XmlNode node = ((XmlNode)xmldoc["data"])["battleItems_details"]["item_" + itemID];
+        XmlNode node = xmldoc["data"]["battleItems_details"]["item_" + itemID];
 
         if (node != null )
         {
@@ -730,7 +728,7 @@ public class SharedStorage : Singleton<SharedStorage> {
         else
         {
             node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + itemID, null) as XmlElement;
-            ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+            rootnode["battleItems_details"].AppendChild(node);
             XmlElement element = node as XmlElement;
             element.SetAttribute("level", "0");
             element.SetAttribute("quantity", "0");
@@ -741,7 +739,7 @@ public class SharedStorage : Singleton<SharedStorage> {
 
     public void addOneBattleitem(int itemID)
     {
-        XmlNode node = ((XmlNode)xmldoc["data"])["battleItems_details"]["item_" + itemID];
+        XmlNode node = xmldoc["data"]["battleItems_details"]["item_" + itemID];
 
         if (node != null)
         {
@@ -752,7 +750,7 @@ public class SharedStorage : Singleton<SharedStorage> {
         else
         {
             node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + itemID, null) as XmlElement;
-            ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+            rootnode["battleItems_details"].AppendChild(node);
             XmlElement element = node as XmlElement;
             element.SetAttribute("level", "0");
             element.SetAttribute("quantity", "1");
@@ -762,7 +760,6 @@ public class SharedStorage : Singleton<SharedStorage> {
 
     public int getBattleItemLevel(int itemID)
     {
-        int quantity;
         XmlNode node = rootnode["battleItems_details"];
         if (node == null)
         {
@@ -772,7 +769,7 @@ public class SharedStorage : Singleton<SharedStorage> {
             for (int i = 1; i <= Singleton<ItemsList>.Instance.getItemsCount(); i++)
             {
                 node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + i, null) as XmlElement;
-                ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+                rootnode["battleItems_details"].AppendChild(node);
                 XmlElement element = node as XmlElement;
                 element.SetAttribute("level", "0");
                 element.SetAttribute("quantity", "0");
@@ -787,7 +784,7 @@ public class SharedStorage : Singleton<SharedStorage> {
         if (node == null)
         {
             node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + itemID, null) as XmlElement;
-            ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+            rootnode["battleItems_details"].AppendChild(node);
             XmlElement element = node as XmlElement;
             element.SetAttribute("level", "0");
             element.SetAttribute("quantity", "0");
@@ -796,8 +793,7 @@ public class SharedStorage : Singleton<SharedStorage> {
         }
 
         XmlElement element1 = node as XmlElement;
-        quantity = int.Parse(element1.GetAttribute("level"));
-        return quantity;
+        return int.Parse(element1.GetAttribute("level"));
     }
 
     public void setBattleItemLevel(int itemID, int level)
@@ -811,7 +807,7 @@ public class SharedStorage : Singleton<SharedStorage> {
             for (int i = 1; i <= Singleton<ItemsList>.Instance.getItemsCount(); i++)
             {
                 node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + i, null) as XmlElement;
-                ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+                rootnode["battleItems_details"].AppendChild(node);
                 XmlElement element = node as XmlElement;
                 element.SetAttribute("level", "0");
                 element.SetAttribute("quantity", "0");
@@ -825,7 +821,7 @@ public class SharedStorage : Singleton<SharedStorage> {
         if (node == null)
         {
             node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + itemID, null) as XmlElement;
-            ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+            rootnode["battleItems_details"].AppendChild(node);
             XmlElement element = node as XmlElement;
             element.SetAttribute("level", "0");
             element.SetAttribute("quantity", "0");
@@ -839,7 +835,6 @@ public class SharedStorage : Singleton<SharedStorage> {
 
     public int getBattleItemQuantity(int itemID)
     {
-        int quantity;
         XmlNode node = rootnode["battleItems_details"];
         if (node == null)
         {
@@ -849,7 +844,7 @@ public class SharedStorage : Singleton<SharedStorage> {
             for (int i = 1; i <= Singleton<ItemsList>.Instance.getItemsCount(); i++)
             {
                 node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + i, null) as XmlElement;
-                ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+                rootnode["battleItems_details"].AppendChild(node);
                 XmlElement element = node as XmlElement;
                 element.SetAttribute("level", "0");
                 element.SetAttribute("quantity", "0");
@@ -864,7 +859,7 @@ public class SharedStorage : Singleton<SharedStorage> {
         if (node == null)
         {
             node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + itemID, null) as XmlElement;
-            ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+            rootnode["battleItems_details"].AppendChild(node);
             XmlElement element = node as XmlElement;
             element.SetAttribute("level", "0");
             element.SetAttribute("quantity", "0");
@@ -873,8 +868,7 @@ public class SharedStorage : Singleton<SharedStorage> {
         }
 
         XmlElement element1 = node as XmlElement;
-        quantity = int.Parse(element1.GetAttribute("quantity"));
-        return quantity;
+        return int.Parse(element1.GetAttribute("quantity"));
     }
 
 
@@ -889,7 +883,7 @@ public class SharedStorage : Singleton<SharedStorage> {
             for (int i = 1; i <= Singleton<ItemsList>.Instance.getItemsCount(); i++)
             {
                 node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + i, null) as XmlElement;
-                ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+                rootnode["battleItems_details"].AppendChild(node);
                 XmlElement element = node as XmlElement;
                 element.SetAttribute("level", "0");
                 element.SetAttribute("quantity", "0");
@@ -903,7 +897,7 @@ public class SharedStorage : Singleton<SharedStorage> {
         if (node == null)
         {
             node = xmldoc.CreateNode(XmlNodeType.Element, "item_" + itemID, null) as XmlElement;
-            ((XmlNode)rootnode["battleItems_details"]).AppendChild(node);
+            rootnode["battleItems_details"].AppendChild(node);
             XmlElement element = node as XmlElement;
             element.SetAttribute("level", "0");
             element.SetAttribute("quantity", "0");
