@@ -7,7 +7,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The web service jobs: ServerAccess's calls against the stand-in server, hosted here on a free port.</summary>
+/// <summary>The web service: ServerAccess's calls against the stand-in server, hosted here on a free port.</summary>
 public class ServerTests
 {
 	public class Caller : MonoBehaviour
